@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Data.OleDb;
+using System.Data;
+using CalneVia.CData.SQL;
+using System.Xml;
+using MeterERP.Core.DB;
+using CalneVia.CData.Common;
+
+namespace MeterERP.Machine
+{
+    /// <summary>
+    /// 9000设备上线信息
+    /// </summary>
+    public class PRIRILIAMachineOnlineInfo : MachineOnlineInfo
+    {
+        /// <summary>
+        /// Only the factory methods create instances. The base constructor marks them new.
+        /// </summary>
+        PRIRILIAMachineOnlineInfo()
+        { 
+         
+        }
+
+        /// <summary>
+        /// 设备类型
+        /// </summary>
+        public override MachineType MachineType
+        {
+            get { return MachineType.PRIRILIA; }
+        }
+
+        /// <summary>
+        /// 新建一个设备实体
+        /// </summary>
+        /// <returns></returns>
+        public static PRIRILIAMachineOnlineInfo New(string stateDetailInfo)
+        {
+            // stateDetailInfo is not used. The object is returned new and empty.
+            PRIRILIAMachineOnlineInfo onlineInfo = new PRIRILIAMachineOnlineInfo();
+
+            return onlineInfo;
+        }
+
+        /// <summary>
+        /// 获取指定的设备实体
+        /// </summary>
+        /// <param name="machineCode">设备编号</param>
+        /// <returns></returns>
+        public static PRIRILIAMachineOnlineInfo Get(string machineCode)
+        {
+            string sql = string.Format(
+                "SELECT * FROM MeterERP_MachineOnline where MachineType = '{0}' and MachineCode = '{1}' ",
+                MachineType.PRIRILIA.ToString(), EscapeSql(machineCode));
+
+            using (SqlClient db = SQLDB.NewDB())
+            {
+                using (DataTable dt = db.GetDataTable(sql))
+                {
+                    if (null == dt || dt.Rows.Count == 0) return null;
+
+                    PRIRILIAMachineOnlineInfo onlineInfo = new PRIRILIAMachineOnlineInfo();
+                    onlineInfo.MachineCode = (string)dt.Rows[0]["MachineCode"];
+                    // Only the code and the XML state are restored here. The times and OnlineState
+                    // keep their defaults, unlike Get().
+                    onlineInfo.SetStateDetailData((string)dt.Rows[0]["StateDetailInfo"]);
+                    // Loading marks MachineCode dirty, so it is reset here so that a fetched
+                    // object counts as unchanged.
+                    onlineInfo.MakeClean();
+                    onlineInfo.MakeOld();
+                    return onlineInfo;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 获取所有已安装的设备实体
+        /// </summary>
+        /// <returns></returns>
+        public static PRIRILIAMachineOnlineInfo[] Get()
+        {            
+            string sql = string.Format(
+                "SELECT * FROM MeterERP_MachineOnline where MachineType = '{0}' ",
+                MachineType.PRIRILIA.ToString());
+
+            using (SqlClient db = SQLDB.NewDB())
+            {
+                using (DataTable dt = db.GetDataTable(sql))
+                {
+                    if (null == dt) return null;
+
+                    List<PRIRILIAMachineOnlineInfo> l = new List<PRIRILIAMachineOnlineInfo>();
+                    for (int i = 0; i < dt.Rows.Count; i++)
+                    {
+                        PRIRILIAMachineOnlineInfo onlineInfo = new PRIRILIAMachineOnlineInfo();
+                        onlineInfo.MachineCode = (string)dt.Rows[i]["MachineCode"];
+                        onlineInfo.OnlineTime = Convert.ToDateTime(dt.Rows[i]["OnlineTime"]);
+                        onlineInfo.OfflineTime = Convert.ToDateTime(dt.Rows[i]["OfflineTime"]);
+                        // Setting OnlineState runs its side effects. Reading Online resets both
+                        // times to now, and reading any other state adds the span to TotalWorkHour
+                        // before the XML overwrites it.
+                        onlineInfo.OnlineState = (OnlineState)Enum.Parse(typeof(OnlineState), (string)dt.Rows[i]["OnlineState"]);
+                        // This runs last, so the saved TotalWorkHour replaces the one changed by
+                        // the OnlineState setter. These objects are left new and dirty.
+                        onlineInfo.SetStateDetailData((string)dt.Rows[i]["StateDetailInfo"]);
+
+                        l.Add(onlineInfo);
+                    }
+                    return l.ToArray();
+                }
+            }
+        }
+
+        public override bool Refresh()
+        {
+            PRIRILIAMachineOnlineInfo dbOnlineInfo = Get(this.MachineCode);
+            if (null == dbOnlineInfo) return false;
+
+            // The order matters. OnlineState's setter uses OfflineTime and OnlineTime, and
+            // TotalWorkHour is set last to override whatever that setter computed.
+            this.OfflineTime = dbOnlineInfo.OfflineTime;
+            this.OnlineState = dbOnlineInfo.OnlineState;
+            this.OnlineTime = dbOnlineInfo.OnlineTime;
+            this.TotalWorkHour = dbOnlineInfo.TotalWorkHour;
+
+            return true;
+        }
+
+        /// <summary>
+        /// 保存。
+        /// </summary>
+        /// <param name="db">数据库连接，该连接在调用前应该已经被初始化过，且保持打开状态。</param>
+        /// <returns>是否保存成功</returns>
+        public override bool Save(Database db)
+        {
+            // This is the same insert and update flow as MachineOnlineInfo.Save.
+            if (IsNew)
+            {
+                string sql = "SELECT * FROM MeterERP_MachineOnline where 1=2";
+
+                try
+                {
+                    using (DataTable dataTable = db.GetDataTable(sql, sql))
+                    {
+                        if (null == dataTable) return false;
+
+                        DataRow dataRow = dataTable.NewRow();
+                        dataTable.Rows.Add(dataRow);
+
+                        dataRow["MachineCode"] = MachineCode;
+                        dataRow["MachineType"] = MachineType.ToString();
+                        dataRow["OnlineTime"] = OnlineTime.ToString();
+                        dataRow["OfflineTime"] = OfflineTime.ToString();
+                        dataRow["OnlineState"] = OnlineState.ToString();
+
+                        XmlDocument xmldoc = GetStateDetailData();
+                        if (null != xmldoc)
+                            dataRow["StateDetailInfo"] = xmldoc.OuterXml;
+
+                        if (!db.UpdateDataTable(sql)) return false;
+
+                        MakeOld();
+                        MakeClean();
+                    }
+                }
+                finally
+                {
+                    db.DeleteDataTable(sql);
+                }
+            }
+            else if (IsDirty)
+            {
+                string sql = string.Format(
+
+                    "SELECT * FROM MeterERP_MachineOnline where MachineCode ='{0}' ", EscapeSql(MachineCode));
+
+                try
+                {
+                    using (DataTable dataTable = db.GetDataTable(sql, sql))
+                    {
+                        if (null == dataTable || dataTable.Rows.Count < 1) return false;
+
+                        DataRow dataRow = dataTable.Rows[0];
+
+                        dataRow["MachineType"] = MachineType.ToString();
+                        dataRow["OnlineTime"] = OnlineTime.ToString();
+                        dataRow["OfflineTime"] = OfflineTime.ToString();
+                        dataRow["OnlineState"] = OnlineState.ToString();
+
+                        XmlDocument xmldoc = GetStateDetailData();
+                        if (null != xmldoc)
+                            dataRow["StateDetailInfo"] = xmldoc.OuterXml;
+
+                        if (!db.UpdateDataTable(sql)) return false;
+
+                        MakeClean();
+                    }
+                }
+                finally
+                {
+                    db.DeleteDataTable(sql);
+                }
+
+            }
+
+            return true;
+        }
+
+        public override bool Delete(Database db)
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+    }
+}
