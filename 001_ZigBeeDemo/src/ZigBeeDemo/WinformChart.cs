@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalneVia.Windows.Drawing;
 using MeterERP;
-using ERPCommon.UI;
-using ERPCommon.ObjectExtension;
 using System.Threading;
 using Microsoft.Win32;
 using NPOI.HSSF.UserModel;

@@ -1,4 +1,3 @@
-using MeterERP.Common.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

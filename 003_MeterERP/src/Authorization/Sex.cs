@@ -1,6 +1,3 @@
-using CalneVia.CData.MSSql;
-using CalneVia.Data;
-using CalneVia.IO.Excel;
 
 namespace MeterERP.Authorization
 {

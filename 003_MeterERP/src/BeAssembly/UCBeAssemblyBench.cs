@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MeterERP.Core.UI;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using MeterERP.Authorization;

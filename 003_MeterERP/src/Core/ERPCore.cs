@@ -1,9 +1,5 @@
 using System;
-using CalneVia.CData.SQL;
-using CalneVia.IO.Excel;
-using CalneVia.IO.Cache;
 using MeterERP.Core.DB;
-using CalneVia.CData.Common;
 using PRIRILIA.Base.Machine;
 
 namespace MeterERP.Core

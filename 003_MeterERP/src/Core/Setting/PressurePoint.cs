@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using CalneVia.CData.SQL;
-using CalneVia.IO.Excel;
-using CalneVia.IO.Cache;
 using MeterERP.Core.DB;
 using CalneVia.CData.Common;
 using PRIRILIA.Base.Machine;

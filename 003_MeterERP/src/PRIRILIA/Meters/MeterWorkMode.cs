@@ -1,4 +1,3 @@
-using CalneVia.Data;
 
 namespace PRIRILIA.Meters
 {
