@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using System.Diagnostics;
 
-namespace ZigBeeDemo
+namespace MeterERP.ErrorLog
 {
     /// <summary>
     /// 记录系统运行出现的任何异常
