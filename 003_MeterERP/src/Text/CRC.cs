@@ -199,7 +199,7 @@ namespace MeterERP.Text
                 // order-8 upward.
                 for (int i = 0; i < data.Length; i++)
                 {
-                    regAddr = (ulong)(((int)(regAddr >> 8) | data[i] << ((int)order - 8)) ^ (int)crctab[regAddr & 0xff]);
+                    regAddr = ((regAddr >> 8) | ((ulong)data[i] << ((int)order - 8))) ^ crctab[regAddr & 0xff];
                 }
             }
 

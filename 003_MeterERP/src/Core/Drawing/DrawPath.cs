@@ -17,13 +17,11 @@ namespace MeterERP.Core.Drawing
         public enum ArcEnum
         {
             /// <summary>
-            /// The values are tested as bit masks, and they overlap: 6 contains bits 2 and 4, so
-            /// Bottom_Left also turns on the top-left and top-right arcs, and 8 shares no bit with
-            /// the others.
+            /// The values are bit masks: corners combine with |.
             /// </summary>
-            Top_Left = 2,
-            Top_Right = 4,
-            Bottom_Left = 6,
+            Top_Left = 1,
+            Top_Right = 2,
+            Bottom_Left = 4,
             Bottom_Right = 8
         }
 
