@@ -276,7 +276,7 @@ namespace CalneVia.Windows.Drawing
         }
         private void txtShortKeys_KeyDown(object sender, KeyEventArgs e)//键盘快捷键
         {
-            switch (e.KeyValue)
+            switch ((int)e.KeyCode)
             {
                 #region left
                 case 37:
@@ -284,7 +284,7 @@ namespace CalneVia.Windows.Drawing
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X - _Palette.GridCellWidth, _Palette.OriginLocation.Y);
                         _Palette.XOriginValue -= _Palette.XScaleValue;
-                        SetMapPosition(e.KeyValue);
+                        SetMapPosition((int)e.KeyCode);
                     }
                     else if (e.Control)
                     {
@@ -294,7 +294,7 @@ namespace CalneVia.Windows.Drawing
                     else
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X - PaletteMovingSpeed * this.Palette.GridCellWidth, _Palette.OriginLocation.Y);
-                        SetMapPosition(e.KeyValue);
+                        SetMapPosition((int)e.KeyCode);
                     }
                     this.Refresh();
                     break;
@@ -305,7 +305,7 @@ namespace CalneVia.Windows.Drawing
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X, _Palette.OriginLocation.Y - _Palette.GridCellHeight);
                         _Palette.YOriginValue += _Palette.YScaleValue;
-                        SetMapPosition(e.KeyValue);
+                        SetMapPosition((int)e.KeyCode);
                     }
                     else if (e.Control)
                     {
@@ -315,7 +315,7 @@ namespace CalneVia.Windows.Drawing
                     else
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X, _Palette.OriginLocation.Y - PaletteMovingSpeed * this.Palette.GridCellHeight);
-                        SetMapPosition(e.KeyValue);
+                        SetMapPosition((int)e.KeyCode);
                     }
                     this.Refresh();
                     break;
@@ -326,7 +326,7 @@ namespace CalneVia.Windows.Drawing
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X + _Palette.GridCellWidth, _Palette.OriginLocation.Y);
                         _Palette.XOriginValue += _Palette.XScaleValue;
-                        SetMapPosition(e.KeyValue);
+                        SetMapPosition((int)e.KeyCode);
                     }
                     else if (e.Control)
                     {
@@ -336,7 +336,7 @@ namespace CalneVia.Windows.Drawing
                     else
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X + PaletteMovingSpeed * this.Palette.GridCellWidth, _Palette.OriginLocation.Y);
-                        SetMapPosition(e.KeyValue);
+                        SetMapPosition((int)e.KeyCode);
                     }
                     this.Refresh();
                     break;
@@ -347,7 +347,7 @@ namespace CalneVia.Windows.Drawing
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X, _Palette.OriginLocation.Y + _Palette.GridCellHeight);
                         _Palette.YOriginValue -= _Palette.YScaleValue;
-                        SetMapPosition(e.KeyValue);
+                        SetMapPosition((int)e.KeyCode);
                     }
                     else if (e.Control)
                     {
@@ -357,7 +357,7 @@ namespace CalneVia.Windows.Drawing
                     else
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X, _Palette.OriginLocation.Y + PaletteMovingSpeed * this.Palette.GridCellHeight);
-                        SetMapPosition(e.KeyValue);
+                        SetMapPosition((int)e.KeyCode);
                     }
                     this.Refresh();
                     break;
@@ -533,9 +533,9 @@ namespace CalneVia.Windows.Drawing
             listTags.AddRange(new string[] { "zoomin", "zoomout", "reset" });
             if (listTags.Contains(tag))
             {
+                SetNormalState();
                 if (MapEnabled && MapVisible)
                 {
-                    SetNormalState();
                     this._Palette.Reset_SetMapPosition(_LineCollection, map);
                 }
             }
@@ -550,9 +550,9 @@ namespace CalneVia.Windows.Drawing
             listKeyValue.AddRange(new int[] { 37, 38, 39, 40 });
             if (listKeyValue.Contains(keyValue))
             {
+                SetNormalState();
                 if (MapEnabled && MapVisible)
                 {
-                    SetNormalState();
                     this._Palette.Reset_SetMapPosition(_LineCollection, map, keyValue);
                 }
             }
@@ -950,8 +950,8 @@ namespace CalneVia.Windows.Drawing
         {
             try
             {
-                if (!File.Exists(filename)) File.Create(filename).Close();
                 if (!Directory.Exists(Application.StartupPath + "\\Theme")) Directory.CreateDirectory(Application.StartupPath + "\\Theme");
+                if (!File.Exists(filename)) File.Create(filename).Close();
                 iProfile.CreateInstance(filename).SetValue("LineProperty", "LineColor", this.Lines["PressureLine"].Pen.Color.Name);
                 iProfile.CreateInstance(filename).SetValue("LineProperty", "LineWidth", this.Lines["PressureLine"].Pen.Width.ToString());
                 iProfile.CreateInstance(filename).SetValue("LineProperty", "LineMark", this.Lines["PressureLine"].MarkStyle.ToString());

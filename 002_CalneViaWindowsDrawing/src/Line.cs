@@ -419,7 +419,7 @@ namespace CalneVia.Windows.Drawing
                 {
                     limitPoint.Top = this._Points[0];
                 }
-                for (int index = 1; index < this._Points.Count; index++)
+                for (int index = 0; index < this._Points.Count; index++)
                 {
                     if (this._Points[index].X < limitPoint.Left.X)
                     {

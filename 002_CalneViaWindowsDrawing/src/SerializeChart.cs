@@ -195,6 +195,9 @@ namespace CalneVia.Windows.Drawing
         public void FromChart(Chart chart)
         {
             Serialize.CopyPropertyValue(chart.Palette, this, false);
+            this.XScale = chart.Palette.XScaleValue;
+            this.YScale = chart.Palette.YScaleValue;
+            this.OriginPoint = chart.Palette.OriginLocation;
             // Pen colour and width are copied explicitly because the reflective copy only matches
             // same-named, same-typed properties.
             this.AxisPenColor = chart.Palette.AxisPen.Color;
@@ -214,6 +217,9 @@ namespace CalneVia.Windows.Drawing
         public void ToChart(Chart chart)
         {
             Serialize.CopyPropertyValue(this, chart.Palette, false);
+            chart.Palette.XScaleValue = this.XScale;
+            chart.Palette.YScaleValue = this.YScale;
+            chart.Palette.OriginLocation = this.OriginPoint;
             chart.Palette.AxisPen.Color = this.AxisPenColor;
             chart.Palette.AxisPen.Width = this.AxisPenWidth;
             chart.Palette.GridPen.Color = this.GridPenColor;
