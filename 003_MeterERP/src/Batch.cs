@@ -47,7 +47,7 @@ namespace MeterERP
 				bool nec = item.Necessary;
 				// Necessary is cleared first. It is restored below only when a matching state
 				// carries the same value. An item with no match in states therefore ends up not
-				// necessary, and that change does not call MakeDirty.
+				// necessary, and the batch is marked dirty if that changed it.
 				item.Necessary = false;
 				bool setit = false;
 				bool findit = false;
@@ -68,6 +68,8 @@ namespace MeterERP
 				}
 				if (findit && (!setit))
 					item.Necessary = nec;
+				else if (!findit && nec)
+					this.MakeDirty();
 			}
 		}
 
@@ -176,7 +178,7 @@ namespace MeterERP
 			get { return this._count; }
 			set
 			{
-				if (this._count < 0)
+				if (value < 0)
 					throw new ArgumentException("加工数量不能少于零个。");
 				if (this._count == value)
 					return;

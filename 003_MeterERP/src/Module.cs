@@ -270,7 +270,7 @@ namespace MeterERP
 			get
 			{
 				if (this._repairCount < 0)
-					this._troubleCount = 0;
+					this._repairCount = 0;
 				return this._repairCount;
 			}
 			set
@@ -339,7 +339,7 @@ namespace MeterERP
 		/// </summary>
 		/// <param name="status">当前模块的状态。</param>
 		/// <returns>当前模块的状态图标。</returns>
-		public abstract ModuleImage GetImage(ProductionStage status);
+		public abstract ModuleClassIcon GetImage(ProductionStage status);
 
 		/// <summary>
 		/// 得到模块的跟踪卡记录。

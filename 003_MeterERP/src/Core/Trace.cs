@@ -432,8 +432,6 @@ namespace MeterERP.Core
                 command.Parameters.Add(new SqlParameter("@ID", SqlDbType.Int)).Value = Id;
                 command.ExecuteNonQuery();
                 
-                // Id is set back to 0 after the update.
-                Id = 0;
                 MakeClean();
             }
 

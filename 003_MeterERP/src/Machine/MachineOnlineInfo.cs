@@ -28,6 +28,8 @@ namespace MeterERP.Machine
 
         protected MachineOnlineInfo()
         {
+            // A new machine is offline until it goes online.
+            _OnlineState = OnlineState.Offline;
             MakeNew();
         }
 
@@ -101,7 +103,7 @@ namespace MeterERP.Machine
                 _OnlineState = value;
 
                 // Going online stamps both times with now, so today's hours start at zero. Going
-                // offline does not set OfflineTime itself.
+                // offline stamps OfflineTime with now.
                 if (_OnlineState == OnlineState.Online)
                 {
                     OnlineTime = DateTime.Now;
@@ -109,12 +111,13 @@ namespace MeterERP.Machine
                 }
                 else
                 {
+                    OfflineTime = DateTime.Now;
                     double dHour = 0;
                     // A missing or unparsable total counts as 0 hours.
                     if (!double.TryParse(TotalWorkHour, out dHour))
                         dHour = 0;
-                    // Adds the span already in OfflineTime minus OnlineTime. For example, a total
-                    // of "3.50" with a 1.25 hour span gives "4.75".
+                    // Adds the span from OnlineTime to OfflineTime. For example, a total of "3.50"
+                    // with a 1.25 hour span gives "4.75".
                     dHour += (OfflineTime - OnlineTime).TotalHours;
                     TotalWorkHour = dHour.ToString("F2");
                 }
@@ -135,9 +138,9 @@ namespace MeterERP.Machine
             }
             set
             {
-                // This setter does not mark the object dirty, so a change here alone does not
-                // trigger an update.
+                if (_totalWorkHour == value) return;
                 _totalWorkHour = value;
+                MakeDirty();
             }
         }
 

@@ -44,6 +44,10 @@ namespace MeterERP.Machine
                     OvenMachineOnlineInfo info = new OvenMachineOnlineInfo();
 
                     info.MachineCode = (string)dt.Rows[0]["MachineCode"];
+                    // The state goes first: its setter stamps the times, which are then restored.
+                    info.OnlineState = (OnlineState)System.Enum.Parse(typeof(OnlineState), (string)dt.Rows[0]["OnlineState"]);
+                    info.OnlineTime = System.Convert.ToDateTime(dt.Rows[0]["OnlineTime"]);
+                    info.OfflineTime = System.Convert.ToDateTime(dt.Rows[0]["OfflineTime"]);
                     info.SetStateDetailData((string)dt.Rows[0]["StateDetailInfo"]);
 
                     // Loaded objects start clean and old, so Save writes nothing until a field
@@ -74,6 +78,9 @@ namespace MeterERP.Machine
                         OvenMachineOnlineInfo info = new OvenMachineOnlineInfo();
 
                         info.MachineCode = (string)dt.Rows[i]["MachineCode"];
+                        info.OnlineState = (OnlineState)System.Enum.Parse(typeof(OnlineState), (string)dt.Rows[i]["OnlineState"]);
+                        info.OnlineTime = System.Convert.ToDateTime(dt.Rows[i]["OnlineTime"]);
+                        info.OfflineTime = System.Convert.ToDateTime(dt.Rows[i]["OfflineTime"]);
                         info.SetStateDetailData((string)dt.Rows[i]["StateDetailInfo"]);
 
                         info.MakeClean();
@@ -94,10 +101,13 @@ namespace MeterERP.Machine
             // With no stored record, the object is left unchanged.
             if (info == null) return false;
 
-            this.OfflineTime = info.OfflineTime;
+            // The state goes first, since its setter stamps the times and the total.
             this.OnlineState = info.OnlineState;
+            this.OfflineTime = info.OfflineTime;
             this.OnlineTime = info.OnlineTime;
             this.TotalWorkHour = info.TotalWorkHour;
+            this.MakeOld();
+            this.MakeClean();
 
             return true;
         }

@@ -37,8 +37,8 @@ namespace MeterERP.Machine
         /// <returns></returns>
         public static PRIRILIAMachineOnlineInfo New(string stateDetailInfo)
         {
-            // stateDetailInfo is not used. The object is returned new and empty.
             PRIRILIAMachineOnlineInfo onlineInfo = new PRIRILIAMachineOnlineInfo();
+            onlineInfo.SetStateDetailData(stateDetailInfo);
 
             return onlineInfo;
         }
@@ -62,8 +62,10 @@ namespace MeterERP.Machine
 
                     PRIRILIAMachineOnlineInfo onlineInfo = new PRIRILIAMachineOnlineInfo();
                     onlineInfo.MachineCode = (string)dt.Rows[0]["MachineCode"];
-                    // Only the code and the XML state are restored here. The times and OnlineState
-                    // keep their defaults, unlike Get().
+                    // The state goes first: its setter stamps the times, which are then restored.
+                    onlineInfo.OnlineState = (OnlineState)Enum.Parse(typeof(OnlineState), (string)dt.Rows[0]["OnlineState"]);
+                    onlineInfo.OnlineTime = Convert.ToDateTime(dt.Rows[0]["OnlineTime"]);
+                    onlineInfo.OfflineTime = Convert.ToDateTime(dt.Rows[0]["OfflineTime"]);
                     onlineInfo.SetStateDetailData((string)dt.Rows[0]["StateDetailInfo"]);
                     // Loading marks MachineCode dirty, so it is reset here so that a fetched
                     // object counts as unchanged.
@@ -95,15 +97,15 @@ namespace MeterERP.Machine
                     {
                         PRIRILIAMachineOnlineInfo onlineInfo = new PRIRILIAMachineOnlineInfo();
                         onlineInfo.MachineCode = (string)dt.Rows[i]["MachineCode"];
+                        // Setting OnlineState runs its side effects, so it goes before the times.
+                        onlineInfo.OnlineState = (OnlineState)Enum.Parse(typeof(OnlineState), (string)dt.Rows[i]["OnlineState"]);
                         onlineInfo.OnlineTime = Convert.ToDateTime(dt.Rows[i]["OnlineTime"]);
                         onlineInfo.OfflineTime = Convert.ToDateTime(dt.Rows[i]["OfflineTime"]);
-                        // Setting OnlineState runs its side effects. Reading Online resets both
-                        // times to now, and reading any other state adds the span to TotalWorkHour
-                        // before the XML overwrites it.
-                        onlineInfo.OnlineState = (OnlineState)Enum.Parse(typeof(OnlineState), (string)dt.Rows[i]["OnlineState"]);
                         // This runs last, so the saved TotalWorkHour replaces the one changed by
-                        // the OnlineState setter. These objects are left new and dirty.
+                        // the OnlineState setter.
                         onlineInfo.SetStateDetailData((string)dt.Rows[i]["StateDetailInfo"]);
+                        onlineInfo.MakeClean();
+                        onlineInfo.MakeOld();
 
                         l.Add(onlineInfo);
                     }
@@ -117,12 +119,14 @@ namespace MeterERP.Machine
             PRIRILIAMachineOnlineInfo dbOnlineInfo = Get(this.MachineCode);
             if (null == dbOnlineInfo) return false;
 
-            // The order matters. OnlineState's setter uses OfflineTime and OnlineTime, and
-            // TotalWorkHour is set last to override whatever that setter computed.
-            this.OfflineTime = dbOnlineInfo.OfflineTime;
+            // The order matters. OnlineState's setter stamps the times and the total, so it goes
+            // first and the stored values override whatever it computed.
             this.OnlineState = dbOnlineInfo.OnlineState;
+            this.OfflineTime = dbOnlineInfo.OfflineTime;
             this.OnlineTime = dbOnlineInfo.OnlineTime;
             this.TotalWorkHour = dbOnlineInfo.TotalWorkHour;
+            this.MakeOld();
+            this.MakeClean();
 
             return true;
         }

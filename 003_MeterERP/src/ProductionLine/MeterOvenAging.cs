@@ -32,7 +32,12 @@ namespace MeterERP.ProductionLine
         public double AgingTotalHour
         {
             get { return _agingTotalHour; }
-            set { _agingTotalHour = value; }
+            set
+            {
+                if (_agingTotalHour == value) return;
+                _agingTotalHour = value;
+                MakeDirty();
+            }
         }
         /// <summary>
         /// “老化”状态
@@ -40,7 +45,12 @@ namespace MeterERP.ProductionLine
         public ProductionLineState AgingState
         {
             get { return _aging; }
-            set { _aging = value; }
+            set
+            {
+                if (_aging == value) return;
+                _aging = value;
+                MakeDirty();
+            }
         }
         /// <summary>
         /// “测量”状态
@@ -48,7 +58,12 @@ namespace MeterERP.ProductionLine
         public ProductionLineState MeasureState
         {
             get { return _measure; }
-            set { _measure = value; }
+            set
+            {
+                if (_measure == value) return;
+                _measure = value;
+                MakeDirty();
+            }
         }
 
         public override ProductionLineState State

@@ -76,8 +76,14 @@ namespace MeterERP.ProductionLine
         public void AddTask(ProductionLineStateBase task)
         {
             if (task == null) return;
-            // Setting Parent makes the stage's flag changes reach this template.
+            // Setting Parent makes the stage's flag changes reach this template; linking the
+            // brothers puts the stage under the order rules.
             task.Parent = this;
+            if (_taskArray.Count > 0)
+            {
+                task.PreBrother = _taskArray[_taskArray.Count - 1];
+                task.PreBrother.NextBrother = task;
+            }
             _taskArray.Add(task);
             MakeDirty();
         }
@@ -106,6 +112,9 @@ namespace MeterERP.ProductionLine
         {
             if (_taskArray.Contains(task))
             {
+                if (task.PreBrother != null) task.PreBrother.NextBrother = task.NextBrother;
+                if (task.NextBrother != null) task.NextBrother.PreBrother = task.PreBrother;
+                task.PreBrother = task.NextBrother = null;
                 _taskArray.Remove(task);
                 MakeDirty();
             }
@@ -175,6 +184,7 @@ namespace MeterERP.ProductionLine
                         row["TaskNote"] = TaskNote;
                         row["TaskDetailedInfo"] = XMLSerializer.SerializeToXML(ToArray());
                         if (!db.UpdateDataTable(sql)) return false;
+                        Id = Convert.ToInt32(db.ExecuteScalar("select @@IDENTITY"));
                         // Now old and clean, so the next Save takes the edit path or does nothing.
                         MakeOld();
                         MakeClean();
@@ -238,6 +248,19 @@ namespace MeterERP.ProductionLine
             {
                 db.DeleteDataTable(tableName);
             }
+        }
+
+        /// <summary>
+        /// 产线需有名称和至少一个任务
+        /// </summary>
+        public override bool IsFull(out string message)
+        {
+            message = string.Empty;
+            if (string.IsNullOrEmpty(ProductionLineName))
+                message = "产线名称不能为空！";
+            else if (_taskArray.Count == 0)
+                message = "产线至少需要一个任务！";
+            return message.Length == 0;
         }
 
         public override string ToString()

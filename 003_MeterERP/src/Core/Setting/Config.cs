@@ -14,8 +14,7 @@ namespace MeterERP.Core.Setting
     public class Config : Core.Savable
     {
         /// <summary>
-        /// Set only from the ID column in Get and GetArray. The insert path in Save never assigns
-        /// it.
+        /// Set from the ID column in Get and GetArray, and from the new identity after an insert.
         /// </summary>
         int _id;
         /// <summary>
@@ -198,7 +197,7 @@ namespace MeterERP.Core.Setting
             if (IsNew)
             {
                 // The 1=2 condition yields an empty table with the column schema, used to insert
-                // one row. ID is not written here.
+                // one row. ID is not written here; the new identity is read back.
                 string sql = "SELECT * FROM MeterERP_Config where 1=2";
                 try
                 {
@@ -212,6 +211,7 @@ namespace MeterERP.Core.Setting
                         dr["ConfigSign"] = this.ConfigSign;
                         dr["ConfigData"] = this.ConfigData;
                         if (!db.UpdateDataTable(sql)) return false;
+                        _id = Convert.ToInt32(db.ExecuteScalar("select @@IDENTITY"));
                         MakeOld();
                         MakeClean();
                     }

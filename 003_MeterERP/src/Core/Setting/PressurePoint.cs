@@ -48,9 +48,8 @@ namespace MeterERP.Core.Setting
             MakeNew();
         }
         /// <summary>
-        /// The property setters below do not call MakeDirty, and neither do edits to
-        /// PressurePoints. A change to a loaded point is written by Save only if the object is
-        /// already dirty.
+        /// The property setters below mark the point dirty; edits to PressurePoints do not, so
+        /// after editing the list call MakeDirty before Save.
         /// </summary>
         PressurePoint(double lrv, double urv, PressureUnit unit, PointType pointType)
         {
@@ -68,7 +67,12 @@ namespace MeterERP.Core.Setting
         public double LRV
         {
             get { return _lrv; }
-            set { _lrv = value; }
+            set
+            {
+                if (_lrv == value) return;
+                _lrv = value;
+                MakeDirty();
+            }
         }
         /// <summary>
         /// 量程上限
@@ -76,7 +80,12 @@ namespace MeterERP.Core.Setting
         public double URV
         {
             get { return _urv; }
-            set { _urv = value; }
+            set
+            {
+                if (_urv == value) return;
+                _urv = value;
+                MakeDirty();
+            }
         }
         /// <summary>
         /// 单位
@@ -84,7 +93,12 @@ namespace MeterERP.Core.Setting
         public PressureUnit Unit
         {
             get { return _unit; }
-            set { _unit = value; }
+            set
+            {
+                if (_unit == value) return;
+                _unit = value;
+                MakeDirty();
+            }
         }
 
         /// <summary>
@@ -93,7 +107,12 @@ namespace MeterERP.Core.Setting
         public PointType PointType
         {
             get { return _pointType; }
-            set { _pointType = value; }
+            set
+            {
+                if (_pointType == value) return;
+                _pointType = value;
+                MakeDirty();
+            }
         }
 
 
