@@ -24,7 +24,9 @@ static void read_lines(const char *path, lines_t *l)
 		while (len > 0 && (buf[len - 1] == '\n' || buf[len - 1] == '\r'))
 			buf[--len] = 0;
 		l->v = realloc(l->v, (l->n + 1) * sizeof(char *));
-		l->v[l->n++] = strdup(buf);
+		/* a UTF-8 byte order mark at the start of the file is dropped */
+		l->v[l->n] = strdup(l->n == 0 && strncmp(buf, "\xEF\xBB\xBF", 3) == 0 ? buf + 3 : buf);
+		l->n++;
 	}
 	free(buf);
 	fclose(f);

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using System.Windows;
+using System.Windows.Forms;
 using NLog;
 using NLog.Config;
 using NLog.Targets;
@@ -128,13 +128,13 @@ namespace ZigBeeDemo
                     }
                 }
                 // The success message shows even when the folder does not exist.
-                System.Windows.MessageBox.Show(Resources.FORM_LOG_REMOVEERRORLOGS_SUCCESS);
+                MessageBox.Show(Resources.FORM_LOG_REMOVEERRORLOGS_SUCCESS);
                 return true;
             }
             catch (Exception ex)
             {
                 ErrorLog.Exception(ex);
-                System.Windows.MessageBox.Show(Resources.FORM_LOG_REMOVEERRORLOGS_FAILED);
+                MessageBox.Show(Resources.FORM_LOG_REMOVEERRORLOGS_FAILED);
                 return false;
             }
         }
@@ -147,11 +147,11 @@ namespace ZigBeeDemo
         {
             try
             {
-                Microsoft.Win32.SaveFileDialog sd = new Microsoft.Win32.SaveFileDialog();
+                SaveFileDialog sd = new SaveFileDialog();
                 sd.InitialDirectory = iProfile.GetValue("Globalization", "DefaultDirectory", GlobalParameters.ProfileFilePath);
                 sd.Filter = "ZIP|*.zip";
                 sd.FileName = string.Format("Telveria_Land_Wireless_ErrorLog_{0}", DateTime.Now.ToString("yyyyMMdd"));
-                if (sd.ShowDialog() == true)
+                if (sd.ShowDialog() == DialogResult.OK)
                 {
                     try
                     {
@@ -161,9 +161,8 @@ namespace ZigBeeDemo
                         ErrorLog.Exception(e);
                         ZipHelper zipHelper = new ZipHelper();
                         zipHelper.Compress(sd.FileName, "680", GlobalParameters.ErrorLogDirectoryPath);
-                        // Takes the folder from the last backslash so Explorer can open where the
-                        // zip was saved.
-                        string path = sd.FileName.Substring(0, sd.FileName.LastIndexOf("\\"));
+                        // Explorer opens the folder where the zip was saved.
+                        string path = Path.GetDirectoryName(sd.FileName);
                         if (Directory.Exists(path))
                         {
                             System.Diagnostics.Process.Start("explorer.exe", path);

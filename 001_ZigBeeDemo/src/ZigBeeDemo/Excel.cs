@@ -129,6 +129,8 @@ namespace ZigBeeDemo
                         case 4:
                             rowData.CreateCell(i).SetCellValue(StringToInt(rowArray[i]));
                             break;
+                        default:
+                            continue;
                     }
                     newSheet.GetRow(index).GetCell(i).CellStyle = cellstyle;
                 }
@@ -222,9 +224,9 @@ namespace ZigBeeDemo
 
                 int pictureIdx = hssfWorkbook.AddPicture(picByte, NPOI.SS.UserModel.PictureType.JPEG);
                 HSSFPatriarch patriarch = (HSSFPatriarch)dataSheet.CreateDrawingPatriarch();
-                // The picture is anchored from column 5, row 7 to column 23, row 23, beside the
+                // The picture is anchored from column 5, row 5 to column 12, row 23, beside the
                 // data columns.
-                HSSFClientAnchor rectangle = new HSSFClientAnchor(0, 0, 260, 175, 0, 5, 7, 23);
+                HSSFClientAnchor rectangle = new HSSFClientAnchor(0, 0, 260, 175, 5, 5, 12, 23);
                 HSSFPicture pict = (HSSFPicture)patriarch.CreatePicture(rectangle, pictureIdx);
             }
         }

@@ -49,7 +49,8 @@ namespace ZigBeeDemo
             while (true)
             {
                 Thread.Sleep(ReadingTimeout);
-                string partial = WMDSerialPort.ReadExisting();
+                // Mono's ReadExisting waits for data when none is buffered; .NET returns "" at once.
+                string partial = WMDSerialPort.BytesToRead > 0 ? WMDSerialPort.ReadExisting() : string.Empty;
                 if (partial == string.Empty)
                 {
                     // The silent-poll count resets whenever data arrives, so a slow reply that

@@ -131,10 +131,10 @@ namespace ZigBeeDemo
                 switch (MarkStyle)
                 {
                     case "Circle":
-                        chart.Lines["PressureLine"].MarkStyle = LineMarkingStyle.CircleLine;
+                        chart.Lines["PressureLine"].MarkStyle = LineMarkingStyle.Circle;
                         break;
                     case "Rectangle":
-                        chart.Lines["PressureLine"].MarkStyle = LineMarkingStyle.RectangleLine;
+                        chart.Lines["PressureLine"].MarkStyle = LineMarkingStyle.Rectangle;
                         break;
                     case "SolidCircle":
                         chart.Lines["PressureLine"].MarkStyle = LineMarkingStyle.SolidCircle;
@@ -218,18 +218,17 @@ namespace ZigBeeDemo
         {
             try
             {
-                Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
+                SaveFileDialog saveFileDialog = new SaveFileDialog();
                 saveFileDialog.Title = Properties.Resources.ExportData;
                 saveFileDialog.Filter = "Excel|*.xls";
-                // This dialog returns bool?, so "!= true" treats both cancel and null as no file.
-                if (saveFileDialog.ShowDialog() != true)
+                if (saveFileDialog.ShowDialog() != DialogResult.OK)
                     return;
                 Excel excel = new Excel();
                 HSSFWorkbook workbook = new HSSFWorkbook();
                 Bitmap bmp = chart.SnapShot();
                 // The sheet is named by the run's list index, the same numbering Export All uses.
                 string sheetName = string.Format("LogData{0}", cbTime.SelectedIndex);
-                excel.ExportExcel(workbook, sheetName, lineChart.Points, bmp);
+                excel.ExportExcel(workbook, sheetName, lineChart.Points, bmp, "℃");
                 excel.WriteToExcel(saveFileDialog.FileName, workbook);
                 if (System.Windows.Forms.MessageBox.Show(Properties.Resources.ExportDataSucceed + "\r\n" + Properties.Resources.OpenFile, Properties.Resources.Message, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
                 {
@@ -246,10 +245,10 @@ namespace ZigBeeDemo
         {
             try
             {
-                Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
+                SaveFileDialog saveFileDialog = new SaveFileDialog();
                 saveFileDialog.Title = Properties.Resources.ExportData;
                 saveFileDialog.Filter = "Excel|*.xls";
-                if (saveFileDialog.ShowDialog() != true)
+                if (saveFileDialog.ShowDialog() != DialogResult.OK)
                     return;
                 Excel excel = new Excel();
                 HSSFWorkbook workbook = new HSSFWorkbook();
@@ -261,7 +260,7 @@ namespace ZigBeeDemo
                     Thread.Sleep(1000);
                     Bitmap bmp = chart.SnapShot();
                     string sheetName = string.Format("LogData{0}", cbTime.SelectedIndex);
-                    excel.ExportExcel(workbook, sheetName, lineChart.Points, bmp);
+                    excel.ExportExcel(workbook, sheetName, lineChart.Points, bmp, "℃");
                 }
                 // The workbook is written once, after every run has its sheet. An exception before
                 // this line leaves no file.

@@ -21,6 +21,26 @@ string def, StringBuilder retVal, int size, string filePath);
         private static extern int GetPrivateProfileString(string section, string key,
 string defVal, Byte[] retVal, int size, string filePath);
 
+        private string fileName;
+
+        /// <summary>
+        /// 创建实例，读取配置文件 GlobalParameters.ProfileFilePath
+        /// </summary>
+        public static iProfile CreateInstance()
+        {
+            iProfile profile = new iProfile();
+            profile.fileName = GlobalParameters.ProfileFilePath;
+            return profile;
+        }
+
+        /// <summary>
+        /// 读取本实例INI文件的值
+        /// </summary>
+        public string GetValue(string Section, string Key)
+        {
+            return GetValue(Section, Key, fileName);
+        }
+
         /// <summary>
         /// 设置INI文件值
         /// </summary>
@@ -30,9 +50,8 @@ string defVal, Byte[] retVal, int size, string filePath);
         /// <param name="filePath"></param>
         public static void SetValue(string Section, string Key, string Value, string filePath)
         {
-            // filePath names a file, so Directory.Exists is false for it and this branch runs
-            // whenever the path is not a folder.
-            if (!Directory.Exists(filePath))
+            // A new file gets its folder; an existing read-only file is made writable.
+            if (!File.Exists(filePath))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(filePath));
             }
