@@ -63,24 +63,21 @@ namespace MeterERP
 		protected abstract ModuleMark[] OnGetModuleMarks();
 
 		/// <summary>
-		/// Returns the first mark whose Mark matches exactly, case-sensitively. Returns null when
-		/// none match.
+		/// Returns the first mark whose ModuleClass.Text matches exactly, case-sensitively. Returns
+		/// null when none match.
 		/// </summary>
 		public virtual ModuleMark ContainModuleMarkText(string text)
 		{
 			foreach (ModuleMark mark in this._moduleMarkList)
-				if (mark.Mark == text)
+				if (mark.ModuleClass.Text == text)
 					return mark;
 			return null;
 		}
 
-		/// <summary>
-		/// Returns the mark with the given MarkGuid, or null.
-		/// </summary>
 		public virtual ModuleMark ContainModuleMarkName(string name)
 		{
 			foreach (ModuleMark mark in this._moduleMarkList)
-				if (mark.MarkGuid == name)
+				if (mark.ModuleClass.Name == name)
 					return mark;
 			return null;
 		}

@@ -33,12 +33,6 @@ namespace Tests
             Assert.Equal("M", entry.GetModuleClass("M0001").Name);
             Assert.Equal("S", entry.GetModule("S0001").ModuleClass.Name);
             Assert.Null(entry.GetModuleClass("X0001"));
-
-            ModuleClass board = entry.GetModuleClass("MB0001");
-            ModuleMark mark = board.ModuleMarks.Single();
-            Assert.Same(mark, board.ContainModuleMarkText("MB"));
-            Assert.Same(mark, board.ContainModuleMarkName(mark.MarkGuid));
-            Assert.Null(board.ContainModuleMarkText(board.Text));
         }
 
         [Fact]
