@@ -1,4 +1,3 @@
-
 namespace MeterERP.Authorization
 {
     /// <summary>

@@ -1,5 +1,7 @@
 using System;
+using CalneVia.CData.SQL;
 using MeterERP.Core.DB;
+using CalneVia.CData.Common;
 using PRIRILIA.Base.Machine;
 
 namespace MeterERP.Core

@@ -634,7 +634,7 @@ namespace MeterERP.UFIDA
                     // 事物处理开始
 
                     #region 先删除原来的所有内容
-                    string sql = string.Format("delete  from InventoryForSN where cmocode in ('{0}')", string.Join("','", codes.Select(o => EscapeSql(o)).ToArray()));
+                    string sql = string.Format("delete  from InventoryForSN where cmocode in ('{0}')", string.Join("','", codes.Select(c => EscapeSql(c)).ToArray()));
                     SqlCommand sqlcmd = new SqlCommand(sql, conn);
                     sqlcmd.Transaction = transaction;
                     sqlcmd.ExecuteNonQuery();

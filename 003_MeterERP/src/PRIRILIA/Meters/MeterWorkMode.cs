@@ -1,4 +1,3 @@
-
 namespace PRIRILIA.Meters
 {
     /// <summary>
