@@ -56,7 +56,7 @@ namespace MeterERP
 					if (state.ElementName == item.ElementName)
 					{
 						findit = true;
-						// MakeDirty is called only when a matching state changes the flag.
+						// A matching state that changes the flag marks the batch dirty.
 						if (state.Necessary != nec)
 						{
 							item.Necessary = state.Necessary;
