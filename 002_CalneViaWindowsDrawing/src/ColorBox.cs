@@ -6,12 +6,10 @@ using System.Windows.Forms;
 namespace CalneVia.Windows.Drawing
 {
     /// <summary>
-    /// 颜色选择框:列出已知颜色,最后一项"..."打开颜色对话框
+    /// 颜色选择框:列出已知颜色
     /// </summary>
     internal class ColorBox : ComboBox
     {
-        private const string MoreColors = "...";
-        private int _LastIndex = -1;
         /// <summary>
         /// 用户选择了新的颜色
         /// </summary>
@@ -22,7 +20,6 @@ namespace CalneVia.Windows.Drawing
             this.DropDownStyle = ComboBoxStyle.DropDownList;
             foreach (Color c in KnownColors)
                 this.Items.Add(c);
-            this.Items.Add(MoreColors);
         }
         /// <summary>
         /// 非系统的已知颜色
@@ -47,39 +44,18 @@ namespace CalneVia.Windows.Drawing
             set
             {
                 int index = this.Items.IndexOf(value);
-                for (int i = 0; index < 0 && i < this.Items.Count - 1; i++)
+                for (int i = 0; index < 0 && i < this.Items.Count; i++)
                 {
                     if (value.IsKnownColor == false && ((Color)this.Items[i]).ToArgb() == value.ToArgb() && value.A == 255)
                         index = i;
                 }
                 if (index < 0)
-                {
-                    index = this.Items.Count - 1;
-                    this.Items.Insert(index, value);
-                }
+                    index = this.Items.Add(value);
                 this.SelectedIndex = index;
             }
         }
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
-            if (MoreColors.Equals(this.SelectedItem))
-            {
-                using (ColorDialog dialog = new ColorDialog())
-                {
-                    if (_LastIndex >= 0)
-                        dialog.Color = (Color)this.Items[_LastIndex];
-                    if (dialog.ShowDialog() == DialogResult.OK)
-                    {
-                        this.Color = dialog.Color;
-                    }
-                    else
-                    {
-                        this.SelectedIndex = _LastIndex;
-                    }
-                }
-                return;
-            }
-            _LastIndex = this.SelectedIndex;
             base.OnSelectedIndexChanged(e);
             if (SelectedItemChanged != null)
                 SelectedItemChanged(this, e);
@@ -89,17 +65,12 @@ namespace CalneVia.Windows.Drawing
             e.DrawBackground();
             if (e.Index >= 0)
             {
-                object item = this.Items[e.Index];
+                Color c = (Color)this.Items[e.Index];
                 Rectangle box = new Rectangle(e.Bounds.X + 2, e.Bounds.Y + 2, 24, e.Bounds.Height - 5);
-                string text = item.ToString();
-                if (item is Color)
-                {
-                    Color c = (Color)item;
-                    using (Brush brush = new SolidBrush(c))
-                        e.Graphics.FillRectangle(brush, box);
-                    e.Graphics.DrawRectangle(Pens.Black, box);
-                    text = c.IsNamedColor ? c.Name : string.Format("{0},{1},{2},{3}", c.A, c.R, c.G, c.B);
-                }
+                using (Brush brush = new SolidBrush(c))
+                    e.Graphics.FillRectangle(brush, box);
+                e.Graphics.DrawRectangle(Pens.Black, box);
+                string text = c.IsNamedColor ? c.Name : string.Format("{0},{1},{2},{3}", c.A, c.R, c.G, c.B);
                 using (Brush brush = new SolidBrush(e.ForeColor))
                     e.Graphics.DrawString(text, e.Font, brush, box.Right + 4, e.Bounds.Y + 1);
             }
