@@ -1,4 +1,3 @@
-using System.IO;
 using System.Runtime.InteropServices;
 
 namespace CalneVia.Windows.Drawing
@@ -14,7 +13,7 @@ namespace CalneVia.Windows.Drawing
         private string _FileName;
         private iProfile(string filename)
         {
-            _FileName = filename.Replace('\\', Path.DirectorySeparatorChar);
+            _FileName = filename;
         }
         public static iProfile CreateInstance(string filename)
         {

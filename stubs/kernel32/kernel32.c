@@ -1,7 +1,8 @@
 /* Stand-in for the Windows kernel32 INI calls GetPrivateProfileString and
- * WritePrivateProfileString (imported by 001 iProfile.cs), built as libkernel32.so
+ * WritePrivateProfileString (imported by 001's and 002's iProfile.cs), built as libkernel32.so
  * so that Mono's DllImport("kernel32") finds it beside the assemblies.
- * Section and key names are case-insensitive; strings are passed through as bytes. */
+ * Section and key names are case-insensitive; strings are passed through as bytes.
+ * As on Windows, a '\' in the file's path separates folders. */
 #include <ctype.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -30,6 +31,16 @@ static void read_lines(const char *path, lines_t *l)
 	}
 	free(buf);
 	fclose(f);
+}
+
+/* Copy of path into out (size cap) with each '\' made '/'. */
+static const char *unix_path(const char *path, char *out, size_t cap)
+{
+	snprintf(out, cap, "%s", path);
+	for (char *c = out; *c; c++)
+		if (*c == '\\')
+			*c = '/';
+	return out;
 }
 
 static void free_lines(lines_t *l)
@@ -95,7 +106,7 @@ unsigned GetPrivateProfileString(const char *section, const char *key, const cha
 	char *ret, unsigned size, const char *path)
 {
 	lines_t l;
-	char name[1024], value[4096];
+	char name[1024], value[4096], file[4096];
 	const char *v, *found = NULL;
 	unsigned pos = 0;
 	int in = 0, full = 0;
@@ -105,7 +116,7 @@ unsigned GetPrivateProfileString(const char *section, const char *key, const cha
 		ret[0] = 0;
 		return 0;
 	}
-	read_lines(path, &l);
+	read_lines(unix_path(path, file, sizeof file), &l);
 	for (int i = 0; i < l.n && !found && !full; i++) {
 		if (section_of(l.v[i], name, sizeof name)) {
 			in = section && strcasecmp(name, section) == 0;
@@ -148,11 +159,11 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
 	const char *path)
 {
 	lines_t l;
-	char name[1024], keyname[1024];
+	char name[1024], keyname[1024], file[4096];
 	int start = -1, end = -1, keyline = -1;
 	if (!section || !path)
 		return 0;
-	read_lines(path, &l);
+	read_lines(unix_path(path, file, sizeof file), &l);
 	for (int i = 0; i < l.n; i++) {
 		if (section_of(l.v[i], name, sizeof name)) {
 			if (start >= 0 && end < 0)
@@ -171,7 +182,7 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
 	int after = end;
 	while (after > start + 1 && l.v[after - 1][strspn(l.v[after - 1], " \t")] == 0)
 		after--;
-	FILE *f = fopen(path, "wb");
+	FILE *f = fopen(file, "wb");
 	if (!f) {
 		free_lines(&l);
 		return 0;
