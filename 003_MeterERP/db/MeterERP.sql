@@ -25,7 +25,7 @@ INSERT INTO MeterERP_ModuleInfo (ID, ParentId, ModuleName, ModuleCmdName) VALUES
 CREATE TABLE MeterERP_PersonInfo (
     ID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     PersonGuid nvarchar(50) NOT NULL,
-    PersonName nvarchar(20) NOT NULL,
+    PersonName nvarchar(10) NOT NULL,
     Password nvarchar(50) NULL,
     Sex int NOT NULL,
     PostDescription nvarchar(100) NULL
