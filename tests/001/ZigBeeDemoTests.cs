@@ -20,6 +20,17 @@ namespace Tests
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "zigbee-tests-" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>
+        /// Mono's file dialogs read their memory (~/.mono/mwf_config) when the first one opens; a folder remembered
+        /// there that is gone since hangs the save dialog. The tests start from a clean dialog state.
+        /// </summary>
+        static ZigBeeDemoTests()
+        {
+            string config = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "mwf_config");
+            if (File.Exists(config))
+                File.Delete(config);
+        }
+
         public ZigBeeDemoTests()
         {
             Directory.CreateDirectory(dir);
