@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using CalneVia.CData.SQL;
 using MeterERP.Authorization;
 using MeterERP.Authorization.Commander;
+using MeterERP.Core.DB;
 using Xunit;
 
 namespace Tests
@@ -42,6 +44,14 @@ namespace Tests
             Assert.True(login == person);
             Assert.False(login.IsNew || login.IsDirty);
             Assert.Null(PersonInfo.GetPersonInfo(person.Name, "wrong"));
+            using (SqlClient db = SQLDB.NewDB())
+                Assert.DoesNotContain("secret", Convert.ToString(db.ExecuteScalar("select Password from MeterERP_PersonInfo where PersonGuid = '" + person.PersonGuid + "'")));
+
+            PersonInfo namesake = NewPerson("other");
+            namesake.Name = person.Name;
+            Assert.True(namesake.Save());
+            Assert.Equal(namesake.PersonGuid, PersonInfo.GetPersonInfo(person.Name, "other").PersonGuid);
+            Assert.Equal(person.PersonGuid, PersonInfo.GetPersonInfo(person.Name, "secret").PersonGuid);
         }
 
         [Fact]

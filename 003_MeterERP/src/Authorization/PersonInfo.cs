@@ -4,6 +4,7 @@ using System.Linq;
 using CalneVia.CData.SQL;
 using System.Data.SqlClient;
 using System.Data;
+using System.Security.Cryptography;
 using MeterERP.Core;
 using MeterERP.Core.DB;
 
@@ -43,13 +44,16 @@ namespace MeterERP.Authorization
             } 
         }
 
+        /// <summary>
+        /// 密码：赋值时以加盐散列保存，读回的是散列而不是明文
+        /// </summary>
         public string Password
         {
-            get { if (_password == null) _password = string.Empty; return _password; }
+            get { if (_password == null) _password = HashPassword(string.Empty); return _password; }
             set 
             {
                 if (_password == value) return;
-                _password = value;
+                _password = HashPassword(value);
                 this.MakeDirty();
             }
         }
@@ -96,21 +100,21 @@ namespace MeterERP.Authorization
         /// <returns></returns>
         public static PersonInfo GetPersonInfo(string personName, string password)
         {
-            string sql = "SELECT ID,PersonGuid,PersonName,Password,Sex,PostDescription FROM MeterERP_PersonInfo where PersonName = @personName "
-                + " and Password = @password";
+            // 同名人员中取密码相符的第一个：以保存的盐散列输入的密码后比较
+            string sql = "SELECT ID,PersonGuid,PersonName,Password,Sex,PostDescription FROM MeterERP_PersonInfo where PersonName = @personName ";
             using (SqlClient d = SQLDB.NewDB())
             {
                 SqlCommand cmd = new SqlCommand(sql, d.Connection);
                 cmd.Parameters.Add(new SqlParameter("@personName", SqlDbType.NVarChar,10) { Value = personName });
-                cmd.Parameters.Add(new SqlParameter("@password", SqlDbType.NVarChar, 50) { Value = password });
                 SqlDataReader reader = cmd.ExecuteReader();
                 PersonInfo p = null;
                 while (reader.Read())
                 {
+                    if (!VerifyPassword(password, Convert.ToString(reader.GetValue(3)))) continue;
                     p = new PersonInfo();
                     p.PersonGuid = Convert.ToString(reader.GetValue(1));
                     p.Name = Convert.ToString(reader.GetValue(2));
-                    p.Password = Convert.ToString(reader.GetValue(3));
+                    p._password = Convert.ToString(reader.GetValue(3));
                     p.Sex = (Sex)Convert.ToInt32(reader.GetValue(4));
                     p.PostDescription = Convert.ToString(reader.GetValue(5));
                     p.MakeOld();
@@ -137,7 +141,7 @@ namespace MeterERP.Authorization
                     PersonInfo p_Info = new PersonInfo();
                     p_Info.PersonGuid = Convert.ToString(dt.Rows[0]["PersonGuid"]);
                     p_Info.Name = Convert.ToString(dt.Rows[0]["PersonName"]);
-                    p_Info.Password = Convert.ToString(dt.Rows[0]["Password"]);
+                    p_Info._password = Convert.ToString(dt.Rows[0]["Password"]);
                     p_Info.PostDescription = Convert.ToString(dt.Rows[0]["PostDescription"]);
                     p_Info.Sex = (Sex)Convert.ToInt32(dt.Rows[0]["Sex"]);
                     p_Info.MakeOld();
@@ -161,7 +165,7 @@ namespace MeterERP.Authorization
                         PersonInfo p_Info = new PersonInfo();
                         p_Info.PersonGuid = Convert.ToString(dt.Rows[i]["PersonGuid"]);
                         p_Info.Name = Convert.ToString(dt.Rows[i]["PersonName"]);
-                        p_Info.Password = Convert.ToString(dt.Rows[i]["Password"]);
+                        p_Info._password = Convert.ToString(dt.Rows[i]["Password"]);
                         p_Info.PostDescription = Convert.ToString(dt.Rows[i]["PostDescription"]);
                         p_Info.Sex = (Sex)Convert.ToInt32(dt.Rows[i]["Sex"]);
                         p_Info.MakeOld();
@@ -182,6 +186,43 @@ namespace MeterERP.Authorization
         {
             PersonInfo p_Info = new PersonInfo();
             return p_Info;
+        }
+
+        /// <summary>
+        /// 密码的加盐散列（PBKDF2）：16 字节随机盐与 18 字节散列的 Base64 以 ':' 相连，共 49 个字符，放得下 Password 列
+        /// </summary>
+        private static string HashPassword(string password)
+        {
+            byte[] salt = new byte[16];
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create()) rng.GetBytes(salt);
+            return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(DerivePassword(password, salt));
+        }
+
+        private static byte[] DerivePassword(string password, byte[] salt)
+        {
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password ?? string.Empty, salt, 10000))
+                return pbkdf2.GetBytes(18);
+        }
+
+        /// <summary>
+        /// 以保存的盐散列输入的密码，与保存的散列比较；不是散列的保存值不相符
+        /// </summary>
+        private static bool VerifyPassword(string password, string stored)
+        {
+            string[] parts = stored.Split(':');
+            if (parts.Length != 2) return false;
+            try
+            {
+                byte[] hash = DerivePassword(password, Convert.FromBase64String(parts[0]));
+                byte[] saved = Convert.FromBase64String(parts[1]);
+                int diff = hash.Length ^ saved.Length;
+                for (int i = 0; i < hash.Length && i < saved.Length; i++) diff |= hash[i] ^ saved[i];
+                return diff == 0;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public static bool operator ==(PersonInfo p1,PersonInfo p2)
