@@ -63,9 +63,10 @@ namespace MeterERP.Core.DB
         {
             get
             {
-                // Fixed location under Program Files. Serialization and Deserialize both read this
+                // Fixed location in the user's local application data, which a user without
+                // administrator rights can write. Serialization and Deserialize both read this
                 // path, so changing it leaves files written earlier unread.
-                return System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles) + "\\MeterERP\\Config\\DB.config";
+                return System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\MeterERP\\Config\\DB.config";
             }
         }
         #endregion
