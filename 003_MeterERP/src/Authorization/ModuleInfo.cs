@@ -80,6 +80,8 @@ namespace MeterERP.Authorization
                 // e.g. " 12" becomes "12". Other entries are dropped without notice.
                 if (int.TryParse(moduleInfoId, out parsedId)) ids.Add(parsedId.ToString());
             }
+            // An empty IN list is invalid SQL; with no id nothing can match.
+            if (ids.Count == 0) return new ModuleInfo[0];
 
             string selectText = string.Format("SELECT * "
                 + " FROM MeterERP_ModuleInfo where id in ({0})", string.Join(",", ids.ToArray()));
