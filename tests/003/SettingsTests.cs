@@ -79,6 +79,9 @@ namespace Tests
             Assert.Null(PressurePoint.Get(lrv, 1.6, PressureUnit.MPa, PointType.Calibrate));
             Assert.Contains(PressurePoint.Get(PointType.Calibrate), p => p.LRV == lrv);
             Assert.Contains(PressurePoint.Get(), p => p.LRV == lrv);
+            loaded.PressurePoints.Add("2.5");
+            Assert.True(loaded.Save());
+            Assert.Equal("2.5", PressurePoint.Get(lrv, 2.5, PressureUnit.bar, PointType.Calibrate).PressurePoints.Last());
 
             Assert.True(loaded.Delete());
             Assert.Null(PressurePoint.Get(lrv, 2.5, PressureUnit.bar, PointType.Calibrate));

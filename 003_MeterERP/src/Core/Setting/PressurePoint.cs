@@ -37,6 +37,10 @@ namespace MeterERP.Core.Setting
         /// value containing a comma comes back as several entries.
         /// </summary>
         List<string> _points = new List<string>();
+        /// <summary>
+        /// The Points text as last loaded or saved, so that IsDirty also sees edits to the list.
+        /// </summary>
+        string _savedPoints;
 
         /// <summary>
         /// The constructors are private, so instances come only from New or Get. Each starts as new
@@ -48,8 +52,8 @@ namespace MeterERP.Core.Setting
             MakeNew();
         }
         /// <summary>
-        /// The property setters below mark the point dirty; edits to PressurePoints do not, so
-        /// after editing the list call MakeDirty before Save.
+        /// The property setters below mark the point dirty; edits to PressurePoints count as dirty
+        /// through IsDirty.
         /// </summary>
         PressurePoint(double lrv, double urv, PressureUnit unit, PointType pointType)
         {
@@ -122,6 +126,17 @@ namespace MeterERP.Core.Setting
         public List<string> PressurePoints
         {
             get { return _points; }
+        }
+
+        public override bool IsDirty
+        {
+            get { return base.IsDirty || string.Join(",", _points.ToArray()) != _savedPoints; }
+        }
+
+        public override void MakeClean()
+        {
+            _savedPoints = string.Join(",", _points.ToArray());
+            base.MakeClean();
         }
 
         /// <summary>
