@@ -107,7 +107,8 @@ namespace Tests
             ProductionLineStateBase first = template.ToArray()[0];
             first.WorkStation = "工位1";
             first.XmlDocText = "<r a=\"1\"/>";
-            first.BeginTime = new DateTime(2024, 3, 5);
+            first.BeginTime = new DateTime(2024, 3, 5, 14, 30, 15);
+            first.EndTime = new DateTime(2024, 3, 5, 16, 45, 10);
             first.State = ProductionLineState.Complete;
             oven.AgingState = ProductionLineState.Complete;
             oven.AgingTotalHour = 12.5;
@@ -115,7 +116,8 @@ namespace Tests
             ProductionLineStateBase[] back = XMLDeserializer.Deserialize(XMLSerializer.SerializeToXML(template.ToArray()));
             Assert.Equal("工位1", back[0].WorkStation);
             Assert.Equal("<r a=\"1\"/>", back[0].XmlDocText);
-            Assert.Equal(new DateTime(2024, 3, 5), back[0].BeginTime);
+            Assert.Equal(new DateTime(2024, 3, 5, 14, 30, 15), back[0].BeginTime);
+            Assert.Equal(new DateTime(2024, 3, 5, 16, 45, 10), back[0].EndTime);
             Assert.Equal(ProductionLineState.Complete, back[0].State);
             MeterOvenAging ovenBack = (MeterOvenAging)back[1];
             Assert.Equal(12.5, ovenBack.AgingTotalHour);

@@ -224,9 +224,8 @@ namespace MeterERP.ProductionLine
         /// </summary>
         protected void BeginTimeToXMLAtt(XmlElement element)
         {
-            // Only the date is written, so the time of day is lost: a stage begun in the afternoon
-            // reads back as midnight of that day.
-            element.SetAttribute("BeginTime", BeginTime.ToString("yyyy-MM-dd"));
+            // Date and time of day to the second, which DateTime.Parse reads back.
+            element.SetAttribute("BeginTime", BeginTime.ToString("yyyy-MM-dd HH:mm:ss"));
         }
         /// <summary>
         /// 反序列化BeginTime信息
@@ -245,7 +244,7 @@ namespace MeterERP.ProductionLine
         /// </summary>
         protected void EndTimeToXMLAtt(XmlElement element)
         {
-            element.SetAttribute("EndTime", EndTime.ToString("yyyy-MM-dd"));
+            element.SetAttribute("EndTime", EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
         }
         /// <summary>
         /// 反序列化EndTime信息
