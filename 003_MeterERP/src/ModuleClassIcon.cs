@@ -25,7 +25,8 @@ namespace MeterERP
             set
             {
                 // The previous icon is disposed before the new one is stored, so callers must not
-                // keep using the old instance.
+                // keep using the old instance; the same icon again is kept as it is.
+                if (_image == value) return;
                 if (_image != null)
                 {
                     _image.Dispose();

@@ -137,9 +137,9 @@ namespace MeterERP
             }
             try
             {
-                // The double goes through its string form into decimal. A value outside decimal
-                // range throws here and ends up as 0.
-                decimal iData = Convert.ToDecimal(gValue.ToString());
+                // The double goes straight into decimal, so a small value such as 1E-05 converts
+                // too. A value outside decimal range throws here and ends up as 0.
+                decimal iData = Convert.ToDecimal(gValue);
                 iResult = (double)(iData * ToPA(gCurrentUnit.ToString()) * ToOther(gTargetUnit.ToString()));
             }
             catch

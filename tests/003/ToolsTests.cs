@@ -30,6 +30,7 @@ namespace Tests
             Assert.Equal(123.46, PressureConvert.Round(123.456, 5), 9);
             Assert.Equal("1.200", PressureConvert.RoundToString(1.2, 4));
             Assert.Equal(2, PressureConvert.GetDigit(-12.5, 10, 4));
+            Assert.Equal(0.01, PressureConvert.TransferUnit(0.00001, PressureUnit.MPa, PressureUnit.kPa), 9);
         }
 
         [Fact]
@@ -95,6 +96,8 @@ namespace Tests
             Assert.Equal(ProductionLineType.OvenAging, TaskTypeDescription.GetEnum(TaskTypeDescription.GetText(ProductionLineType.OvenAging)));
             Assert.Equal(ProductionLineType.EnteringWarehouse, TaskTypeDescription.GetEnum("?"));
             Assert.Equal("烘箱老化", ProductionLineTypeDescription.GetText(ProductionLineType.OvenAging));
+            Assert.Equal("零点满度测量", ProductionLineTypeDescription.GetText(ProductionLineType.MeasureZeroFull));
+            Assert.Equal("PRIRILIA温度老化", ProductionLineTypeDescription.GetText(ProductionLineType.PRIRILIATempAging));
             Assert.Equal("返修", NoteTypeDesc.GetNoteTypeDesc(NoteType.Repair));
         }
 
@@ -133,6 +136,19 @@ namespace Tests
                 panel.DrawToBitmap(bmp, new Rectangle(0, 0, 40, 40));
                 Assert.InRange(bmp.GetPixel(0, 20).R, 30, 40);
                 Assert.InRange(bmp.GetPixel(39, 20).R, 74, 84);
+            }
+            using (Panel panel = new Panel { Size = new Size(40, 40) })
+            using (DrawBlack black = new DrawBlack(panel, LinearGradientMode.ForwardDiagonal))
+            using (Bitmap bmp = new Bitmap(40, 40))
+            {
+                panel.DrawToBitmap(bmp, new Rectangle(0, 0, 40, 40));
+                Assert.InRange(bmp.GetPixel(0, 0).B, 245, 255);
+            }
+            using (ModuleClassIcon icon = new ModuleClassIcon())
+            {
+                icon.Image = new Icon(SystemIcons.Application, 32, 32);
+                icon.Image = icon.Image;
+                icon.Image.ToBitmap().Dispose();
             }
         }
 

@@ -75,9 +75,9 @@ namespace MeterERP.Core
                 case ProductionLineType.MiddleCalibrate: return "中间标定";
                 case ProductionLineType.LastlyCalibrate: return "最终标定";
                 case ProductionLineType.Measure: return "测量";
-                case ProductionLineType.MeasureZeroFull: return "最终标定";
+                case ProductionLineType.MeasureZeroFull: return "零点满度测量";
                 case ProductionLineType.OvenAging: return "烘箱老化";
-                case ProductionLineType.PRIRILIATempAging: return "最终标定";
+                case ProductionLineType.PRIRILIATempAging: return "PRIRILIA温度老化";
                 case ProductionLineType.ElectricalCalibration: return "电标定";
                 case ProductionLineType.BackupCalibrationData: return "备份标定数据";
                 case ProductionLineType.EnteringWarehouse: return "入库";

@@ -82,14 +82,14 @@ namespace MeterERP.Core.Drawing
                 gRec = new Rectangle(gRec.X, gRec.Y, gRec.Width + 1, gRec.Height + 1);
             }
 
-            // Only Horizontal and Vertical modes create a brush; any other mode leaves it null.
+            // Horizontal has its own colours; Vertical and the diagonal modes share the vertical ones.
             if (m_Mode == LinearGradientMode.Horizontal)
             {
                 m_Brush = new LinearGradientBrush(gRec, Color.FromArgb(  32, 134, 160  ), Color.FromArgb(  82, 159, 87  ), LinearGradientMode.Horizontal);
             }
-            else if (m_Mode == LinearGradientMode.Vertical)
+            else
             {
-                m_Brush = new LinearGradientBrush(gRec, Color.FromArgb(  49, 189, 253  ), Color.FromArgb(  231, 231, 231  ), LinearGradientMode.Vertical);
+                m_Brush = new LinearGradientBrush(gRec, Color.FromArgb(  49, 189, 253  ), Color.FromArgb(  231, 231, 231  ), m_Mode);
             }
         }
 
