@@ -927,10 +927,12 @@ namespace CalneVia.Windows.Drawing
             try
             {
                 BinaryFormatter binFormat = new BinaryFormatter();
-                Stream fstream = new FileStream(filename, FileMode.Open);
-                SerializeChart sc = (SerializeChart)binFormat.Deserialize(fstream);
-                fstream.Close();
-                fstream.Dispose();
+                binFormat.Binder = new SerializeChartBinder();
+                SerializeChart sc;
+                using (Stream fstream = new FileStream(filename, FileMode.Open))
+                {
+                    sc = (SerializeChart)binFormat.Deserialize(fstream);
+                }
                 sc.ToChart(this);
                 this.Refresh();
                 return true;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Runtime.Serialization;
 
 namespace CalneVia.Windows.Drawing
 {
@@ -244,5 +245,52 @@ namespace CalneVia.Windows.Drawing
 
         
         
+    }
+    /// <summary>
+    /// Lets a chart file name only the types a chart file holds: the snapshot and its lines, and the
+    /// framework types in them (colours, points, fonts, generic collections, primitives). Any other
+    /// type the file names is refused and never created.
+    /// </summary>
+    class SerializeChartBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName, false);
+            if (type == null || !IsChartType(type))
+            {
+                throw new SerializationException("Type not allowed in a chart file: " + typeName);
+            }
+            return type;
+        }
+
+        static bool IsChartType(Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsChartType(type.GetElementType());
+            }
+            if (type.IsGenericType)
+            {
+                // A dictionary also writes its comparer, GenericEqualityComparer<string>.
+                Type def = type.GetGenericTypeDefinition();
+                if (def != typeof(List<>) && def != typeof(Dictionary<,>) && def != typeof(KeyValuePair<,>)
+                    && def != EqualityComparer<string>.Default.GetType().GetGenericTypeDefinition())
+                {
+                    return false;
+                }
+                foreach (Type arg in type.GetGenericArguments())
+                {
+                    if (!IsChartType(arg))
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+            return type.IsPrimitive || type == typeof(string) || type == typeof(SerializeChart) || type == typeof(Line)
+                || type == typeof(CrossLineNS) || type == typeof(CrossLineWE) || type == typeof(LineMarkingStyle)
+                || type == typeof(Color) || type == typeof(PointF) || type == typeof(Point)
+                || type == typeof(Font) || type == typeof(FontStyle) || type == typeof(GraphicsUnit);
+        }
     }
 }

@@ -225,6 +225,8 @@ namespace Tests
             string file = Path.Combine(Path.GetTempPath(), "chart-test.cht");
             chart.AddLine("a", new[] { new PointF(1, 1), new PointF(2, 2) }, new Pen(Color.Green, 3));
             chart.AddCrossLineWE("we", 2f);
+            chart.AddCrossLineNS("ns", 1f);
+            chart.Lines["a"].MarkStyle = LineMarkingStyle.Circle;
             chart.XScale = 2.5;
             chart.YOriginValue = -4;
             chart.Palette.OriginLocation = new Point(200, 300);
@@ -241,7 +243,16 @@ namespace Tests
             Assert.Equal(Color.Green.ToArgb(), chart.Lines["a"].Pen.Color.ToArgb());
             Assert.Equal(3f, chart.Lines["a"].Pen.Width);
             Assert.Equal(new[] { 20f, 10f }, chart.Lines["we"].Pen.DashPattern);
+            Assert.True(chart.ContainLine("ns"));
+            Assert.Equal(LineMarkingStyle.Circle, chart.Lines["a"].MarkStyle);
             Assert.False(chart.LoadChart(file + ".missing"));
+
+            chart.Lines["a"].Tag = new Version(1, 2);
+            Assert.True(chart.SaveChart(file));
+            chart.DeleteLine("we");
+            Assert.False(chart.LoadChart(file), "a file naming a type that no chart holds is refused");
+            Assert.False(chart.ContainLine("we"));
+            File.Delete(file);
         }
 
         [Fact]
