@@ -700,7 +700,7 @@ namespace CalneVia.Windows.Drawing
                     points[i].X = -Margin;
                     points[i].Y = Height;
                 }
-                else if (points[i].X > 0 && points[i].Y < -Margin)
+                else if (points[i].X > 0 && points[i].X <= this.Width && points[i].Y < -Margin)
                 {
                     points[i].X = this.Width / 2;
                     points[i].Y = -Margin;

@@ -102,6 +102,16 @@ namespace Tests
         }
 
         [Fact]
+        public void OverstepPoints_GoToTheSpotOnTheMarginBeyondThem()
+        {
+            Palette p = new Palette();
+            PointF[] points = { new PointF(500, -2500), new PointF(1500, -2500) };
+            Call(p, "DisposeOverstepPoints", new object[] { points });
+            Assert.Equal(new PointF(500, -2000), points[0]);
+            Assert.Equal(new PointF(1000, -2000), points[1]);
+        }
+
+        [Fact]
         public void KeysAndMouse_Navigate()
         {
             Show();
