@@ -898,10 +898,10 @@ namespace CalneVia.Windows.Drawing
                     File.Delete(filename);
                 }
 
-                Stream fstream = new FileStream(filename, FileMode.OpenOrCreate);
-                binFormat.Serialize(fstream, sc);
-                fstream.Close();
-                fstream.Dispose();
+                using (Stream fstream = new FileStream(filename, FileMode.OpenOrCreate))
+                {
+                    binFormat.Serialize(fstream, sc);
+                }
                 return true;
             }
             catch
@@ -1028,10 +1028,11 @@ namespace CalneVia.Windows.Drawing
             {
 
                 BinaryFormatter binFormat = new BinaryFormatter();
-                Stream fstream = new FileStream(filename, FileMode.Open);
-                SerializeTheme st = (SerializeTheme)binFormat.Deserialize(fstream);
-                fstream.Close();
-                fstream.Dispose();
+                SerializeTheme st;
+                using (Stream fstream = new FileStream(filename, FileMode.Open))
+                {
+                    st = (SerializeTheme)binFormat.Deserialize(fstream);
+                }
                 if (st.IsSaveTheme)
                 {
                     this.IsSaveTheme = true;
@@ -1064,7 +1065,10 @@ namespace CalneVia.Windows.Drawing
                 tag = tag.ToLower();
                 if (tag == "cht")
                 {
-                    this.SaveChart(filename);
+                    if (!this.SaveChart(filename))
+                    {
+                        MessageBox.Show("保存数据文件出错！");
+                    }
                 }
                 else
                 {
@@ -1094,7 +1098,14 @@ namespace CalneVia.Windows.Drawing
                     this._Palette.Draw(g);
                     //绘制曲线
                     this._Palette.DrawLines(g, this._LineCollection);
-                    m_FacBitmap.Save(filename, format);
+                    try
+                    {
+                        m_FacBitmap.Save(filename, format);
+                    }
+                    catch
+                    {
+                        MessageBox.Show("保存图像文件出错！");
+                    }
                     m_FacBitmap.Dispose();
                     g.Dispose();
                     saveFD.Dispose();
@@ -1125,6 +1136,7 @@ namespace CalneVia.Windows.Drawing
             this._Palette.Draw(g);
             //绘制曲线
             this._Palette.DrawLines(g, this._LineCollection);
+            g.Dispose();
             return m_FacBitmap;
         }
 
