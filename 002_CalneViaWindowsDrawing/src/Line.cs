@@ -59,11 +59,16 @@ namespace CalneVia.Windows.Drawing
             }
         }
         /// <summary>
-        /// Pen is not serializable. After binary deserialization this field is null until a new Pen
-        /// is assigned.
+        /// Pen is not serializable. After binary deserialization the line gets a new Pen, as a new
+        /// line does, until its own Pen is assigned.
         /// </summary>
         [NonSerialized]
         private Pen _Pen = new Pen(LineColorBox.GetRandomColor(), 1f);
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
+            this._Pen = new Pen(LineColorBox.GetRandomColor(), 1f);
+        }
         virtual public Pen Pen
         {
             get

@@ -115,6 +115,10 @@ namespace CalneVia.Windows.Drawing
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                _Pen.Dispose();
+            }
 
             base.Dispose(disposing);
         }
