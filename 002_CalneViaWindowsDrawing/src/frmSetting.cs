@@ -74,8 +74,9 @@ namespace CalneVia.Windows.Drawing
                 this.numXOriginvalue.Value = (decimal) this._Chart.Palette.XOriginValue;
             }
             // Zoom is kept as a fraction and shown as a percent, e.g. 0.35 becomes 35. The track
-            // bar is built with range 0..99.
-            this.trackBar_x.Value = (int) (this._Chart.Palette.XZoomScale * 100d);
+            // bar is built with range 0..99. The product is rounded to 6 places before the cut, so
+            // 0.29 (28.999999999999996 as a product) gives 29, not 28.
+            this.trackBar_x.Value = (int) Math.Round(this._Chart.Palette.XZoomScale * 100d, 6);
             this.chkXCoordinateDirectionVertical.Checked = this._Chart.Palette.XCoordinateDirectionVertical;
             this.numYscale.Text = MyMath.Round45(this._Chart.Palette.YScaleValue, this._Chart.Palette.YDecimalPalces);
             this.numYOriginvalue.DecimalPlaces = this._Chart.Palette.YDecimalPalces;
@@ -85,16 +86,17 @@ namespace CalneVia.Windows.Drawing
             {
                 this.numYOriginvalue.Value = (decimal) this._Chart.Palette.YOriginValue;
             }
-            this.trackBar_y.Value = (int) (this._Chart.Palette.YZoomScale * 100d);
+            this.trackBar_y.Value = (int) Math.Round(this._Chart.Palette.YZoomScale * 100d, 6);
         }
 
-        private void UIToAxis()
+        private bool UIToAxis()
         {
-            // A zero or negative scale on either axis writes no axis settings at all. The caller
-            // goes on saving the palette regardless.
+            // A zero or negative scale on either axis writes no axis settings at all and returns
+            // false, so the caller saves nothing and keeps the dialog open.
             if ((this.numXscale.Value <= 0d) || (this.numYscale.Value <= 0d))
             {
                 MessageBox.Show("刻度值不能小于等零!");
+                return false;
             }
             else
             {
@@ -111,6 +113,7 @@ namespace CalneVia.Windows.Drawing
                 this._Chart.Palette.YOriginValue = (double) this.numYOriginvalue.Value;
                 this._Chart.Palette.YZoomScale = this.trackBar_y.Value / 100d;
             }
+            return true;
         }
 
         /// <summary>
@@ -149,9 +152,13 @@ namespace CalneVia.Windows.Drawing
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            // OK applies first and then closes, so it saves exactly what Apply would.
+            // OK applies first and closes only when Apply went through, so it saves exactly what
+            // Apply would.
             this.btnApply_Click(sender, e);
-            base.DialogResult = System.Windows.Forms.DialogResult.OK;
+            if (this._Applied)
+            {
+                base.DialogResult = System.Windows.Forms.DialogResult.OK;
+            }
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
@@ -334,11 +341,15 @@ namespace CalneVia.Windows.Drawing
 
         private void btnApply_Click(object sender, EventArgs e)
         {
+            this._Applied = false;
             try
             {
-                // Any exception in applying or saving is swallowed, so a failed save gives no
-                // message and the dialog stays usable.
-                this.UIToAxis();
+                // An exception in applying or saving is shown in a message box, and the dialog
+                // stays open.
+                if (!this.UIToAxis())
+                {
+                    return;
+                }
                 this._Chart.Palette.AxisPen.Width = this.lineAxis.PenWidth;
                 this._Chart.Palette.GirdLineVisible = this.chkShowGrid.Checked;
                 this._Chart.Palette.AxisPen.Color = this.corAxis.Color;
@@ -351,19 +362,24 @@ namespace CalneVia.Windows.Drawing
 
                 // The file name combines the parent form's full type name and the chart name, so
                 // each chart on each form gets its own theme file. A chart without a parent form
-                // throws here, and the catch below swallows it.
+                // throws here, and the catch below shows it.
                 string strThemFile = this._Chart.ParentForm.GetType().FullName + "." + this._Chart.Name + ".Theme";
-                _Chart.SavePaletteTheme(Application.StartupPath + "\\Theme\\" + strThemFile);
+                if (!_Chart.SavePaletteTheme(Application.StartupPath + "\\Theme\\" + strThemFile))
+                {
+                    MessageBox.Show("保存颜色主题出错!");
+                    return;
+                }
                 // The profile is written on every apply, whatever chkSaveTheme says; only
                 // IsSaveTheme records the check box.
                 this._Chart.SaveUserSetting(Application.StartupPath + "\\Theme\\Profile");
                 // Redraws the chart only after both files are written, so a failed save also skips
                 // the refresh.
                 this._Chart.RefreshPalette();
-
+                this._Applied = true;
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -1177,6 +1193,7 @@ namespace CalneVia.Windows.Drawing
 
         }
        private Chart _Chart = null;
+       private bool _Applied = false;
        private System.ComponentModel.IContainer components = null;
        private System.Windows.Forms.Button btnOk;
        private System.Windows.Forms.Button btnCancel;
