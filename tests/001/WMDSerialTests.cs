@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using Xunit;
 using ZigBeeDemo;
@@ -95,10 +96,11 @@ namespace Tests
         }
 
         [Fact]
-        public void SendCommand_OnAClosedPortReturnsNothing()
+        public void OnAClosedPort_NotOnline_AndSendCommandReturnsNothing()
         {
             using (WMDSerial closed = new WMDSerial())
             {
+                Assert.False((bool)typeof(WMDSerial).GetProperty("Online", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(closed));
                 Assert.Equal(string.Empty, closed.SendCommand("RFD:010", "\0", 3));
                 Assert.False(closed.FindCOM());
             }

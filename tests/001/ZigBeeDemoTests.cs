@@ -277,7 +277,7 @@ namespace Tests
         {
             string file = Path.Combine(dir, "lines.xls");
             Node node = new Node { Code = "SN001", RangeString = "0~1.6MPa", VersionInfo = new VersionInfo { Text = "V1.8" } };
-            new Excel().ExportExcel(file, new[] { "01/01/2024 10:00:00;1.25;MPa;22.5;5", "short;line", "01/01/2024 10:00:05;1.5;MPa;22.5;5;extra" }, ";", "℉", node, "Gauge A");
+            new Excel().ExportExcel(file, new[] { "01/01/2024 10:00:00;1.25;MPa;22.5;5", "short;line", "01/01/2024 10:00:05;1.5;MPa;22.5;5;extra", "01/01/2024 10:00:10;" + 1.0 / 3 + ";MPa;22.5;5" }, ";", "℉", node, "Gauge A");
             using (FileStream s = File.OpenRead(file))
             {
                 HSSFWorkbook book = new HSSFWorkbook(s);
@@ -289,6 +289,7 @@ namespace Tests
                 Assert.Null(data.GetRow(2));
                 Assert.Equal(1.5, data.GetRow(3).GetCell(1).NumericCellValue);
                 Assert.Null(data.GetRow(3).GetCell(5));
+                Assert.Equal(1.0 / 3, data.GetRow(4).GetCell(1).NumericCellValue, 14);
                 ISheet info = book.GetSheet("UUTInfo");
                 Assert.Equal(new[] { "Gauge A", "SN001", "0~1.6MPa", "V1.8" }, Enumerable.Range(1, 4).Select(i => info.GetRow(i).GetCell(1).StringCellValue));
             }

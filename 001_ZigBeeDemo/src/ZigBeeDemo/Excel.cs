@@ -403,9 +403,8 @@ namespace ZigBeeDemo
             // read as 0.
             if (double.TryParse(value, out temp))
             {
-                // When the count goes above 15, Math.Round throws ArgumentOutOfRangeException, for
-                // example for an 18-character value with no separator.
-                temp = Math.Round(temp, place);
+                // Math.Round takes at most 15 digits, so a longer count is held at 15.
+                temp = Math.Round(temp, Math.Min(place, 15));
             }
             return temp;
         }

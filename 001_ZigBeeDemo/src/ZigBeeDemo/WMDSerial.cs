@@ -77,7 +77,7 @@ namespace ZigBeeDemo
         {
             get
             {
-                return _wmdSerialPort.IsOpen;
+                return WMDSerialPort.IsOpen;
             }
         }
 
