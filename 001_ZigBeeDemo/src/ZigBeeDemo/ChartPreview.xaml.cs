@@ -238,8 +238,9 @@ namespace ZigBeeDemo
         {
             // Runs on its own thread so the per-segment Invoke and Sleep loop does not freeze the
             // window. The UI culture is copied from the profile so resource strings match the
-            // chosen language.
+            // chosen language. The save dialog needs a single-threaded apartment.
             Thread thread = new Thread(AsynExportCertificate);
+            thread.SetApartmentState(ApartmentState.STA);
             thread.CurrentUICulture = new CultureInfo(languageSelect);   //设置窗体语言
             thread.IsBackground = true;
             thread.Start();
@@ -263,7 +264,7 @@ namespace ZigBeeDemo
                     if (node != null)
                         currentFileName = node.UniqueAddress;
                 }
-                saveFileDialog.FileName = String.Format("{0}_{1}", currentFileName, DateTime.Now.ToString("yyyyMMddhhmmss"));//默认文件名称
+                saveFileDialog.FileName = String.Format("{0}_{1}", currentFileName, DateTime.Now.ToString("yyyyMMddHHmmss"));//默认文件名称
                 bool? result = saveFileDialog.ShowDialog();
                 if (!result.HasValue || !result.Value) return;
                 // The PDF path needs the Office components check. If it fails, the export stops
@@ -323,7 +324,7 @@ namespace ZigBeeDemo
                         {
                             excel.ExportExcel(workbook, shtName, lineChart.Points, temperatureUnit);
                         }
-
+                        snapShot.Dispose();
                     }
                     // The device details are added after all data sheets.
                     if (node != null)
@@ -358,7 +359,7 @@ namespace ZigBeeDemo
                     if (node != null)
                         currentFileName = node.UniqueAddress;
                 }
-                saveFileDialog.FileName = String.Format("{0}_{1}", currentFileName, DateTime.Now.ToString("yyyyMMddhhmmss"));//默认文件名称
+                saveFileDialog.FileName = String.Format("{0}_{1}", currentFileName, DateTime.Now.ToString("yyyyMMddHHmmss"));//默认文件名称
                 bool? result = saveFileDialog.ShowDialog();
                 if (!result.HasValue || !result.Value) return;
                 if (Path.GetExtension(saveFileDialog.FileName).Equals(".csv"))
@@ -391,6 +392,7 @@ namespace ZigBeeDemo
                     {
                         excel.ExportExcel(workbook, shtName, lineChart.Points, temperatureUnit);
                     }
+                    snapShot.Dispose();
                     if (node != null)
                         excel.ExportExcel(workbook, node, currentFileName);
                     ExcelToPDF.WriteToExcelOrPDF(workbook, saveFileDialog.FileName);

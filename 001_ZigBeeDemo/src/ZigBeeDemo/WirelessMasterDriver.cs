@@ -307,11 +307,12 @@ namespace ZigBeeDemo
             p.StartInfo.RedirectStandardOutput = true;
             p.Start();
             // "exit" must follow the command, or cmd.exe would keep waiting for input and
-            // WaitForExit would not return.
+            // WaitForExit would not return. The output is read before waiting, so a long output
+            // can't fill the pipe and block the child.
             p.StandardInput.WriteLine(command);
             p.StandardInput.WriteLine("exit");
-            p.WaitForExit();
             string result = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
             p.Close();
             return result;
         }
