@@ -104,16 +104,19 @@ namespace EBDemo
         }
         public static readonly DependencyProperty TemperatureProperty = DependencyProperty.Register("Temperature", typeof(double), typeof(ucSlave), new PropertyMetadata(double.NaN, TemperaturePropertyChanged));
         /// <summary>
-        /// currentTemperature and currentTemperatureUnit are static, so every tile shares them: the
-        /// last tile to update sets the value that any tile's unit change re-displays.
+        /// Each tile keeps its own last temperature and unit, which its unit change re-displays.
         /// </summary>
-        private static double currentTemperature = double.NaN;
-        private static string currentTemperatureUnit = "℃";
+        private double currentTemperature = double.NaN;
+        private string currentTemperatureUnit = "℃";
+        /// <summary>
+        /// The unit that the last downloaded temperatures were converted to.
+        /// </summary>
+        private string logTemperatureUnit = "℃";
         private static void TemperaturePropertyChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             ucSlave custom = (ucSlave)sender;
             double value = (double)e.NewValue;
-            currentTemperature = value;
+            custom.currentTemperature = value;
             // NaN means no reading yet and is shown as "--.-".
             if (double.IsNaN(value)) custom.tbTemperature.Text = "--.-";
             else
@@ -349,19 +352,19 @@ namespace EBDemo
                     case 1://.csv
                         // The header names the temperature unit chosen at the time of download,
                         // which the values were already converted to.
-                        string header = string.Format("Datetime{0}Pressure{0}Unit{0}Temperature({1}){0}Interval(s)\r\n", currentInfoListSeparator, currentTemperatureUnit);
+                        string header = string.Format("Datetime{0}Pressure{0}Unit{0}Temperature({1}){0}Interval(s)\r\n", currentInfoListSeparator, logTemperatureUnit);
                         File.WriteAllText(dialog.FileName, header + string.Join("\r\n", raw.ToArray()), Encoding.UTF8);
                         break;
                     case 2://.xls
                         Excel excel = new Excel();
-                        excel.ExportExcel(dialog.FileName, raw.ToArray(), currentInfoListSeparator, currentTemperatureUnit, node, name);
+                        excel.ExportExcel(dialog.FileName, raw.ToArray(), currentInfoListSeparator, logTemperatureUnit, node, name);
                         break;
                     case 3://.pdf
                         Excel excel2 = new Excel();
                         // PDF goes through a temporary .xls next to the target file, which is
                         // deleted after conversion.
                         string path = System.IO.Path.ChangeExtension(dialog.FileName, "xls");
-                        excel2.ExportExcel(path, raw.ToArray(), currentInfoListSeparator, currentTemperatureUnit, node, name);
+                        excel2.ExportExcel(path, raw.ToArray(), currentInfoListSeparator, logTemperatureUnit, node, name);
 						ExcelToPDF.XLSConvertToPDF(path, dialog.FileName);
                         //延时
                         Thread.Sleep(100);
@@ -388,7 +391,7 @@ namespace EBDemo
                 PressureData pressureData = new PressureData(item.DateTime, float.Parse(item.Pressure), item.Unit, float.Parse(item.Temperature), item.Interval, item.OriTValue);
                 pointList.Add(pressureData);
             }
-            ChartPreview chartPreview = new ChartPreview(pointList, currentTemperatureUnit, (this.DataContext as Node), this.ItemsDevideInfo);
+            ChartPreview chartPreview = new ChartPreview(pointList, logTemperatureUnit, (this.DataContext as Node), this.ItemsDevideInfo);
             chartPreview.ShowDialog();
         }
         private void btnSetup_Click(object sender, RoutedEventArgs e)
@@ -466,8 +469,15 @@ namespace EBDemo
                 // The progress handler is attached only for the download, then detached before the
                 // range is read.
                 _device.DataReceiveEvent += _device_DataReceiveEvent;
-                List<ZigBeeDemo.Data.DataItem> items = Export((IModule)module);
-                _device.DataReceiveEvent -= _device_DataReceiveEvent;
+                List<ZigBeeDemo.Data.DataItem> items;
+                try
+                {
+                    items = Export((IModule)module);
+                }
+                finally
+                {
+                    _device.DataReceiveEvent -= _device_DataReceiveEvent;
+                }
                 PressureRange range = _device.ReadRange((IModule)module);
                 // Export returns null on every failure path, after it has already put the reason
                 // in tbReading; ok=false keeps that message on screen.
@@ -481,11 +491,14 @@ namespace EBDemo
                     DateTime lastTime = gather[0].DateTime;
                     int totalInterval = 0;
                     double temperature = 0;
+                    logTemperatureUnit = currentTemperatureUnit;
+                    // Segment indexes of an earlier download are dropped.
+                    ItemsDevideInfo.Clear();
                     for (int i = 0; i < gather.Length; i++)
                     {
                         // Temperatures are converted into the unit chosen in the combo box at the
                         // time of download, so the chart and exports match the column header.
-                        switch (currentTemperatureUnit)
+                        switch (logTemperatureUnit)
                         {
                             case "℃":
                                 break;
@@ -523,8 +536,6 @@ namespace EBDemo
                         }
                         else
                         {
-                            // ItemsDevideInfo is never cleared, so the indexes pile up across
-                            // repeated downloads.
                             ItemsDevideInfo.Add(i);
                             lastTime = gather[i].DateTime;
                             totalInterval = 0;
@@ -540,7 +551,7 @@ namespace EBDemo
                     }
                     //用一个入口打开显示
                     ThreadStart threadStart = new ThreadStart(() => {
-                        var row = new ChartPreview(pointList, currentTemperatureUnit, this.DataContext as Node, this.ItemsDevideInfo);
+                        var row = new ChartPreview(pointList, logTemperatureUnit, this.DataContext as Node, this.ItemsDevideInfo);
                         row.ShowDialog();
                     });
                     // The chart window must be made on the UI thread; Invoke blocks this worker
@@ -579,13 +590,15 @@ namespace EBDemo
             //上传的数据是常
             List<byte> lhd = new List<byte>();
             //将测试数据导入进来
-            StreamReader sr = new StreamReader(filename, System.Text.Encoding.Default);
-            string values;
-            while ((values = sr.ReadLine()) != null)
+            using (StreamReader sr = new StreamReader(filename, System.Text.Encoding.Default))
             {
-                // Each line is one decimal byte value. ISO-8859-1 turns them into chars
-                // one-to-one, the same way the device reply is decoded.
-                lhd.Add(byte.Parse(values.Trim()));
+                string values;
+                while ((values = sr.ReadLine()) != null)
+                {
+                    // Each line is one decimal byte value. ISO-8859-1 turns them into chars
+                    // one-to-one, the same way the device reply is decoded.
+                    lhd.Add(byte.Parse(values.Trim()));
+                }
             }
             return Encoding.GetEncoding("iso-8859-1").GetString(lhd.ToArray());
 #endregion            
@@ -630,7 +643,8 @@ namespace EBDemo
                         tbReading.Text = ZigBeeDemo.Properties.Resources.Message_Export_StopLogFailed;
                     }));
                 }
-                else
+                // Once logging is stopped, the finally below restarts it on every way out.
+                else try
                 {
                     string[] info = _device.GetLogDataCount(module);
                     // The count reply must have exactly three fields: data step, package count and
@@ -806,10 +820,9 @@ namespace EBDemo
                                                     string aa = _device.GetLogDataByPackageNumber(module, sb.ToString(), packages.Count + liststr.Count, packageCount);
                                                     string bb = aa.Replace(module.MAC + ":", "┋");
                                                     liststr.AddRange(bb.Split('┋').ToList<string>());
-                                                    // RemoveAt inside a forward loop skips the item
-                                                    // after each removal, so two empty pieces in a row
-                                                    // leave one of them in the list.
-                                                    for (int j = 0; j < liststr.Count; j++)
+                                                    // Empty pieces are removed from the end backwards,
+                                                    // so none is skipped.
+                                                    for (int j = liststr.Count - 1; j >= 0; j--)
                                                     {
                                                         if (string.IsNullOrEmpty(liststr[j]))
                                                         {
@@ -824,7 +837,7 @@ namespace EBDemo
                                                     string aa = _device.GetLogDataByPackageNumber(module, sb.ToString(), packages.Count + liststr.Count, packageCount);
                                                     string bb = aa.Replace(module.MAC + ":", "┋");
                                                     liststr.AddRange(bb.Split('┋').ToList<string>());
-                                                    for (int j = 0; j < liststr.Count; j++)
+                                                    for (int j = liststr.Count - 1; j >= 0; j--)
                                                     {
                                                         if (string.IsNullOrEmpty(liststr[j]))
                                                         {
@@ -1015,15 +1028,6 @@ namespace EBDemo
                                         Package package = packages[i];
                                         Array.Copy(package.Data, 0, ByteData, (i - 1) * 80, package.Data.Length);
                                     }
-
-                                    //原来正在记录时，重新开启记录
-                                    if (IsStartLogging)
-                                    {
-                                        if (!_device.SetLogStatus(module, 1))
-                                        {
-                                            ErrorLog.Exception(new Exception(string.Format("Fail to restart logging : {0}", DateTime.Now)));
-                                        }
-                                    }
                                     List<ZigBeeDemo.Data.DataItem> items = new List<ZigBeeDemo.Data.DataItem>();
 
                                     byte[] last = null;
@@ -1032,11 +1036,13 @@ namespace EBDemo
                                     // Records come as a 12-byte header (4-byte marker plus 8-byte
                                     // time stamp) or as 7-byte readings. Each reading is joined to
                                     // the latest time stamp to make one DataItem.
-                                    for (int i = 0; i < ByteData.Length && i + 7 < ByteData.Length; )
+                                    for (int i = 0; i < ByteData.Length && i + 7 <= ByteData.Length; )
                                     {
                                         if (ByteData[i] == 235 && ByteData[i + 1] == 165 && ByteData[i + 2] == 165 && ByteData[i + 3] == 167)
                                         {
-
+                                            // A header cut off by the end of the data has no
+                                            // readings after it.
+                                            if (i + 12 > ByteData.Length) break;
                                             last = new byte[8];//日期格式
                                             Array.Copy(ByteData, i + 4, last, 0, last.Length);
                                             // Bytes from index 2 on are BCD. For example, 0x59
@@ -1084,10 +1090,27 @@ namespace EBDemo
                                     while (items.Count > dataCount && items.Count > 0) items.RemoveAt(items.Count - 1);
                                     return items;
                                 }
-                                catch (Exception)
+                                catch (Exception ex)
                                 {
+                                    ErrorLog.Exception(ex);
+                                    this.Dispatcher.Invoke(
+                                    new ThreadStart(() =>
+                                    {
+                                        tbReading.Text = ex.Message;
+                                    }));
                                 }
                             }
+                        }
+                    }
+                }
+                finally
+                {
+                    //原来正在记录时，重新开启记录
+                    if (IsStartLogging)
+                    {
+                        if (!_device.SetLogStatus(module, 1))
+                        {
+                            ErrorLog.Exception(new Exception(string.Format("Fail to restart logging : {0}", DateTime.Now)));
                         }
                     }
                 }
