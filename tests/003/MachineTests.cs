@@ -62,5 +62,43 @@ namespace Tests
             string message;
             Assert.False(PRIRILIAMachineOnlineInfo.New(null).IsFull(out message));
         }
+
+        [Fact]
+        public void Calibrator_GetAndRefreshBringBackTheStoredStateAndTimes()
+        {
+            PRIRILIAMachineOnlineInfo calibrator = PRIRILIAMachineOnlineInfo.New("<StateDetailInfo><TotalWorkHour>1.00</TotalWorkHour></StateDetailInfo>");
+            calibrator.MachineCode = DatabaseFixture.Unique("P");
+            calibrator.OnlineState = OnlineState.Online;
+            Assert.True(calibrator.Save());
+            string onlineTime = calibrator.OnlineTime.ToString();
+
+            PRIRILIAMachineOnlineInfo loaded = PRIRILIAMachineOnlineInfo.Get(calibrator.MachineCode);
+            Assert.Equal(OnlineState.Online, loaded.OnlineState);
+            Assert.Equal(onlineTime, loaded.OnlineTime.ToString());
+
+            calibrator.OnlineState = OnlineState.Offline;
+            Assert.True(calibrator.Refresh());
+            Assert.Equal(OnlineState.Online, calibrator.OnlineState);
+            Assert.Equal(onlineTime, calibrator.OnlineTime.ToString());
+            Assert.Equal("1.00", calibrator.TotalWorkHour);
+            Assert.False(calibrator.IsDirty);
+        }
+
+        [Fact]
+        public void SavingOneType_LeavesTheOtherTypesRecordOfTheSameCode()
+        {
+            string code = DatabaseFixture.Unique("C");
+            OvenMachineOnlineInfo oven = OvenMachineOnlineInfo.New();
+            oven.MachineCode = code;
+            Assert.True(oven.Save());
+            PRIRILIAMachineOnlineInfo calibrator = PRIRILIAMachineOnlineInfo.New("<StateDetailInfo><TotalWorkHour>1.00</TotalWorkHour></StateDetailInfo>");
+            calibrator.MachineCode = code;
+            Assert.True(calibrator.Save());
+
+            calibrator.TotalWorkHour = "2.00";
+            Assert.True(calibrator.Save());
+            Assert.Equal("2.00", PRIRILIAMachineOnlineInfo.Get(code).TotalWorkHour);
+            Assert.Equal("0", OvenMachineOnlineInfo.Get(code).TotalWorkHour);
+        }
     }
 }

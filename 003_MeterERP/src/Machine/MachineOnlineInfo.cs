@@ -282,7 +282,7 @@ namespace MeterERP.Machine
             {
                 string sql = string.Format(
 
-                    "SELECT * FROM MeterERP_MachineOnline where MachineCode ='{0}' ", EscapeSql(MachineCode));
+                    "SELECT * FROM MeterERP_MachineOnline where MachineType = '{0}' and MachineCode ='{1}' ", MachineType.ToString(), EscapeSql(MachineCode));
 
                 try
                 {

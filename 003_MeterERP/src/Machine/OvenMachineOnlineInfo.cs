@@ -167,7 +167,7 @@ namespace MeterERP.Machine
             }
             else if (this.IsDirty)
             {
-                sql = string.Format("SELECT * FROM MeterERP_MachineOnline where MachineCode ='{0}' ", QuoteSqlText(MachineCode));
+                sql = string.Format("SELECT * FROM MeterERP_MachineOnline where MachineType = '{0}' and MachineCode ='{1}' ", MachineType.ToString(), QuoteSqlText(MachineCode));
 
                 try
                 {
