@@ -34,7 +34,9 @@ namespace Tests
             return batch;
         }
         protected override Batch[] OnGetBatches() { return _batches.ToArray(); }
-        public override Module[] GetModules(Batch batch) { return batch.GetModulus(); }
+        /// <summary>Runs where the serial transfer reads a batch's modules, e.g. to take the database down mid-run.</summary>
+        public static System.Action Transferring;
+        public override Module[] GetModules(Batch batch) { if (Transferring != null) Transferring(); return batch.GetModulus(); }
     }
 
     public class OrderBatch : Batch

@@ -152,6 +152,34 @@ namespace Tests
             Assert.Empty(Serials(order));
         }
 
+        [Fact]
+        public void UpdateOrderSNRelation_WhenMarkingTheOrderFails_KeepsItsSerialRowsForTheRetry()
+        {
+            string order = DatabaseFixture.Unique("MO"), material = NewMaterial();
+            AddLine(order, material, 1, 0);
+            ProductionOrder line = Find(order, material);
+            Batch batch = AssemblyEntryFactory.Instance.GetProductionOrderCreater(line).CreateBatchFromBench(line);
+            batch.NewModule("M1");
+            Assert.True(line.Save(batch.BatchCode));
+
+            string server = SQLDB.DBConnectInfo.Server;
+            OrderClass.Transferring = () => SQLDB.DBConnectInfo.Server = "127.0.0.1,1";
+            try
+            {
+                ProductionOrder.UpdateOrderSNRelation();
+            }
+            finally
+            {
+                OrderClass.Transferring = null;
+                SQLDB.DBConnectInfo.Server = server;
+            }
+
+            // The retry marks the order as written: its serial rows must be there.
+            Assert.True(ProductionOrder.SaveFailedProductionOrders());
+            ProductionOrder.UpdateOrderSNRelation();
+            Assert.Equal(new[] { "M1" }, Serials(order));
+        }
+
         static string NewMaterial()
         {
             return DatabaseFixture.Unique(OrderClass.Material);

@@ -681,20 +681,18 @@ namespace MeterERP.UFIDA
                     // transaction.
                     if (c == count)
                     {
-                        bool success = true;
+                        // The serial rows are committed before any order is marked as written, so
+                        // a failed commit leaves every order unmarked. An order whose save fails
+                        // stays in the retry list (SaveFailedProductionOrders), and until then the
+                        // next run replaces its rows again.
+                        transaction.Commit();
                         foreach (var tempData in datas)
                         {
                             // Set before Save so the stored row marks the order as written, which
                             // keeps it out of the next run.
                             tempData.Key.IsCreate = true;
-                            if (!tempData.Key.Save(tempData.Key._batchName))
-                                success = false;
+                            tempData.Key.Save(tempData.Key._batchName);
                         }
-
-                        if (success)
-                            transaction.Commit();
-                        else
-                            transaction.Rollback();
                     }
                     #endregion
                 }
