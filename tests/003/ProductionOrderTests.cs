@@ -136,6 +136,7 @@ namespace Tests
             AddLine(order, material, 2, 0);
             Erp("insert into InventoryForSN (cInvCode, cmocode, XLH) values (@p0, @p1, 'OLD')", material, order);
             Erp("insert into InventoryForSN (cInvCode, cmocode, XLH) values (@p0, @p1, 'KEEP')", material, other);
+            Erp("insert into InventoryForSN (cInvCode, cmocode, XLH) values (@p0, @p1, 'KEEP')", NewMaterial(), order);
             ProductionOrder line = Find(order, material);
             Batch batch = AssemblyEntryFactory.Instance.GetProductionOrderCreater(line).CreateBatchFromBench(line);
             batch.NewModule("M1");
@@ -143,7 +144,7 @@ namespace Tests
             Assert.True(line.Save(batch.BatchCode));
 
             ProductionOrder.UpdateOrderSNRelation();
-            Assert.Equal(new[] { "M1", "M2" }, Serials(order));
+            Assert.Equal(new[] { "KEEP", "M1", "M2" }, Serials(order));
             Assert.Equal(new[] { "KEEP" }, Serials(other));
 
             // Once written, the order is not written again.

@@ -615,8 +615,9 @@ namespace MeterERP.UFIDA
                     continue;
                 }
                 datas.Add(temp, modules);
-                // codes holds order numbers; the delete below removes their earlier serial rows.
-                codes.Add(temp.Order);               
+                // codes holds one order-and-material condition a pair; the delete below removes
+                // their earlier serial rows and leaves the order's other materials alone.
+                codes.Add(string.Format("(cmocode = '{0}' and cInvCode = '{1}')", EscapeSql(temp.Order), EscapeSql(temp.Code)));
                
             }
 
@@ -634,7 +635,7 @@ namespace MeterERP.UFIDA
                     // 事物处理开始
 
                     #region 先删除原来的所有内容
-                    string sql = string.Format("delete  from InventoryForSN where cmocode in ('{0}')", string.Join("','", codes.Select(c => EscapeSql(c)).ToArray()));
+                    string sql = "delete  from InventoryForSN where " + string.Join(" or ", codes.ToArray());
                     SqlCommand sqlcmd = new SqlCommand(sql, conn);
                     sqlcmd.Transaction = transaction;
                     sqlcmd.ExecuteNonQuery();
