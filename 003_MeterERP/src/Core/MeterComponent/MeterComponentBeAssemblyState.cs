@@ -486,10 +486,10 @@ namespace MeterERP.Core.MeterComponent
                             {
                                 DataRow dataRow = dataTable.NewRow();
                                 dataTable.Rows.Add(dataRow);
-                                // A new row's OrderID is the table's row count, which includes
-                                // rows marked deleted. This places added parts after the existing
-                                // ones.
-                                dataRow["OrderID"] = dataTable.Rows.Count;
+                                // A new row's OrderID follows the highest one kept (deleted rows
+                                // do not count). This places added parts after the existing ones.
+                                object maxOrderID = dataTable.Compute("MAX(OrderID)", null);
+                                dataRow["OrderID"] = (maxOrderID == DBNull.Value ? 0 : Convert.ToInt32(maxOrderID)) + 1;
                                 dataRow["MeterType"] = this.MeterType.ToString();
                                 dataRow["ComponentType"] = _stateList[i].ElementName;
                                 dataRow["ComponentByName"] = _stateList[i].ElementByname;
