@@ -122,7 +122,7 @@ namespace Tests
             Assert.Same(doc.DocumentElement, section.Node);
 
             doc.DocumentElement.SetAttribute("type", "Tests.NoSuchType, Tests");
-            Assert.Null(new ConfigurationHander().Create(null, null, doc.DocumentElement));
+            Assert.Throws<System.Configuration.ConfigurationErrorsException>(() => new ConfigurationHander().Create(null, null, doc.DocumentElement));
         }
     }
 

@@ -19,16 +19,16 @@ namespace MeterERP.AppConfiguration
             try
             {
                 //获得类型
-                System.Type type = System.Type.GetType(section.Attributes["type"].Value, false, false);
+                System.Type type = System.Type.GetType(section.Attributes["type"].Value, true, false);
                 //让系统通过传入的ＸＭＬ节点创建类型对象
                 return System.Activator.CreateInstance(type, section);
 
             }
-            catch
+            catch (Exception ex)
             {
                 // Any failure, such as a missing attribute, an unknown type or no matching
-                // constructor, yields null instead of an exception.
-                return null;
+                // constructor, is reported with its cause instead of reading as no section.
+                throw new ConfigurationErrorsException(ex.Message, ex, section);
             }
         }
     }
