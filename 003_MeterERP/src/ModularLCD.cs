@@ -116,7 +116,8 @@ namespace MeterERP
         // Override GetHashCode
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Hashes Name, the only field that equality compares.
+            return this.Name == null ? 0 : this.Name.GetHashCode();
         }
 
         // Override ToString

@@ -13,6 +13,8 @@ namespace MeterERP.Core
 		const string TRAMSFER_RANGE_TXT = "迁移量程";
 		const string OTHER_TXT = "其他";
 		const string DELETE_TXT = "删除";
+		const string BE_ASSEMBLY_TXT = "组装";
+		const string SELF_CHECK_TXT = "自检";
 
 		public static string GetNoteTypeDesc(NoteType type)
 		{
@@ -32,6 +34,10 @@ namespace MeterERP.Core
 					return TROUBLE_TXT;
 				case NoteType.Delete:
 					return DELETE_TXT;
+				case NoteType.BeAssembly:
+					return BE_ASSEMBLY_TXT;
+				case NoteType.SelfCheck:
+					return SELF_CHECK_TXT;
 				default:
 					// An unknown enum value gets an empty string rather than an exception.
 					return string.Empty;

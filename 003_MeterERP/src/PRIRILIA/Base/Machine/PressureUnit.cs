@@ -184,7 +184,8 @@ namespace PRIRILIA.Base.Machine
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Hashes Value, the only field that equality compares.
+			return this.Value.GetHashCode();
 		}
 
 		/// <summary>

@@ -87,8 +87,9 @@ namespace PRIRILIA.Base.Machine
         {
             // Rounded to two places for display: 100 s reads as 1.67 min.
             get { return Math.Round(this.PoiseSecond / 60D, 2); }
-            // Truncates toward zero, so setting 1.67 min stores 100 s, not 100.2.
-            set { PoiseSecond = (int)(value * 60); }
+            // Rounds to the nearest second, so setting 1.67 min stores 100 s, not 100.2, and 0.83
+            // min stores 50 s, as read.
+            set { PoiseSecond = (int)Math.Round(value * 60); }
         }
 
         /// <summary>
