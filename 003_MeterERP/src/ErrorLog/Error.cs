@@ -63,9 +63,11 @@ namespace MeterERP.ErrorLog
                 // needs administrator rights, and a failure here is swallowed.
                 if (EventLog.SourceExists(sourceName) == false)
                     EventLog.CreateEventSource(sourceName, sourceName);
-                EventLog el = new EventLog();
-                el.Source = sourceName;
-                el.WriteEntry(msg);
+                using (EventLog el = new EventLog())
+                {
+                    el.Source = sourceName;
+                    el.WriteEntry(msg);
+                }
             }
             catch (Exception) { }
         }

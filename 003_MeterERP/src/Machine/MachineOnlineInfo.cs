@@ -184,10 +184,11 @@ namespace MeterERP.Machine
             }
             catch (Exception ex)
             {
-                // Errors are logged and swallowed, so a save still goes on without the XML state.
+                // Errors are logged and passed on, so the save fails rather than report success
+                // without the XML state.
                 MeterERP.ErrorLog.Error.Save(ex.Message, ex.StackTrace);
 
-                return null;
+                throw;
             }
         }
 

@@ -166,7 +166,7 @@ namespace MeterERP.UFIDA
                             // The configured value is a format string; {0} and {1} receive the
                             // user and password.
                             string dbServer = string.Format(idbServer, "DB_USER", "DB_PASSWORD");
-                            _sqlConnectionStringBuilder = new SqlConnectionStringBuilder(dbServer);
+                            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(dbServer);
 
                             // 得到之前使用的数据库名
                             CalneVia.IO.KeyValuePair cacheDBName = CalneVia.IO.Cache.Instance.Get(CACHE_DBName_KEY);
@@ -174,7 +174,10 @@ namespace MeterERP.UFIDA
                             // the configuration, so the chosen account set is kept across
                             // restarts.
                             if (cacheDBName.Value != null)
-                                _sqlConnectionStringBuilder.InitialCatalog = cacheDBName.Value.ToString();
+                                builder.InitialCatalog = cacheDBName.Value.ToString();
+                            // Published only once complete, so another thread never sees it
+                            // before the cached name is set.
+                            _sqlConnectionStringBuilder = builder;
                         }
                     }
                 }
