@@ -136,6 +136,7 @@ namespace Tests
             AddLine(order, material, 2, 0);
             Erp("insert into InventoryForSN (cInvCode, cmocode, XLH) values (@p0, @p1, 'OLD')", material, order);
             Erp("insert into InventoryForSN (cInvCode, cmocode, XLH) values (@p0, @p1, 'KEEP')", material, other);
+            Erp("insert into InventoryForSN (cInvCode, cmocode, XLH) values (@p0, @p1, 'KEEP')", NewMaterial(), order);
             ProductionOrder line = Find(order, material);
             Batch batch = AssemblyEntryFactory.Instance.GetProductionOrderCreater(line).CreateBatchFromBench(line);
             batch.NewModule("M1");
@@ -143,13 +144,41 @@ namespace Tests
             Assert.True(line.Save(batch.BatchCode));
 
             ProductionOrder.UpdateOrderSNRelation();
-            Assert.Equal(new[] { "M1", "M2" }, Serials(order));
+            Assert.Equal(new[] { "KEEP", "M1", "M2" }, Serials(order));
             Assert.Equal(new[] { "KEEP" }, Serials(other));
 
             // Once written, the order is not written again.
             Erp("delete from InventoryForSN where cmocode = @p0", order);
             ProductionOrder.UpdateOrderSNRelation();
             Assert.Empty(Serials(order));
+        }
+
+        [Fact]
+        public void UpdateOrderSNRelation_WhenMarkingTheOrderFails_KeepsItsSerialRowsForTheRetry()
+        {
+            string order = DatabaseFixture.Unique("MO"), material = NewMaterial();
+            AddLine(order, material, 1, 0);
+            ProductionOrder line = Find(order, material);
+            Batch batch = AssemblyEntryFactory.Instance.GetProductionOrderCreater(line).CreateBatchFromBench(line);
+            batch.NewModule("M1");
+            Assert.True(line.Save(batch.BatchCode));
+
+            string server = SQLDB.DBConnectInfo.Server;
+            OrderClass.Transferring = () => SQLDB.DBConnectInfo.Server = "127.0.0.1,1";
+            try
+            {
+                ProductionOrder.UpdateOrderSNRelation();
+            }
+            finally
+            {
+                OrderClass.Transferring = null;
+                SQLDB.DBConnectInfo.Server = server;
+            }
+
+            // The retry marks the order as written: its serial rows must be there.
+            Assert.True(ProductionOrder.SaveFailedProductionOrders());
+            ProductionOrder.UpdateOrderSNRelation();
+            Assert.Equal(new[] { "M1" }, Serials(order));
         }
 
         static string NewMaterial()

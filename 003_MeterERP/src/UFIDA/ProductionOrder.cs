@@ -166,7 +166,7 @@ namespace MeterERP.UFIDA
                             // The configured value is a format string; {0} and {1} receive the
                             // user and password.
                             string dbServer = string.Format(idbServer, "DB_USER", "DB_PASSWORD");
-                            _sqlConnectionStringBuilder = new SqlConnectionStringBuilder(dbServer);
+                            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(dbServer);
 
                             // 得到之前使用的数据库名
                             CalneVia.IO.KeyValuePair cacheDBName = CalneVia.IO.Cache.Instance.Get(CACHE_DBName_KEY);
@@ -174,7 +174,10 @@ namespace MeterERP.UFIDA
                             // the configuration, so the chosen account set is kept across
                             // restarts.
                             if (cacheDBName.Value != null)
-                                _sqlConnectionStringBuilder.InitialCatalog = cacheDBName.Value.ToString();
+                                builder.InitialCatalog = cacheDBName.Value.ToString();
+                            // Published only once complete, so another thread never sees it
+                            // before the cached name is set.
+                            _sqlConnectionStringBuilder = builder;
                         }
                     }
                 }
@@ -615,8 +618,9 @@ namespace MeterERP.UFIDA
                     continue;
                 }
                 datas.Add(temp, modules);
-                // codes holds order numbers; the delete below removes their earlier serial rows.
-                codes.Add(temp.Order);               
+                // codes holds one order-and-material condition a pair; the delete below removes
+                // their earlier serial rows and leaves the order's other materials alone.
+                codes.Add(string.Format("(cmocode = '{0}' and cInvCode = '{1}')", EscapeSql(temp.Order), EscapeSql(temp.Code)));
                
             }
 
@@ -634,7 +638,7 @@ namespace MeterERP.UFIDA
                     // 事物处理开始
 
                     #region 先删除原来的所有内容
-                    string sql = string.Format("delete  from InventoryForSN where cmocode in ('{0}')", string.Join("','", codes.Select(c => EscapeSql(c)).ToArray()));
+                    string sql = "delete  from InventoryForSN where " + string.Join(" or ", codes.ToArray());
                     SqlCommand sqlcmd = new SqlCommand(sql, conn);
                     sqlcmd.Transaction = transaction;
                     sqlcmd.ExecuteNonQuery();
@@ -681,20 +685,18 @@ namespace MeterERP.UFIDA
                     // transaction.
                     if (c == count)
                     {
-                        bool success = true;
+                        // The serial rows are committed before any order is marked as written, so
+                        // a failed commit leaves every order unmarked. An order whose save fails
+                        // stays in the retry list (SaveFailedProductionOrders), and until then the
+                        // next run replaces its rows again.
+                        transaction.Commit();
                         foreach (var tempData in datas)
                         {
                             // Set before Save so the stored row marks the order as written, which
                             // keeps it out of the next run.
                             tempData.Key.IsCreate = true;
-                            if (!tempData.Key.Save(tempData.Key._batchName))
-                                success = false;
+                            tempData.Key.Save(tempData.Key._batchName);
                         }
-
-                        if (success)
-                            transaction.Commit();
-                        else
-                            transaction.Rollback();
                     }
                     #endregion
                 }
