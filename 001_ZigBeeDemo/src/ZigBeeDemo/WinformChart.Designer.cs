@@ -194,7 +194,7 @@ namespace ZigBeeDemo
             this.ShowInTaskbar = false;
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             this.Load += new System.EventHandler(this.WinformChart_Load);
-            this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.WinformChart_KeyDown);
+            this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.WinformChart_KeyPress);
             this.ScanGroupbox.ResumeLayout(false);
             this.ScanGroupbox.PerformLayout();
             this.panel1.ResumeLayout(false);

@@ -72,7 +72,7 @@ namespace ZigBeeDemo
         /// <summary>
         /// 绘图结束后刷新图表
         /// </summary>
-        private void addPoint()
+        private void RefreshChart()
         {
             this.Invoke(new ThreadStart(() =>
             {
@@ -123,9 +123,9 @@ namespace ZigBeeDemo
                 float width = float.Parse(iProfile.CreateInstance().GetValue("LineProperty", "LineWidth"));
                 string MarkStyle = iProfile.CreateInstance().GetValue("LineProperty", "LineMark");
                 // Each flag is true only for the exact text "True".
-                bool Visible = (iProfile.CreateInstance().GetValue("LineProperty", "ShowLine") == "True") ? true : false;
-                bool ShowName = (iProfile.CreateInstance().GetValue("LineProperty", "ShowName") == "True") ? true : false;
-                bool ShowPointCoordinate = (iProfile.CreateInstance().GetValue("LineProperty", "ShowCoordinates") == "True") ? true : false;
+                bool Visible = iProfile.CreateInstance().GetValue("LineProperty", "ShowLine") == "True";
+                bool ShowName = iProfile.CreateInstance().GetValue("LineProperty", "ShowName") == "True";
+                bool ShowPointCoordinate = iProfile.CreateInstance().GetValue("LineProperty", "ShowCoordinates") == "True";
                 chart.Lines["PressureLine"].Pen.Color = color;
                 chart.Lines["PressureLine"].Pen.Width = width;
                 switch (MarkStyle)
@@ -192,7 +192,7 @@ namespace ZigBeeDemo
                 }
                 this.Invoke(threadStart);
             }
-            addPoint();
+            RefreshChart();
         }
 
         private void WinformChart_Load(object sender, EventArgs e)
@@ -203,11 +203,11 @@ namespace ZigBeeDemo
             this.cbTime.DataSource = lineDataList;
         }
 
-        private void WinformChart_KeyDown(object sender, KeyPressEventArgs e)
+        private void WinformChart_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Char 27 is Esc. KeyPreview lets the form see the key even while a child control has
+            // KeyPreview lets the form see the key even while a child control has
             // focus.
-            if (e.KeyChar == 27)
+            if (e.KeyChar == (char)Keys.Escape)
             {
                 this.Close();
             }
