@@ -227,7 +227,7 @@ namespace ZigBeeDemo
                 // The picture is anchored from column 5, row 5 to column 12, row 23, beside the
                 // data columns.
                 HSSFClientAnchor rectangle = new HSSFClientAnchor(0, 0, 260, 175, 5, 5, 12, 23);
-                HSSFPicture pict = (HSSFPicture)patriarch.CreatePicture(rectangle, pictureIdx);
+                patriarch.CreatePicture(rectangle, pictureIdx);
             }
         }
 
@@ -396,8 +396,8 @@ namespace ZigBeeDemo
         {
             // Decimals are counted after the current culture's separator; with no separator,
             // IndexOf returns -1 and the count is length + 1.
-            string chartp = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            int place = value.Length - value.IndexOf(chartp);
+            string decimalSeparator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            int place = value.Length - value.IndexOf(decimalSeparator);
             double temp = 0;
             // Parses with the current culture, so text written under other regional settings may
             // read as 0.

@@ -128,7 +128,6 @@ namespace ZigBeeDemo
             string result = SendCommand(command, "\0", 3);
             ErrorLog.Exception(new Exception("Reading Wireless Master Type and Version (RFD:900) : " + result));
 
-            string type = string.Empty;
             // Returns the first reply line containing "WMD", with any trailing '\r' kept, or "" if
             // there is none.
             string[] lines = result.Split('\n');
@@ -139,7 +138,7 @@ namespace ZigBeeDemo
                     return line;
                 }
             }
-            return type;
+            return string.Empty;
         }
 
         public bool UpdateMaster()

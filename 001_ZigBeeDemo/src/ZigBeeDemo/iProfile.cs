@@ -81,7 +81,7 @@ string defVal, Byte[] retVal, int size, string filePath);
             // Values longer than 255 characters come back cut short; a missing key or file gives
             // an empty string.
             StringBuilder temp = new StringBuilder(256);
-            int i = GetPrivateProfileString(Section, Key, "", temp, 256, filePath);
+            GetPrivateProfileString(Section, Key, "", temp, 256, filePath);
             return temp.ToString();
         }
 
@@ -92,14 +92,14 @@ string defVal, Byte[] retVal, int size, string filePath);
         /// <returns></returns>
         public static List<string> GetSectionsList(string filePath)
         {
-            char[] bytTemp = new char[1] { '\0' };
+            char[] separator = new char[1] { '\0' };
             ASCIIEncoding asc = new ASCIIEncoding();
             // A null section lists all section names, each ending in a null, inside a 256-byte
             // buffer.
-            byte[] tmp = GetBytesValue(null, null, filePath);
+            byte[] buffer = GetBytesValue(null, null, filePath);
             // The trailing nulls of the buffer leave empty entries in this list, and unlike the
             // key list they are not removed.
-            return asc.GetString(tmp).Split(bytTemp).ToList();
+            return asc.GetString(buffer).Split(separator).ToList();
         }
 
 
@@ -112,10 +112,10 @@ string defVal, Byte[] retVal, int size, string filePath);
         /// <returns></returns>
         public static List<string> GetKeysList(string section, string filePath)
         {
-            char[] bytTemp = new char[1] { '\0' };
+            char[] separator = new char[1] { '\0' };
             ASCIIEncoding asc = new ASCIIEncoding();
-            byte[] tmp = GetBytesValue(section, null, filePath);
-            var value = asc.GetString(tmp).Split(bytTemp).ToList();
+            byte[] buffer = GetBytesValue(section, null, filePath);
+            var value = asc.GetString(buffer).Split(separator).ToList();
             // Drops the empty entries from the null terminators and the unused part of the buffer.
             value.RemoveAll(key => string.IsNullOrEmpty(key));
             return value;
@@ -133,7 +133,7 @@ string defVal, Byte[] retVal, int size, string filePath);
             // Names are read as ASCII bytes, so non-ASCII names come back garbled, and lists over
             // 256 bytes are cut off.
             Byte[] Buffer = new Byte[256];
-            int i = GetPrivateProfileString(section, key, "", Buffer, 256, filePath);
+            GetPrivateProfileString(section, key, "", Buffer, 256, filePath);
 
             return Buffer;
         }
