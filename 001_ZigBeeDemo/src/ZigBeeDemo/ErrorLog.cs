@@ -82,10 +82,10 @@ namespace ZigBeeDemo
             if (!Directory.Exists(dic))
                 Directory.CreateDirectory(dic);
             DirectoryInfo dirInfo = new DirectoryInfo(dic);
-            FileInfo[] exes = dirInfo.GetFiles("*.log");
-            if (exes.Length == 0)
+            FileInfo[] logFiles = dirInfo.GetFiles("*.log");
+            if (logFiles.Length == 0)
                 return;
-            foreach (FileInfo file in exes)
+            foreach (FileInfo file in logFiles)
             {
                 string simpleName = Path.GetFileNameWithoutExtension(file.FullName);
                 // Strips the prefix so that "Error_2020-01-31" leaves a date string; files whose
@@ -155,9 +155,9 @@ namespace ZigBeeDemo
                 {
                     try
                     {
-                        var ve = GlobalParameters.AssemblyVersion;
+                        var version = GlobalParameters.AssemblyVersion;
                         // Logs the program version as an error entry so it ends up in the zip.
-                        Exception e = new Exception(string.Format("V{0}.{1}.{2}", ve.Major, ve.Minor, ve.Build));
+                        Exception e = new Exception(string.Format("V{0}.{1}.{2}", version.Major, version.Minor, version.Build));
                         ErrorLog.Exception(e);
                         ZipHelper zipHelper = new ZipHelper();
                         zipHelper.Compress(sd.FileName, "680", GlobalParameters.ErrorLogDirectoryPath);

@@ -43,9 +43,9 @@ namespace ZigBeeDemo
                 StringBuilder usbInfo = new StringBuilder();
                 foreach (ManagementObject usb in usbs)
                 {
-                    var antecedent = usb["Dependent"] as string;
+                    var dependent = usb["Dependent"] as string;
                     // Keeps the part after the first '=' of the WMI reference path.
-                    var serial = antecedent.Split('=')[1];
+                    var serial = dependent.Split('=')[1];
                     usbInfo.AppendLine(serial);
                 }
                 ErrorLog.Exception(new Exception(usbInfo.ToString()));
@@ -206,12 +206,12 @@ namespace ZigBeeDemo
             }
             textBoxMessage.Text += Resources.InstallDriver_InstallFailed;
             OperatingSystem os = System.Environment.OSVersion;
-            PlatformID pid = os.Platform;
-            int l1 = os.Version.Major;
-            int l2 = os.Version.Minor;
+            PlatformID platform = os.Platform;
+            int major = os.Version.Major;
+            int minor = os.Version.Minor;
             // Windows NT 6.2 is Windows 8. There the user is offered the PDF with steps for
             // installing the driver with signature enforcement disabled.
-            if (pid == PlatformID.Win32NT && l1 == 6 && l2 == 2)
+            if (platform == PlatformID.Win32NT && major == 6 && minor == 2)
             {
                 if (MessageBox.Show(Resources.InstallDriver_DisableDriverSignature, Resources.Info, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
                 {
@@ -253,13 +253,13 @@ namespace ZigBeeDemo
             ObjectQuery oq = new ObjectQuery("select AddressWidth from Win32_Processor");
             ManagementObjectSearcher search = new ManagementObjectSearcher(scope, oq);
             ManagementObjectCollection collection = search.Get();
-            string iWidth = null;
+            string addressWidth = null;
             foreach (ManagementObject mo in collection)
             {
                 // With several processors, the last one reported wins.
-                iWidth = mo["AddressWidth"].ToString();
+                addressWidth = mo["AddressWidth"].ToString();
             }
-            return iWidth;
+            return addressWidth;
         }
 
         private static string GetDeviceHardwareID()
@@ -271,7 +271,7 @@ namespace ZigBeeDemo
 
         private static List<string> MulGetHardwareInfo(HardwareEnum hardType, string propKey)
         {
-            List<string> strs = new List<string>();
+            List<string> values = new List<string>();
             // The enum member's name is used directly as the WMI class name in the query.
             var searcher = new ManagementObjectSearcher("select * from " + hardType);
             var hardInfos = searcher.Get();
@@ -279,11 +279,11 @@ namespace ZigBeeDemo
             {
                 if (hardInfo.Properties[propKey] != null)
                 {
-                    strs.Add(hardInfo.Properties[propKey].Value.ToString());
+                    values.Add(hardInfo.Properties[propKey].Value.ToString());
                 }
             }
 
-            return strs;
+            return values;
         }
 
         public enum HardwareEnum
