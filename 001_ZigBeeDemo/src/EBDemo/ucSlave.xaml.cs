@@ -173,8 +173,8 @@ namespace EBDemo
             Node node = this.DataContext as Node;
             if (node != null)
             {
-                string pro = GlobalParameters.ProfileFilePath;
-                string name = iProfile.GetValue("GaugeName", node.UniqueAddress, pro);
+                string profilePath = GlobalParameters.ProfileFilePath;
+                string name = iProfile.GetValue("GaugeName", node.UniqueAddress, profilePath);
                 runGaugeName.Text = string.IsNullOrEmpty(name) ? node.UniqueAddress : name;
             }
         }
@@ -271,11 +271,11 @@ namespace EBDemo
                 // Refresh rate can be set only on firmware 1.7 or later.
                 if ((node.VersionInfo.Major > 1) || ((node.VersionInfo.Major == 1) && (node.VersionInfo.Minor >= 7)))
                 {
-                    RefreshRate rr = new RefreshRate(node, _device);
-                    rr.ShowDialog();
+                    RefreshRate refreshRateDialog = new RefreshRate(node, _device);
+                    refreshRateDialog.ShowDialog();
                     // The mode is read back from the dialog's label after it closes, so it is
                     // updated even when the dialog is cancelled.
-                    node.RefreshRateMode = rr.lblCurrentRefreshRateMode.Content.ToString();
+                    node.RefreshRateMode = refreshRateDialog.lblCurrentRefreshRateMode.Content.ToString();
                 }
                 else
                 {
@@ -410,16 +410,16 @@ namespace EBDemo
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
             Node node = (this.DataContext as Node);
-            string pro = GlobalParameters.ProfileFilePath;
-            string name = iProfile.GetValue("GaugeName", node.UniqueAddress, pro);
-            GaugeName gn = new GaugeName(name);
-            bool? result = gn.ShowDialog();
+            string profilePath = GlobalParameters.ProfileFilePath;
+            string name = iProfile.GetValue("GaugeName", node.UniqueAddress, profilePath);
+            GaugeName gaugeNameDialog = new GaugeName(name);
+            bool? result = gaugeNameDialog.ShowDialog();
             if (result == true)
             {
                 // The name is saved under the gauge's address, so it stays across sessions; an
                 // empty name falls back to the address on the next load.
-                iProfile.SetValue("GaugeName", node.UniqueAddress, gn.txtGaugeName.Text, pro);
-                this.runGaugeName.Text = gn.txtGaugeName.Text;
+                iProfile.SetValue("GaugeName", node.UniqueAddress, gaugeNameDialog.txtGaugeName.Text, profilePath);
+                this.runGaugeName.Text = gaugeNameDialog.txtGaugeName.Text;
             }
         }
         private void cbTemperatureUnit_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -588,7 +588,7 @@ namespace EBDemo
         {
 #region 20190111  上传异常数据的问题
             //上传的数据是常
-            List<byte> lhd = new List<byte>();
+            List<byte> bytes = new List<byte>();
             //将测试数据导入进来
             using (StreamReader sr = new StreamReader(filename, System.Text.Encoding.Default))
             {
@@ -597,10 +597,10 @@ namespace EBDemo
                 {
                     // Each line is one decimal byte value. ISO-8859-1 turns them into chars
                     // one-to-one, the same way the device reply is decoded.
-                    lhd.Add(byte.Parse(values.Trim()));
+                    bytes.Add(byte.Parse(values.Trim()));
                 }
             }
-            return Encoding.GetEncoding("iso-8859-1").GetString(lhd.ToArray());
+            return Encoding.GetEncoding("iso-8859-1").GetString(bytes.ToArray());
 #endregion            
         }
         private List<ZigBeeDemo.Data.DataItem> Export(IModule module)
@@ -751,12 +751,12 @@ namespace EBDemo
                                         try
                                         {
                                             Marshal.Copy(buffer, 0, DataPtr, buffer.Length);
-                                            ZigBeeDemo.Data.Package data1 = (ZigBeeDemo.Data.Package)Marshal.PtrToStructure(DataPtr, typeof(ZigBeeDemo.Data.Package));
+                                            ZigBeeDemo.Data.Package dataPackage = (ZigBeeDemo.Data.Package)Marshal.PtrToStructure(DataPtr, typeof(ZigBeeDemo.Data.Package));
                                             // The first copy of a package number wins; a repeat
                                             // with the same number is ignored.
-                                            if (!packages.ContainsKey((int)data1.PackageNum))
+                                            if (!packages.ContainsKey((int)dataPackage.PackageNum))
                                             {
-                                                packages.Add((int)data1.PackageNum, data1);
+                                                packages.Add((int)dataPackage.PackageNum, dataPackage);
                                             }
                                         }
                                         finally
@@ -817,9 +817,9 @@ namespace EBDemo
                                                 // four-digit numbers go in each request.
                                                 if (sb.Length + (":" + requestIndexs[i].ToString()).Length > 47)
                                                 {
-                                                    string aa = _device.GetLogDataByPackageNumber(module, sb.ToString(), packages.Count + liststr.Count, packageCount);
-                                                    string bb = aa.Replace(module.MAC + ":", "┋");
-                                                    liststr.AddRange(bb.Split('┋').ToList<string>());
+                                                    string reply = _device.GetLogDataByPackageNumber(module, sb.ToString(), packages.Count + liststr.Count, packageCount);
+                                                    string separated = reply.Replace(module.MAC + ":", "┋");
+                                                    liststr.AddRange(separated.Split('┋').ToList<string>());
                                                     // Empty pieces are removed from the end backwards,
                                                     // so none is skipped.
                                                     for (int j = liststr.Count - 1; j >= 0; j--)
@@ -834,9 +834,9 @@ namespace EBDemo
                                                 sb.Append(":" + requestIndexs[i].ToString());
                                                 if (i == requestIndexs.Count - 1)
                                                 {
-                                                    string aa = _device.GetLogDataByPackageNumber(module, sb.ToString(), packages.Count + liststr.Count, packageCount);
-                                                    string bb = aa.Replace(module.MAC + ":", "┋");
-                                                    liststr.AddRange(bb.Split('┋').ToList<string>());
+                                                    string reply = _device.GetLogDataByPackageNumber(module, sb.ToString(), packages.Count + liststr.Count, packageCount);
+                                                    string separated = reply.Replace(module.MAC + ":", "┋");
+                                                    liststr.AddRange(separated.Split('┋').ToList<string>());
                                                     for (int j = liststr.Count - 1; j >= 0; j--)
                                                     {
                                                         if (string.IsNullOrEmpty(liststr[j]))
@@ -848,21 +848,21 @@ namespace EBDemo
                                             }
                                             for (int i = 0; i < liststr.Count; i++)
                                             {
-                                                byte[] array = Encoding.GetEncoding("iso-8859-1").GetBytes(liststr[i]);
+                                                byte[] pieceBytes = Encoding.GetEncoding("iso-8859-1").GetBytes(liststr[i]);
                                                 // A piece that isn't 123 bytes is dropped, unless
                                                 // the profile switch IsEnterIgnoringState is "1";
                                                 // then a short piece is zero-padded to 123 and a
                                                 // longer one is kept as it is.
-                                                if (array.Length != 123)
+                                                if (pieceBytes.Length != 123)
                                                 {
                                                     if (IsEnterTolerenceState)
                                                     {
                                                         //不足的数据后面补零
-                                                        if (array.Length < 123)
+                                                        if (pieceBytes.Length < 123)
                                                         {
-                                                            byte[] arraySpace = new byte[123];
-                                                            array.CopyTo(arraySpace, 0);
-                                                            array = arraySpace;
+                                                            byte[] padded = new byte[123];
+                                                            pieceBytes.CopyTo(padded, 0);
+                                                            pieceBytes = padded;
                                                         }
                                                     }
                                                     else
@@ -871,13 +871,13 @@ namespace EBDemo
                                                     }
                                                 }
                                                 byte[] buffer = new byte[80 + 2];
-                                                if (array.Length > 80 + 2)
+                                                if (pieceBytes.Length > 80 + 2)
                                                 {
-                                                    Array.Copy(array, buffer, buffer.Length);
+                                                    Array.Copy(pieceBytes, buffer, buffer.Length);
                                                 }
                                                 else
                                                 {
-                                                    Array.Copy(array, buffer, array.Length);
+                                                    Array.Copy(pieceBytes, buffer, pieceBytes.Length);
                                                 }
                                                 try
                                                 {
@@ -885,10 +885,10 @@ namespace EBDemo
                                                     try
                                                     {
                                                         Marshal.Copy(buffer, 0, DataPtr, buffer.Length);
-                                                        ZigBeeDemo.Data.Package data1 = (ZigBeeDemo.Data.Package)Marshal.PtrToStructure(DataPtr, typeof(ZigBeeDemo.Data.Package));
-                                                        if (!packages.ContainsKey((int)data1.PackageNum))
+                                                        ZigBeeDemo.Data.Package dataPackage = (ZigBeeDemo.Data.Package)Marshal.PtrToStructure(DataPtr, typeof(ZigBeeDemo.Data.Package));
+                                                        if (!packages.ContainsKey((int)dataPackage.PackageNum))
                                                         {
-                                                            packages.Add((int)data1.PackageNum, data1);
+                                                            packages.Add((int)dataPackage.PackageNum, dataPackage);
                                                         }
                                                     }
                                                     finally
@@ -953,17 +953,17 @@ namespace EBDemo
                                                 data = _device.GetLogDataByPackageNumber(module, string.Format(":{0}", noDataIndexs[i]), packages.Count, packageCount);
                                                 head = string.Format("{0}:{1}:F:OFSSP:{2}", module.MAC, module.Address, noDataIndexs[i]);
                                                 content = data.Replace(head, string.Empty).Replace(module.MAC + ":", string.Empty);
-                                                byte[] array = Encoding.GetEncoding("iso-8859-1").GetBytes(content);
-                                                if (array.Length != 123)
+                                                byte[] pieceBytes = Encoding.GetEncoding("iso-8859-1").GetBytes(content);
+                                                if (pieceBytes.Length != 123)
                                                 {
                                                     if (IsEnterTolerenceState)
                                                     {
                                                         //不足的数据后面补零
-                                                        if (array.Length < 123)
+                                                        if (pieceBytes.Length < 123)
                                                         {
-                                                            byte[] arraySpace = new byte[123];
-                                                            array.CopyTo(arraySpace, 0);
-                                                            array = arraySpace;
+                                                            byte[] padded = new byte[123];
+                                                            pieceBytes.CopyTo(padded, 0);
+                                                            pieceBytes = padded;
                                                         }
                                                     }
                                                     else
@@ -977,17 +977,17 @@ namespace EBDemo
                                                 byte[] buffer = new byte[80 + 2];
                                                 // The array is 123 bytes here or was zero-padded to
                                                 // it, so copying 82 bytes from it can't overrun.
-                                                Array.Copy(array, buffer, buffer.Length);
+                                                Array.Copy(pieceBytes, buffer, buffer.Length);
                                                 try
                                                 {
                                                     IntPtr DataPtr = Marshal.AllocHGlobal(currentMemoryBlockSize);
                                                     try
                                                     {
                                                         Marshal.Copy(buffer, 0, DataPtr, buffer.Length);
-                                                        ZigBeeDemo.Data.Package data1 = (ZigBeeDemo.Data.Package)Marshal.PtrToStructure(DataPtr, typeof(ZigBeeDemo.Data.Package));
-                                                        if (!packages.ContainsKey((int)data1.PackageNum))
+                                                        ZigBeeDemo.Data.Package dataPackage = (ZigBeeDemo.Data.Package)Marshal.PtrToStructure(DataPtr, typeof(ZigBeeDemo.Data.Package));
+                                                        if (!packages.ContainsKey((int)dataPackage.PackageNum))
                                                         {
-                                                            packages.Add((int)data1.PackageNum, data1);//重复的Key不能添加
+                                                            packages.Add((int)dataPackage.PackageNum, dataPackage);//重复的Key不能添加
                                                             // break ends the retries for this package once a new
                                                             // package number is stored; a duplicate number goes
                                                             // on to try again.
