@@ -2,19 +2,14 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using CalneVia.Windows.Drawing;
-using CalneVia.Windows.Drawing;
 using CalneVia.Windows.Drawing.Properties;
 
 namespace CalneVia.Windows.Drawing
 {
-    // CalneVia.Windows.Drawing.frmSetting
     internal class frmSetting  : Form		
     {
-        // CalneVia.Windows.Drawing.frmSetting
        public frmSetting(Chart chart)
         {
-            this._Chart = null;
-            this.components = null;
             this._Chart = chart;
             this.InitializeComponent();
             this.LoadLang(chart.Language);
@@ -69,7 +64,7 @@ namespace CalneVia.Windows.Drawing
             // The bounds equal the decimal range (about ±7.92e28). The cast to decimal throws
             // OverflowException outside it, so such an origin leaves the control at its previous
             // value. NaN fails both comparisons and is skipped too.
-            if ((this._Chart.Palette.XOriginValue > -7.922816251426434e+28) && (this._Chart.Palette.XOriginValue < 7.922816251426434e+28))
+            if ((this._Chart.Palette.XOriginValue > (double)decimal.MinValue) && (this._Chart.Palette.XOriginValue < (double)decimal.MaxValue))
             {
                 this.numXOriginvalue.Value = (decimal) this._Chart.Palette.XOriginValue;
             }
@@ -82,7 +77,7 @@ namespace CalneVia.Windows.Drawing
             this.numYOriginvalue.DecimalPlaces = this._Chart.Palette.YDecimalPalces;
             // Same decimal-range guard as the X origin; an out-of-range or NaN Y origin leaves the
             // control unchanged.
-            if ((this._Chart.Palette.YOriginValue > -7.922816251426434e+28) && (this._Chart.Palette.YOriginValue < 7.922816251426434e+28))
+            if ((this._Chart.Palette.YOriginValue > (double)decimal.MinValue) && (this._Chart.Palette.YOriginValue < (double)decimal.MaxValue))
             {
                 this.numYOriginvalue.Value = (decimal) this._Chart.Palette.YOriginValue;
             }
