@@ -276,10 +276,10 @@ namespace CalneVia.Windows.Drawing
         }
         private void txtShortKeys_KeyDown(object sender, KeyEventArgs e)//键盘快捷键
         {
-            switch ((int)e.KeyCode)
+            switch (e.KeyCode)
             {
                 #region left
-                case 37:
+                case Keys.Left:
                     if (e.Shift)
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X - _Palette.GridCellWidth, _Palette.OriginLocation.Y);
@@ -300,7 +300,7 @@ namespace CalneVia.Windows.Drawing
                     break;
                 #endregion
                 #region up
-                case 38:
+                case Keys.Up:
                     if (e.Shift)
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X, _Palette.OriginLocation.Y - _Palette.GridCellHeight);
@@ -321,7 +321,7 @@ namespace CalneVia.Windows.Drawing
                     break;
                 #endregion
                 #region right
-                case 39:
+                case Keys.Right:
                     if (e.Shift)
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X + _Palette.GridCellWidth, _Palette.OriginLocation.Y);
@@ -342,7 +342,7 @@ namespace CalneVia.Windows.Drawing
                     break;
                 #endregion
                 #region down
-                case 40:
+                case Keys.Down:
                     if (e.Shift)
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X, _Palette.OriginLocation.Y + _Palette.GridCellHeight);
@@ -363,81 +363,81 @@ namespace CalneVia.Windows.Drawing
                     break;
                 #endregion
                 #region space
-                case 32://space
+                case Keys.Space://space
                     chartShortButton_Click("reset");
                     break;
                 #endregion
                 #region F1:show/hide
-                case 112:
+                case Keys.F1:
                     chartShortButton_Click("switch");
                     break;
                 #endregion
                 #region F2:save chart
-                case 113://F2保存图表
+                case Keys.F2://F2保存图表
                     chartShortButton_Click("save");
                     break;
                 #endregion
                 #region F3 Import
-                case 114://import
+                case Keys.F3://import
                     chartShortButton_Click("import");
                     break;
                 #endregion
                 #region F4 window
-                case 115://window
+                case Keys.F4://window
                     chartShortButton_Click("window");
                     break;
                 #endregion
                 #region F5 Config
-                case 116:///F5配置项
+                case Keys.F5:///F5配置项
                     chartShortButton_Click("config");
                     break;
                 #endregion
                 #region +
-                case 187:// +
+                case Keys.Oemplus:// +
                     chartShortButton_Click("zoomin");
                     break;
                 #endregion
                 #region F6
-                case 117:
+                case Keys.F6:
                     break;
                 #endregion
                 #region -
-                case 189:
+                case Keys.OemMinus:
                     chartShortButton_Click("zoomout");
                     break;
                 #endregion
                 #region F9 fitALL
-                case 120://F9 
+                case Keys.F9://F9 
                     break;
                 #endregion
                 #region pgup
-                case 33:
+                case Keys.PageUp:
                     break;
                 #endregion
                 #region pgdown
-                case 34:
+                case Keys.PageDown:
                     break;
                 #endregion
                 #region end
 
-                case 35:
+                case Keys.End:
                     break;
                 #endregion
                 #region home
 
-                case 36:
+                case Keys.Home:
                     break;
                 #endregion
                 #region F7
-                case 118:
+                case Keys.F7:
                     break;
                 #endregion
                 #region F8
-                case 119:
+                case Keys.F8:
                     break;
                 #endregion
                 #region '<'
-                case 188:
+                case Keys.Oemcomma:
                     break;
                 #endregion
                 default:
@@ -547,7 +547,7 @@ namespace CalneVia.Windows.Drawing
         private void SetMapPosition(int keyValue)
         {
             List<int> listKeyValue = new List<int>();
-            listKeyValue.AddRange(new int[] { 37, 38, 39, 40 });
+            listKeyValue.AddRange(new int[] { (int)Keys.Left, (int)Keys.Up, (int)Keys.Right, (int)Keys.Down });
             if (listKeyValue.Contains(keyValue))
             {
                 SetNormalState();
