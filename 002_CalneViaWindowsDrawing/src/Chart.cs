@@ -223,9 +223,9 @@ namespace CalneVia.Windows.Drawing
 
             if (e.Button == MouseButtons.Left)
             {
-                int dX = _OnMouseDownPaletteOriginPoint.X + (e.X - _MouseMovePoint.X);
-                int dY = _OnMouseDownPaletteOriginPoint.Y + (e.Y - _MouseMovePoint.Y);
-                _Palette.OriginLocation = new Point(dX, dY);//移动绘图面板
+                int originX = _OnMouseDownPaletteOriginPoint.X + (e.X - _MouseMovePoint.X);
+                int originY = _OnMouseDownPaletteOriginPoint.Y + (e.Y - _MouseMovePoint.Y);
+                _Palette.OriginLocation = new Point(originX, originY);//移动绘图面板
 
                 #region  update mini-map's position
                 if (MapEnabled)
@@ -464,11 +464,10 @@ namespace CalneVia.Windows.Drawing
         #region 上部工具条响应事件
         private void toolBtn_Ctrl_Click(object sender, EventArgs e)
         {
-            object sTag = (sender as ToolStripItem).Tag;
-            if (sTag != null)
+            object tag = (sender as ToolStripItem).Tag;
+            if (tag != null)
             {
-                string ssTag = sTag.ToString().Trim().ToLower();
-                chartShortButton_Click(ssTag);
+                chartShortButton_Click(tag.ToString().Trim().ToLower());
             }
 
         }
@@ -499,13 +498,13 @@ namespace CalneVia.Windows.Drawing
                     ofD.Filter = "Charting Data(*.Cht)|*.Cht";
                     if (ofD.ShowDialog() == DialogResult.OK)
                     {
-                        string filename11 = ofD.FileName;
+                        string filename = ofD.FileName;
                         if (this._LineCollection.Count > 0)
                         {
                             if (MessageBox.Show("导入新文件会替换掉绘图面板内已有的曲线,是否仍然继续？", "导入", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                                 return;
                         }
-                        if (!this.LoadChart(filename11))
+                        if (!this.LoadChart(filename))
                         {
                             MessageBox.Show("导入数据文件出错,非法的数据文件或数据被破坏！");
                         }
@@ -1161,7 +1160,7 @@ namespace CalneVia.Windows.Drawing
             }
             if (_LineCollection.ContainsKey(linename) && _LineCollection[linename].GetType().Equals(typeof(Line)))
             {
-                Line line = (Line)_LineCollection[linename];
+                Line line = _LineCollection[linename];
                 KeepLineInWindow(line);
                 KeepLineInWindow(line);
             }
@@ -1267,9 +1266,9 @@ namespace CalneVia.Windows.Drawing
             linename = linename.Replace("[", "").Replace("]", "").Trim();
             _AutoTraceLineName = linename;
 
-            bool b = (sender as ToolStripMenuItem).Checked;
+            bool wasChecked = (sender as ToolStripMenuItem).Checked;
             ClearAllAutoTracingChecked();
-            (sender as ToolStripMenuItem).Checked = !b;
+            (sender as ToolStripMenuItem).Checked = !wasChecked;
             if ((sender as ToolStripMenuItem).Checked)
             {
                 _DrawingState = DrawingState.AutoTrace;
