@@ -1059,10 +1059,10 @@ namespace CalneVia.Windows.Drawing
             if (saveFD.ShowDialog() == DialogResult.OK)
             {
                 string filename = saveFD.FileName;
-                string[] ss = filename.Split('.');
-                string tag = ss[ss.Length - 1];
-                tag = tag.ToLower();
-                if (tag == "cht")
+                string[] parts = filename.Split('.');
+                string extension = parts[parts.Length - 1];
+                extension = extension.ToLower();
+                if (extension == "cht")
                 {
                     if (!this.SaveChart(filename))
                     {
@@ -1072,19 +1072,17 @@ namespace CalneVia.Windows.Drawing
                 else
                 {
                     ImageFormat format = ImageFormat.Jpeg;
-                    Type tp = typeof(ImageFormat);
 
-                    PropertyInfo[] ps = tp.GetProperties();
-                    foreach (PropertyInfo prop in ps)
+                    foreach (PropertyInfo prop in typeof(ImageFormat).GetProperties())
                     {
-                        if (prop.Name.ToLower() == tag)
+                        if (prop.Name.ToLower() == extension)
                         {
                             format = (ImageFormat)prop.GetValue(null, null);
                             break;
                         }
                     }
-                    Bitmap m_FacBitmap = new Bitmap(this._Palette.Width, this._Palette.Height);
-                    Graphics g = Graphics.FromImage(m_FacBitmap);
+                    Bitmap bitmap = new Bitmap(this._Palette.Width, this._Palette.Height);
+                    Graphics g = Graphics.FromImage(bitmap);
 
                     #region 绘图优化
 
@@ -1093,19 +1091,19 @@ namespace CalneVia.Windows.Drawing
 
                     #endregion
 
-                    g.FillRectangle(Brushes.White, 0, 0, m_FacBitmap.Width, m_FacBitmap.Height);
+                    g.FillRectangle(Brushes.White, 0, 0, bitmap.Width, bitmap.Height);
                     this._Palette.Draw(g);
                     //绘制曲线
                     this._Palette.DrawLines(g, this._LineCollection);
                     try
                     {
-                        m_FacBitmap.Save(filename, format);
+                        bitmap.Save(filename, format);
                     }
                     catch
                     {
                         MessageBox.Show("保存图像文件出错！");
                     }
-                    m_FacBitmap.Dispose();
+                    bitmap.Dispose();
                     g.Dispose();
                     saveFD.Dispose();
                 }
@@ -1118,11 +1116,8 @@ namespace CalneVia.Windows.Drawing
         /// <returns></returns>
         public Bitmap SnapShot()
         {
-            ImageFormat format = ImageFormat.Jpeg;
-            Type tp = typeof(ImageFormat);
-            PropertyInfo[] ps = tp.GetProperties();
-            Bitmap m_FacBitmap = new Bitmap(this._Palette.Width, this._Palette.Height);
-            Graphics g = Graphics.FromImage(m_FacBitmap);
+            Bitmap bitmap = new Bitmap(this._Palette.Width, this._Palette.Height);
+            Graphics g = Graphics.FromImage(bitmap);
 
             #region 绘图优化
 
@@ -1131,12 +1126,12 @@ namespace CalneVia.Windows.Drawing
 
             #endregion
 
-            g.FillRectangle(Brushes.White, 0, 0, m_FacBitmap.Width, m_FacBitmap.Height);
+            g.FillRectangle(Brushes.White, 0, 0, bitmap.Width, bitmap.Height);
             this._Palette.Draw(g);
             //绘制曲线
             this._Palette.DrawLines(g, this._LineCollection);
             g.Dispose();
-            return m_FacBitmap;
+            return bitmap;
         }
 
         /// <summary>
