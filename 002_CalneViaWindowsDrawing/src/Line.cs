@@ -170,17 +170,17 @@ namespace CalneVia.Windows.Drawing
         {
             if (this._Visible)
             {
-                PointF[] array = palette.UPoint2PPoint(this._Points.ToArray());
-                if (array.Length == 0)
+                PointF[] pixels = palette.UPoint2PPoint(this._Points.ToArray());
+                if (pixels.Length == 0)
                 {
                     return;
                 }
                 // DrawLines needs at least two points. One point is doubled into a zero-length
                 // segment so the end square and label still appear.
-                if (array.Length == 1)
+                if (pixels.Length == 1)
                 {
                     PointF single = palette.UPoint2PPoint(this._Points.ToArray())[0];
-                    array = new PointF[]
+                    pixels = new PointF[]
 					{
 						single,
 						single
@@ -191,7 +191,7 @@ namespace CalneVia.Windows.Drawing
                 // drawn.
                 try
                 {
-                    g.DrawLines(this.Pen, array);
+                    g.DrawLines(this.Pen, pixels);
                 }
                 catch (Exception ex)
                 {
@@ -202,10 +202,10 @@ namespace CalneVia.Windows.Drawing
                             // The polyline is retried once after the Palette adjusts the points.
                             // If that also fails, a red warning text is drawn roughly centred. For
                             // Width 450 and Height 340, it starts at (150,150).
-                            palette.DisposeOverstepPoints(ref array);
+                            palette.DisposeOverstepPoints(ref pixels);
                             g.DrawLines(
                                 this.Pen,
-                                array
+                                pixels
                             );
                         }
                         catch
@@ -217,8 +217,8 @@ namespace CalneVia.Windows.Drawing
                                     "已经超出显示范围,\r\n请将图形缩小显示！",
                                     font,
                                     Brushes.Red,
-                                    (float)((palette.Width - 150) / 2),
-                                    (float)((palette.Height - 40) / 2)
+                                    (palette.Width - 150) / 2,
+                                    (palette.Height - 40) / 2
                                 );
                             }
                         }
@@ -228,10 +228,10 @@ namespace CalneVia.Windows.Drawing
                 // skipped because the end label below covers it.
                 if (this._ShowPointCoordinate)
                 {
-                    for (int index = 0; index < array.Length - 1; index++)
+                    for (int index = 0; index < pixels.Length - 1; index++)
                     {
-                        float x = array[index].X;
-                        float y = array[index].Y;
+                        float x = pixels[index].X;
+                        float y = pixels[index].Y;
                         using (SolidBrush brush = new SolidBrush(this.Pen.Color))
                         {
                             g.DrawString(
@@ -249,11 +249,11 @@ namespace CalneVia.Windows.Drawing
                 // The last point gets the filled end square instead of a mark.
                 if (this._MarkStyle != LineMarkingStyle.None)
                 {
-                    for (int index = 0; index < array.Length - 1; index++)
+                    for (int index = 0; index < pixels.Length - 1; index++)
                     {
                         this.DrawCoordinateMark(
                             g,
-                            array[index],
+                            pixels[index],
                             this._MarkStyle
                         );
                     }
@@ -262,13 +262,13 @@ namespace CalneVia.Windows.Drawing
                 {
                     // The square side grows with the pen. For a width of 1 it is 4 px, centred on
                     // the last point.
-                    float num = this.Pen.Width + 3f;
+                    float size = this.Pen.Width + 3f;
                     g.FillRectangle(
                         brush,
-                        array[array.Length - 1].X - num / 2f,
-                        array[array.Length - 1].Y - num / 2f,
-                        num,
-                        num
+                        pixels[pixels.Length - 1].X - size / 2f,
+                        pixels[pixels.Length - 1].Y - size / 2f,
+                        size,
+                        size
                     );
                 }
                 // A non-empty Tip replaces the name and the coordinate at the end point.
@@ -280,8 +280,8 @@ namespace CalneVia.Windows.Drawing
                             this.Tip,
                             this._Font,
                             brush,
-                            array[array.Length - 1].X + 5f,
-                            array[array.Length - 1].Y - 5f
+                            pixels[pixels.Length - 1].X + 5f,
+                            pixels[pixels.Length - 1].Y - 5f
                         );
                     }
                 }
@@ -304,8 +304,8 @@ namespace CalneVia.Windows.Drawing
                                 s,
                                 this._Font,
                                 brush,
-                                array[array.Length - 1].X + 5f,
-                                array[array.Length - 1].Y - 5f
+                                pixels[pixels.Length - 1].X + 5f,
+                                pixels[pixels.Length - 1].Y - 5f
                             );
                         }
                     }
