@@ -313,18 +313,18 @@ namespace CalneVia.Windows.Drawing
             }
         }
         /// <summary>
-        /// Draws the straight line y = num * x + num2 across the Palette's X range from MiniX to
+        /// Draws the straight line y = slope * x + intercept across the Palette's X range from MiniX to
         /// MaxiX, then maps both ends to pixels.
         /// </summary>
         private void DrawSimulateLine(Graphics g, Palette palette)
         {
-            float num = Arithmetic.Slope(this._Points);
-            float num2 = Arithmetic.Distance(this._Points);
-            PointF pointF = new PointF((float)palette.MiniX, (float)(palette.MiniX * num + num2));
-            PointF pointF2 = new PointF((float)palette.MaxiX, (float)(palette.MaxiX * num + num2));
-            pointF = palette.UPoint2PPoint(pointF);
-            pointF2 = palette.UPoint2PPoint(pointF2);
-            g.DrawLine(this.Pen, pointF, pointF2);
+            float slope = Arithmetic.Slope(this._Points);
+            float intercept = Arithmetic.Distance(this._Points);
+            PointF start = new PointF((float)palette.MiniX, (float)(palette.MiniX * slope + intercept));
+            PointF end = new PointF((float)palette.MaxiX, (float)(palette.MaxiX * slope + intercept));
+            start = palette.UPoint2PPoint(start);
+            end = palette.UPoint2PPoint(end);
+            g.DrawLine(this.Pen, start, end);
         }
         /// <summary>
         /// Mark sizes are in pixels. Only the solid styles scale with the pen width.
