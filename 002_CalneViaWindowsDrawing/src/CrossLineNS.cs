@@ -58,17 +58,17 @@ namespace CalneVia.Windows.Drawing
             }
             // The line runs from X1 at the top of the data range (MaxiY) down to X2 at the bottom
             // (MiniY).
-            PointF pt =
-                palette.UPoint2PPoint(new PointF((float)this._X1,(float)palette.MaxiY));
-            PointF pt2 =
-                palette.UPoint2PPoint(new PointF((float)this._X2,(float)palette.MiniY));
+            PointF top =
+                palette.UPoint2PPoint(new PointF(this._X1,(float)palette.MaxiY));
+            PointF bottom =
+                palette.UPoint2PPoint(new PointF(this._X2,(float)palette.MiniY));
             // Snaps both ends to whole pixel columns.
-            pt.X = (float)Math.Round((double)pt.X, 0);
-            pt2.X = (float)Math.Round((double)pt2.X, 0);
+            top.X = (float)Math.Round(top.X, 0);
+            bottom.X = (float)Math.Round(bottom.X, 0);
             g.DrawLine(
                 this.Pen,
-                pt,
-                pt2
+                top,
+                bottom
             );
             // The name is drawn just below the top end.
             if (this.ShowName)
@@ -79,8 +79,8 @@ namespace CalneVia.Windows.Drawing
                         this.Name,
                         this.Font,
                         brush,
-                        pt.X,
-                        pt.Y + 5f
+                        top.X,
+                        top.Y + 5f
                     );
                 }
             }

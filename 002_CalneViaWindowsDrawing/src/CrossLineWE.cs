@@ -36,16 +36,16 @@ namespace CalneVia.Windows.Drawing
             {
                 return;
             }
-            PointF pt = palette.UPoint2PPoint(new PointF((float)palette.MiniX, this._Y1));
-            PointF pt2 = palette.UPoint2PPoint(new PointF((float)palette.MaxiX, this._Y2));
-            pt.Y = (float)Math.Round((double)pt.Y, 0);
-            pt2.Y = (float)Math.Round((double)pt2.Y, 0);
-            g.DrawLine(this.Pen, pt, pt2);
+            PointF left = palette.UPoint2PPoint(new PointF((float)palette.MiniX, this._Y1));
+            PointF right = palette.UPoint2PPoint(new PointF((float)palette.MaxiX, this._Y2));
+            left.Y = (float)Math.Round(left.Y, 0);
+            right.Y = (float)Math.Round(right.Y, 0);
+            g.DrawLine(this.Pen, left, right);
             if (this.ShowName)
             {
                 using (Brush brush = new SolidBrush(this.Pen.Color))
                 {
-                    g.DrawString(this.Name, this.Font, brush, pt.X + 5f, pt.Y - 5f - this.Font.GetHeight());
+                    g.DrawString(this.Name, this.Font, brush, left.X + 5f, left.Y - 5f - this.Font.GetHeight());
                 }
             }
         }
