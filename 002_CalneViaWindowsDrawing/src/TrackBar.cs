@@ -34,43 +34,43 @@ namespace CalneVia.Windows.Drawing
             TrackBar_Resize(_Mytrackbar, null);
         }
 
-       private ScrollHandle k=null;
+       private ScrollHandle _SplitScroll=null;
 
        public event ScrollHandle SplitScroll
        {
-           // Lock-free subscribe: CompareExchange installs the combined delegate only if k still
+           // Lock-free subscribe: CompareExchange installs the combined delegate only if _SplitScroll still
            // holds the one read. Otherwise it retries, so a concurrent add or remove is not lost.
            add
            {
-               ScrollHandle handle = k;
-               ScrollHandle handle2;
+               ScrollHandle current = _SplitScroll;
+               ScrollHandle expected;
                do
                {
-                   handle2 = handle;
-                   ScrollHandle value2 = (ScrollHandle)Delegate.Combine(handle2, value);
-                   handle = System.Threading.Interlocked.CompareExchange<ScrollHandle>(ref k, value2, handle2);
+                   expected = current;
+                   ScrollHandle updated = (ScrollHandle)Delegate.Combine(expected, value);
+                   current = System.Threading.Interlocked.CompareExchange<ScrollHandle>(ref _SplitScroll, updated, expected);
                }
-               while (!object.ReferenceEquals(handle, handle2));
+               while (!object.ReferenceEquals(current, expected));
            }
            // Same retry loop as add, so a concurrent subscribe is not overwritten by the removal.
            remove
            {
-               ScrollHandle handle = k;
-               ScrollHandle handle2;
+               ScrollHandle current = _SplitScroll;
+               ScrollHandle expected;
                do
                {
-                   handle2 = handle;
-                   ScrollHandle value2 = (ScrollHandle)Delegate.Remove(handle2, value);
-                   handle = System.Threading.Interlocked.CompareExchange<ScrollHandle>(ref k, value2, handle2);
+                   expected = current;
+                   ScrollHandle updated = (ScrollHandle)Delegate.Remove(expected, value);
+                   current = System.Threading.Interlocked.CompareExchange<ScrollHandle>(ref _SplitScroll, updated, expected);
                }
-               while (!object.ReferenceEquals(handle, handle2));
+               while (!object.ReferenceEquals(current, expected));
            }
        }
 
        void _Mytrackbar_Scroll(object sender, EventArgs e)
        {
            // The sender passed on is the inner System.Windows.Forms.TrackBar, not this panel.
-           if(k!=null)k(sender,e);
+           if(_SplitScroll!=null)_SplitScroll(sender,e);
        }
 
        private void TrackBar_Resize(object sender, EventArgs e)
