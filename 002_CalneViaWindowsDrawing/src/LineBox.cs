@@ -23,10 +23,10 @@ namespace CalneVia.Windows.Drawing
 
             // Seeds widths 1 to 4. Items and _WidthCollection are filled in the same order,
             // because drawing and selection look widths up by combo index.
-            for (float oneX = 1; oneX < 5; oneX++)
+            for (float width = 1; width < 5; width++)
             {
-                cboLineWidth.Items.Add(oneX);
-                _WidthCollection.Add(oneX);
+                cboLineWidth.Items.Add(width);
+                _WidthCollection.Add(width);
             }
         }
 
