@@ -36,10 +36,7 @@ namespace CalneVia.Windows.Drawing
                         {
                             if (p1[i].CanRead && p1[i].CanWrite)
                             {
-                                string name = p1[i].Name;
-                                object[] index = null;
-                                object value = p1[i].GetValue(srcObj, index);
-                                p1[i].SetValue(destObj, value, null);
+                                p1[i].SetValue(destObj, p1[i].GetValue(srcObj, null), null);
 
                             }
                         }
