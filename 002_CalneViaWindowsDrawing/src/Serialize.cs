@@ -17,10 +17,10 @@ namespace CalneVia.Windows.Drawing
             //反射
             try
             {
-                Type t1 = srcObj.GetType();
-                Type t2 = destObj.GetType();
-                PropertyInfo[] p1;
-                PropertyInfo[] p2;
+                Type srcType = srcObj.GetType();
+                Type destType = destObj.GetType();
+                PropertyInfo[] srcProperties;
+                PropertyInfo[] destProperties;
                 int i, j;
 
 
@@ -28,15 +28,15 @@ namespace CalneVia.Windows.Drawing
                 {
                     // With isTypeEqual set and different runtime types, nothing is copied and true
                     // is still returned.
-                    if (t1.Equals(t2))
+                    if (srcType.Equals(destType))
                     {
-                        p1 = t1.GetProperties();
+                        srcProperties = srcType.GetProperties();
 
-                        for (i = 0; i < p1.Length; i++)//遍历对象属性
+                        for (i = 0; i < srcProperties.Length; i++)//遍历对象属性
                         {
-                            if (p1[i].CanRead && p1[i].CanWrite)
+                            if (srcProperties[i].CanRead && srcProperties[i].CanWrite)
                             {
-                                p1[i].SetValue(destObj, p1[i].GetValue(srcObj, null), null);
+                                srcProperties[i].SetValue(destObj, srcProperties[i].GetValue(srcObj, null), null);
 
                             }
                         }
@@ -44,22 +44,22 @@ namespace CalneVia.Windows.Drawing
                 }
                 else
                 {
-                    p1 = t1.GetProperties();
-                    p2 = t2.GetProperties();
+                    srcProperties = srcType.GetProperties();
+                    destProperties = destType.GetProperties();
 
-                    for (i = 0; i < p1.Length; i++)
+                    for (i = 0; i < srcProperties.Length; i++)
                     {
-                        string psName = p1[i].Name;
-                        for (j = 0; j < p2.Length; j++)
+                        string psName = srcProperties[i].Name;
+                        for (j = 0; j < destProperties.Length; j++)
                         {
 
 
                             // Name and full type name must both match; a base or derived property
                             // type does not count as a match.
-                            if ((p2[j].Name == psName) && p2[j].CanWrite && p1[i].CanRead
-                                &&(p1[i].PropertyType.FullName==p2[j].PropertyType.FullName))
+                            if ((destProperties[j].Name == psName) && destProperties[j].CanWrite && srcProperties[i].CanRead
+                                &&(srcProperties[i].PropertyType.FullName==destProperties[j].PropertyType.FullName))
                             {
-                                p2[j].SetValue(destObj, p1[i].GetValue(srcObj, null), null);
+                                destProperties[j].SetValue(destObj, srcProperties[i].GetValue(srcObj, null), null);
                             }
                         }
                     }
