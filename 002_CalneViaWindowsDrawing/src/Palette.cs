@@ -664,16 +664,16 @@ namespace CalneVia.Windows.Drawing
         {
             if (points.Length < 2)
                 return points;
-            List<PointF> p = new List<PointF>();
+            List<PointF> visiblePoints = new List<PointF>();
             for (int i = 0; i < points.Length - 1; i++)
             {
                 PointF pp1 = points[i];
                 PointF pp2 = points[i + 1];
 
                 List<PointF> result = this.IsInVisualWindow(pp1, pp2);
-                p.AddRange(result.ToArray());
+                visiblePoints.AddRange(result.ToArray());
             }
-            return p.ToArray();
+            return visiblePoints.ToArray();
         }
         /// <summary>
         /// Pulls pixel points lying more than Margin beyond the surface back to a fixed spot on
@@ -775,7 +775,7 @@ namespace CalneVia.Windows.Drawing
                 }
                 points.AddRange(line.Value.Points.ToArray());
             }
-            bool flag = false;
+            bool found = false;
             // The first point whose pixel position lies on the surface (edges included) is handed
             // to map. When none does, the key is handed over instead; the two-argument overload
             // passes -1.
@@ -783,10 +783,10 @@ namespace CalneVia.Windows.Drawing
             {
                 if (this.IsVisualPoint(this.UPoint2PPoint(p)))
                 {
-                    flag = true; viewpoint = p; break;
+                    found = true; viewpoint = p; break;
                 }
             }
-            if (flag)
+            if (found)
                 map.OnChartMouseDown_SetMapViewPosition(viewpoint);
             else
                 map.OnKeyDownOutViewArea_SetMapViewPosition(key);
