@@ -804,7 +804,6 @@ namespace CalneVia.Windows.Drawing
             // (smaller X, larger Y); otherwise the rectangle has negative size and no point
             // qualifies.
             List<PointF> points = new List<PointF>();
-            PointF viewpoint = new PointF(0, 0);
             foreach (KeyValuePair<string, Line> line in lines)
             {
                 points.AddRange(line.Value.Points);
@@ -815,36 +814,36 @@ namespace CalneVia.Windows.Drawing
            
             RectangleF rect = new RectangleF(ltp.X, ltp.Y, rbp.X - ltp.X, rbp.Y - ltp.Y);
 
-            List<PointF> tempPoints = new List<PointF>();
+            List<PointF> pointsInRect = new List<PointF>();
             foreach (PointF p in points)
             {
                 if (IsInRectangle(this.UPoint2PPoint(p),rect))
                 {
-                    tempPoints.Add(p);
+                    pointsInRect.Add(p);
                 }
             }
             //根据x排序
-            tempPoints.Sort(new Comparison<PointF>((pp1,pp2)=>
+            pointsInRect.Sort(new Comparison<PointF>((pp1,pp2)=>
                 {
                     if (pp1.X > pp2.X) return 1;
                     else if (pp1.X < pp2.X) return -1;
                     else return 0;
                 }));
             // With no points in the rectangle, Count - 1 is -1 and the loop below does nothing.
-            if (tempPoints.Count == 1)
+            if (pointsInRect.Count == 1)
             {
-                if (!this.IsVisualPoint(this.UPoint2PPoint(tempPoints[0])))
+                if (!this.IsVisualPoint(this.UPoint2PPoint(pointsInRect[0])))
                 {
-                    XOriginValue = tempPoints[0].X;
-                    YOriginValue = tempPoints[0].Y;
+                    XOriginValue = pointsInRect[0].X;
+                    YOriginValue = pointsInRect[0].Y;
                 }
             }
             else
             {
-                for (int i = 0; i < tempPoints.Count - 1; i++)
+                for (int i = 0; i < pointsInRect.Count - 1; i++)
                 {
-                    PointF p= tempPoints[i];
-                    PointF pn = tempPoints[i + 1];
+                    PointF p= pointsInRect[i];
+                    PointF next = pointsInRect[i + 1];
 
                     // Walks the sorted points to the first pair straddling the current
                     // XOriginValue, or to the first point at or right of it. For a straddling
@@ -853,10 +852,10 @@ namespace CalneVia.Windows.Drawing
                     // that point is off the surface. The loop stops after the first such decision.
                     if (p.X < this.XOriginValue)
                     {
-                        if (pn.X < this.XOriginValue) continue;//两个阶段都是负的
+                        if (next.X < this.XOriginValue) continue;//两个阶段都是负的
                         else//本阶段负数，下阶段正数
                         {
-                            if (!this.IsVisualPoint(this.UPoint2PPoint(p)) && !this.IsVisualPoint(this.UPoint2PPoint(pn)))
+                            if (!this.IsVisualPoint(this.UPoint2PPoint(p)) && !this.IsVisualPoint(this.UPoint2PPoint(next)))
                             {
                                 XOriginValue = p.X;
                                 YOriginValue = p.Y;
