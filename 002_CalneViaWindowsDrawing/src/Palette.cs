@@ -494,8 +494,8 @@ namespace CalneVia.Windows.Drawing
         internal List<PointF> IsInVisualWindow(PointF p1, PointF p2)
         {
             double k, b;
-            double temp;
-            List<PointF> tempp = new List<PointF>();
+            double crossing;
+            List<PointF> clipped = new List<PointF>();
              // k and b are computed before any test. When p1.Y equals p2.Y, k is zero and the
              // bottom and top tests below divide by it. That gives infinity or NaN, which fail
              // their range checks, so only the side edges can match.
@@ -504,56 +504,56 @@ namespace CalneVia.Windows.Drawing
 
             if (IsInVisualWindow(p1) && IsInVisualWindow(p2))
             {
-                tempp.Add(p1); tempp.Add(p2);
+                clipped.Add(p1); clipped.Add(p2);
             }
             // Only p2 is inside. p1 is replaced by the crossing and p2 is kept, so the pair still
             // runs from p1's side to p2.
             if (!IsInVisualWindow(p1) && IsInVisualWindow(p2))//p1越界
             {
-                temp = (MiniY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MiniY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
                     // A crossing must lie on the window edge (checked above) and also between p1
                     // and p2. Without this second check, a crossing on the line's extension beyond
                     // the segment would be taken.
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         && MiniY<=Math.Max(p1.Y,p2.Y)&&MiniY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(new PointF((float)temp, (float)MiniY)); tempp.Add(p2);
-                        return tempp;
+                        clipped.Add(new PointF((float)crossing, (float)MiniY)); clipped.Add(p2);
+                        return clipped;
                     }
                    
                 }
-                temp = k * MiniX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MiniX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MiniX>=Math.Min(p1.X,p2.X)&&MiniX<=Math.Max(p1.X,p2.X))
                     {
-                tempp.Add(new PointF((float)MiniX, (float)temp)); tempp.Add(p2);
-                        return tempp;
+                clipped.Add(new PointF((float)MiniX, (float)crossing)); clipped.Add(p2);
+                        return clipped;
                     }
                    
                 }
-                temp = (MaxiY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MaxiY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         &&MaxiY<=Math.Max(p1.Y,p2.Y)&&MaxiY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(new PointF((float)temp, (float)MaxiY)); tempp.Add(p2);
-                        return tempp;
+                        clipped.Add(new PointF((float)crossing, (float)MaxiY)); clipped.Add(p2);
+                        return clipped;
                     }
                     
                 }
-                temp = k * MaxiX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MaxiX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MaxiX>=Math.Min(p1.X,p2.X)&&MaxiX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(new PointF((float)MaxiX, (float)temp)); tempp.Add(p2);
-                        return tempp;
+                        clipped.Add(new PointF((float)MaxiX, (float)crossing)); clipped.Add(p2);
+                        return clipped;
                     }
                    
                 }
@@ -561,47 +561,47 @@ namespace CalneVia.Windows.Drawing
             // Only p1 is inside. p1 is kept and p2 is replaced by the crossing.
             if (IsInVisualWindow(p1) && !IsInVisualWindow(p2))//p2越界
             {
-                temp = (MiniY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MiniY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         && MiniY<=Math.Max(p1.Y,p2.Y)&&MiniY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(p1); tempp.Add(new PointF((float)temp, (float)MiniY));
-                        return tempp;
+                        clipped.Add(p1); clipped.Add(new PointF((float)crossing, (float)MiniY));
+                        return clipped;
                     }
                     
                 }
-                temp = k * MiniX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MiniX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MiniX>=Math.Min(p1.X,p2.X)&&MiniX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(p1); tempp.Add(new PointF((float)MiniX, (float)temp));
-                        return tempp;
+                        clipped.Add(p1); clipped.Add(new PointF((float)MiniX, (float)crossing));
+                        return clipped;
                     }
                    
                 }
-                temp = (MaxiY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MaxiY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         &&MaxiY<=Math.Max(p1.Y,p2.Y)&&MaxiY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(p1); tempp.Add(new PointF((float)temp, (float)MaxiY));
-                        return tempp;
+                        clipped.Add(p1); clipped.Add(new PointF((float)crossing, (float)MaxiY));
+                        return clipped;
                     }
                   
                 }
-                temp = k * MaxiX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MaxiX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MaxiX>=Math.Min(p1.X,p2.X)&&MaxiX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(p1); tempp.Add(new PointF((float)MaxiX, (float)temp));
-                        return tempp;
+                        clipped.Add(p1); clipped.Add(new PointF((float)MaxiX, (float)crossing));
+                        return clipped;
                     }
                    
                 }
@@ -612,47 +612,47 @@ namespace CalneVia.Windows.Drawing
             // matches two edges and adds that corner twice.
             if (!IsInVisualWindow(p1) && !IsInVisualWindow(p2))//全部越界
             {
-                temp = (MiniY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MiniY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         && MiniY<=Math.Max(p1.Y,p2.Y)&&MiniY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(new PointF((float)temp, (float)MiniY));
+                        clipped.Add(new PointF((float)crossing, (float)MiniY));
                     }
                 }
-                temp = k * MiniX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MiniX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MiniX>=Math.Min(p1.X,p2.X)&&MiniX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(new PointF((float)MiniX, (float)temp));
+                        clipped.Add(new PointF((float)MiniX, (float)crossing));
                     }
                    
                 }
-                temp = (MaxiY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MaxiY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         &&MaxiY<=Math.Max(p1.Y,p2.Y)&&MaxiY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(new PointF((float)temp, (float)MaxiY));
+                        clipped.Add(new PointF((float)crossing, (float)MaxiY));
                     }
                 }
-                temp = k * MaxiX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MaxiX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MaxiX>=Math.Min(p1.X,p2.X)&&MaxiX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(new PointF((float)MaxiX, (float)temp));
+                        clipped.Add(new PointF((float)MaxiX, (float)crossing));
                     }
                     
                 }
 
             }
-            return tempp;
+            return clipped;
         }
         /// <summary>
         /// Clips a polyline segment by segment and concatenates the pieces. A vertex shared by two
