@@ -974,11 +974,11 @@ namespace CalneVia.Windows.Drawing
             // decimal than the axis labels. It is placed 5 px right of and 20 px above the cursor.
             // The dashed lines span the whole surface through the cursor.
             PointF p = new PointF(x, y);
-            PointF up = this.PPoint2UPoint(p);
-            string s1 = MyMath.Round45(up.X, this.XDecimalPalces + 1);
-            string s2 = MyMath.Round45(up.Y, this.YDecimalPalces + 1);
-            using(Brush  b=new SolidBrush(this.MouseCoordiateColor))
- g.DrawString("(" + s1 + " , " + s2 + ")", this._AxisFont,b, x + 5, y - 20);
+            PointF logical = this.PPoint2UPoint(p);
+            string xText = MyMath.Round45(logical.X, this.XDecimalPalces + 1);
+            string yText = MyMath.Round45(logical.Y, this.YDecimalPalces + 1);
+            using(Brush  brush=new SolidBrush(this.MouseCoordiateColor))
+ g.DrawString("(" + xText + " , " + yText + ")", this._AxisFont,brush, x + 5, y - 20);
             if (this._ShowMouseCrossLine)
             {
                 g.DrawLine(this._MouseCrossLinePen, x, 0, x, this._Height);
