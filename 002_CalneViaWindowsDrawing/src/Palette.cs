@@ -1157,7 +1157,7 @@ namespace CalneVia.Windows.Drawing
                 double x0 = 0;
                 double y0 = 0;
                 int x1 = 0, y1 = 0, x2 = 0, y2 = 0;
-                bool temp = true;
+                bool longTick = true;
                 //x轴
                 //左
                 StringFormat drawFormat = new StringFormat();
@@ -1168,19 +1168,19 @@ namespace CalneVia.Windows.Drawing
                 y1 = 0;
                 y2 = _Height;
                 x0 = _XOriginValue;
-                // temp starts true and flips before each tick. So the first tick out from the
+                // longTick starts true and flips before each tick. So the first tick out from the
                 // origin is short (3 px), the second is long (6 px) and labelled, and so on. With
                 // origin value 0 and scale 1, labels fall at ±2, ±4 and so on.
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     x1 -= _GridCellWidth;
                     x2 -= _GridCellWidth;
                     // Each grid cell to the left lowers the label value by one scale step.
                     x0 -= this.XScaleValue;
                     if (x1 > 0)
                     {
-                        if (temp)
+                        if (longTick)
                         {
                             g.DrawLine(_AxisPen, x1, _OriginLocation.Y, x2, _OriginLocation.Y + 6);
                         }
@@ -1192,7 +1192,7 @@ namespace CalneVia.Windows.Drawing
                     else { break; }
                     // Labels are reached only for ticks inside the surface, because the break
                     // above comes first.
-                    if (temp)
+                    if (longTick)
                     {
                         string s;
                         using (Brush _Brush = new SolidBrush(this._AxisPen.Color))
@@ -1213,16 +1213,16 @@ namespace CalneVia.Windows.Drawing
                 //右
                 x1 = x2 = _OriginLocation.X;
                 x0 = _XOriginValue;
-                temp = true;
+                longTick = true;
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     x1 += _GridCellWidth;
                     x2 += _GridCellWidth;
                     x0 += XScaleValue;
                     if (x1 < _Width)
                     {
-                        if (temp)
+                        if (longTick)
                         {
                             g.DrawLine(_AxisPen, x1, _OriginLocation.Y, x2, _OriginLocation.Y + 6);
                         }
@@ -1232,7 +1232,7 @@ namespace CalneVia.Windows.Drawing
                         }
                     }
                     else { break; }
-                    if (temp)
+                    if (longTick)
                     {
                         string s;
                         using (Brush _Brush = new SolidBrush(this._AxisPen.Color))
@@ -1256,10 +1256,10 @@ namespace CalneVia.Windows.Drawing
                 x2 = _Width;
                 y2 = _OriginLocation.Y;
                 y0 = this._YOriginValue;
-                temp = true;
+                longTick = true;
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     y1 -= _GridCellHeight;
                     y2 -= _GridCellHeight;
                     // Moving up the screen raises the logical Y, so values increase here and
@@ -1269,7 +1269,7 @@ namespace CalneVia.Windows.Drawing
                     {
                         if (_CoordinateAxisVisible)
                         {
-                            if (temp)
+                            if (longTick)
                             {
                                 g.DrawLine(_AxisPen, _OriginLocation.X, y1, _OriginLocation.X - 6, y2);
                             }
@@ -1278,7 +1278,7 @@ namespace CalneVia.Windows.Drawing
                                 g.DrawLine(_AxisPen, _OriginLocation.X, y1, _OriginLocation.X - 3, y2);
                             }
                         }
-                        if (temp)
+                        if (longTick)
                         {
                             using (Brush _Brush = new SolidBrush(this._AxisPen.Color))
                             {
@@ -1296,10 +1296,10 @@ namespace CalneVia.Windows.Drawing
                 //下边
                 y1 = y2 = _OriginLocation.Y;
                 y0 = this._YOriginValue;
-                temp = true;
+                longTick = true;
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     y1 += _GridCellHeight;
                     y2 += _GridCellHeight;
                     y0 -= YScaleValue;
@@ -1307,7 +1307,7 @@ namespace CalneVia.Windows.Drawing
                     {
                         if (_CoordinateAxisVisible)
                         {
-                            if (temp)
+                            if (longTick)
                             {
                                 g.DrawLine(_AxisPen, _OriginLocation.X, y1, _OriginLocation.X - 6, y2);
                             }
@@ -1316,7 +1316,7 @@ namespace CalneVia.Windows.Drawing
                                 g.DrawLine(_AxisPen, _OriginLocation.X, y1, _OriginLocation.X - 3, y2);
                             }
                         }
-                        if (temp)
+                        if (longTick)
                         {
                             using (Brush _Brush = new SolidBrush(this._AxisPen.Color))
                             {
