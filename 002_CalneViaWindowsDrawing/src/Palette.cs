@@ -1447,14 +1447,14 @@ namespace CalneVia.Windows.Drawing
             int _GridLength = 6;
             int _GridTempLength = 3;
             int length;
-            double nums = 0;
+            double value = 0;
             int cx1 = 0;
             int cx2 = 0;
             int crange = 0;
             cx1 = cx2 = this._VisualOriginPoint.X;
             crange = this.Height;
-            nums = _XOriginValue;
-            bool temp = true;
+            value = _XOriginValue;
+            bool longTick = true;
             if (coordinatesDirection)
             {
                 _GridLength = 6;
@@ -1470,13 +1470,13 @@ namespace CalneVia.Windows.Drawing
             //左
             while (true)
             {
-                temp = !temp;
+                longTick = !longTick;
                 cx1 -= _GridCellWidth;
                 cx2 -= _GridCellWidth;
-                nums -= this.XScaleValue;
+                value -= this.XScaleValue;
                 if (cx1 > 0)
                 {
-                    if (temp)
+                    if (longTick)
                     {
                         g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridLength);
                     }
@@ -1487,36 +1487,36 @@ namespace CalneVia.Windows.Drawing
                 }
                 else { break; }
                  
-                if (temp)
+                if (longTick)
                 {
-                    using (Brush res = new SolidBrush(this._AxisPen.Color))
+                    using (Brush brush = new SolidBrush(this._AxisPen.Color))
                     {
-                        string xValue = MyMath.Round45(nums, this.XDecimalPalces);
+                        string label = MyMath.Round45(value, this.XDecimalPalces);
 
                         if (this._XCoordinateDirectionVertical)
                         {
                             this._StringFomratDirectionVertical.Alignment = (StringAlignment.Far);
                             RectangleF rect = new RectangleF((float)(cx1 - 4), (float)(this._VisualOriginPoint.Y - _GridCellWidth * 2), 55f, 55f);
-                            g.DrawString(xValue, this._AxisFont, res, rect, this._StringFomratDirectionVertical);
+                            g.DrawString(label, this._AxisFont, brush, rect, this._StringFomratDirectionVertical);
                         }
                         else
-                            g.DrawString(xValue, this._AxisFont, res, cx1 - 4, this._VisualOriginPoint.Y + length);
+                            g.DrawString(label, this._AxisFont, brush, cx1 - 4, this._VisualOriginPoint.Y + length);
                     }
                 }
             }
             //右
             cx1 = cx2 = this._VisualOriginPoint.X;
-            nums = _XOriginValue;
-            temp = true;
+            value = _XOriginValue;
+            longTick = true;
             while (true)
             {
-                temp = !temp;
+                longTick = !longTick;
                 cx1 += _GridCellWidth;
                 cx2 += _GridCellWidth;
-                nums += XScaleValue;
+                value += XScaleValue;
                 if (cx1 < _Width)
                 {
-                    if (temp)
+                    if (longTick)
                     {
                         g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridLength);
                     }
@@ -1527,20 +1527,20 @@ namespace CalneVia.Windows.Drawing
                 }
                 else { break; }
 
-                if (temp)
+                if (longTick)
                 {
-                    using (Brush res = new SolidBrush(this._AxisPen.Color))
+                    using (Brush brush = new SolidBrush(this._AxisPen.Color))
                     {
-                        string xValue = MyMath.Round45(nums, this.XDecimalPalces);
+                        string label = MyMath.Round45(value, this.XDecimalPalces);
 
                         if (this._XCoordinateDirectionVertical)
                         {
                             this._StringFomratDirectionVertical.Alignment = (StringAlignment.Far);
                             RectangleF rect = new RectangleF((float)(cx1 - 4), (float)(this._VisualOriginPoint.Y - _GridCellWidth * 2), 55f, 55f);
-                            g.DrawString(xValue, this._AxisFont, res, rect, this._StringFomratDirectionVertical);
+                            g.DrawString(label, this._AxisFont, brush, rect, this._StringFomratDirectionVertical);
                         }
                         else
-                            g.DrawString(xValue, this._AxisFont, res, cx1 - 4, this._VisualOriginPoint.Y + length);
+                            g.DrawString(label, this._AxisFont, brush, cx1 - 4, this._VisualOriginPoint.Y + length);
                     }
                 }
             }
@@ -1560,7 +1560,7 @@ namespace CalneVia.Windows.Drawing
             int _GridLength;
             int _GridTempLength;
             int length;
-            double nums = 0;
+            double value = 0;
             int cy1 = 0;
             int cy2 = 0;
             int crange = 0;
@@ -1568,8 +1568,8 @@ namespace CalneVia.Windows.Drawing
             cy1 = this._VisualOriginPoint.Y;
             crange = this._Width;
             cy2 = this._VisualOriginPoint.Y;
-            nums = _YOriginValue;
-            bool temp = true;
+            value = _YOriginValue;
+            bool longTick = true;
 
             if (coordinatesDirection)
             {
@@ -1587,14 +1587,14 @@ namespace CalneVia.Windows.Drawing
             }
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     cy1 -= _GridCellHeight;
                     cy2 -= _GridCellHeight;
                     // Upward steps raise the value, matching DrawCoordinates.
-                    nums += YScaleValue;
+                    value += YScaleValue;
                     if (cy1 > 0)
                     {
-                        if (temp)
+                        if (longTick)
                         {
                             g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridLength, cy2);
                         }
@@ -1604,29 +1604,29 @@ namespace CalneVia.Windows.Drawing
                         }
                     }
                     else { break; }
-                    if (temp)
+                    if (longTick)
                     {
-                        using (Brush res = new SolidBrush(this._AxisPen.Color))
+                        using (Brush brush = new SolidBrush(this._AxisPen.Color))
                         {
-                            string xValue = MyMath.Round45(nums, this.YDecimalPalces);
+                            string label = MyMath.Round45(value, this.YDecimalPalces);
                             RectangleF rect = new RectangleF((float)(this._VisualOriginPoint.X - length), (float)(cy1 - 5), 55f, this._AxisFont.GetHeight());
-                            g.DrawString(xValue, this._AxisFont, res, rect, sf);
+                            g.DrawString(label, this._AxisFont, brush, rect, sf);
                         }
                     }
                 }
                 //返回  
             cy1 =cy2 =this._VisualOriginPoint.Y;
-            nums = _YOriginValue;
-            temp = true;
+            value = _YOriginValue;
+            longTick = true;
             while (true)
             {
-                temp = !temp;
+                longTick = !longTick;
                 cy1 += _GridCellHeight;
                 cy2 += _GridCellHeight;
-                nums -= YScaleValue;
+                value -= YScaleValue;
                 if (cy1 < _Height)
                 {
-                    if (temp)
+                    if (longTick)
                     {
                         
                             g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridLength, cy2);
@@ -1638,13 +1638,13 @@ namespace CalneVia.Windows.Drawing
                     }
                 }
                 else { break; }
-                if (temp)
+                if (longTick)
                 {
-                    using (Brush res = new SolidBrush(this._AxisPen.Color))
+                    using (Brush brush = new SolidBrush(this._AxisPen.Color))
                     {
-                        string xValue = MyMath.Round45(nums, this.YDecimalPalces);
+                        string label = MyMath.Round45(value, this.YDecimalPalces);
                         RectangleF rect = new RectangleF((float)(this._VisualOriginPoint.X - length), (float)(cy1 - 5), 55f, this._AxisFont.GetHeight());
-                        g.DrawString(xValue, this._AxisFont, res, rect, sf);
+                        g.DrawString(label, this._AxisFont, brush, rect, sf);
                     }
                 }
             }
