@@ -1444,28 +1444,26 @@ namespace CalneVia.Windows.Drawing
             // with the grid. With coordinatesDirection true (bottom edge), ticks rise 6 or 3 px
             // and labels sit 20 px above. With false (top edge), ticks hang down and labels sit 10
             // px below.
-            int _GridLength = 6;
-            int _GridTempLength = 3;
-            int length;
+            int tickLength = 6;
+            int shortTickLength = 3;
+            int labelOffset;
             double value = 0;
             int cx1 = 0;
             int cx2 = 0;
-            int crange = 0;
             cx1 = cx2 = this._VisualOriginPoint.X;
-            crange = this.Height;
             value = _XOriginValue;
             bool longTick = true;
             if (coordinatesDirection)
             {
-                _GridLength = 6;
-                _GridTempLength = 3;
-                length = -20;
+                tickLength = 6;
+                shortTickLength = 3;
+                labelOffset = -20;
             }
             else
             {
-                _GridLength = -6;
-                _GridTempLength = -3;
-                length = 10;
+                tickLength = -6;
+                shortTickLength = -3;
+                labelOffset = 10;
             }
             //左
             while (true)
@@ -1478,11 +1476,11 @@ namespace CalneVia.Windows.Drawing
                 {
                     if (longTick)
                     {
-                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridLength);
+                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - tickLength);
                     }
                     else
                     {
-                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridTempLength);
+                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - shortTickLength);
                     }
                 }
                 else { break; }
@@ -1496,11 +1494,11 @@ namespace CalneVia.Windows.Drawing
                         if (this._XCoordinateDirectionVertical)
                         {
                             this._StringFomratDirectionVertical.Alignment = (StringAlignment.Far);
-                            RectangleF rect = new RectangleF((float)(cx1 - 4), (float)(this._VisualOriginPoint.Y - _GridCellWidth * 2), 55f, 55f);
+                            RectangleF rect = new RectangleF(cx1 - 4, this._VisualOriginPoint.Y - _GridCellWidth * 2, 55f, 55f);
                             g.DrawString(label, this._AxisFont, brush, rect, this._StringFomratDirectionVertical);
                         }
                         else
-                            g.DrawString(label, this._AxisFont, brush, cx1 - 4, this._VisualOriginPoint.Y + length);
+                            g.DrawString(label, this._AxisFont, brush, cx1 - 4, this._VisualOriginPoint.Y + labelOffset);
                     }
                 }
             }
@@ -1518,11 +1516,11 @@ namespace CalneVia.Windows.Drawing
                 {
                     if (longTick)
                     {
-                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridLength);
+                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - tickLength);
                     }
                     else
                     {
-                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridTempLength);
+                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - shortTickLength);
                     }
                 }
                 else { break; }
@@ -1536,11 +1534,11 @@ namespace CalneVia.Windows.Drawing
                         if (this._XCoordinateDirectionVertical)
                         {
                             this._StringFomratDirectionVertical.Alignment = (StringAlignment.Far);
-                            RectangleF rect = new RectangleF((float)(cx1 - 4), (float)(this._VisualOriginPoint.Y - _GridCellWidth * 2), 55f, 55f);
+                            RectangleF rect = new RectangleF(cx1 - 4, this._VisualOriginPoint.Y - _GridCellWidth * 2, 55f, 55f);
                             g.DrawString(label, this._AxisFont, brush, rect, this._StringFomratDirectionVertical);
                         }
                         else
-                            g.DrawString(label, this._AxisFont, brush, cx1 - 4, this._VisualOriginPoint.Y + length);
+                            g.DrawString(label, this._AxisFont, brush, cx1 - 4, this._VisualOriginPoint.Y + labelOffset);
                     }
                 }
             }
@@ -1557,32 +1555,30 @@ namespace CalneVia.Windows.Drawing
             // With coordinatesDirection true (right edge), ticks extend left and labels go in a
             // right-aligned 55 px box starting 60 px left of the axis. With false (left edge),
             // ticks extend right and labels start 10 px right of the axis, left-aligned.
-            int _GridLength;
-            int _GridTempLength;
-            int length;
+            int tickLength;
+            int shortTickLength;
+            int labelOffset;
             double value = 0;
             int cy1 = 0;
             int cy2 = 0;
-            int crange = 0;
             StringFormat sf = new StringFormat();
             cy1 = this._VisualOriginPoint.Y;
-            crange = this._Width;
             cy2 = this._VisualOriginPoint.Y;
             value = _YOriginValue;
             bool longTick = true;
 
             if (coordinatesDirection)
             {
-                _GridLength = 6;
-                _GridTempLength = 3;
-                length = 60;
+                tickLength = 6;
+                shortTickLength = 3;
+                labelOffset = 60;
                 sf.Alignment = StringAlignment.Far;
             }
             else
             {
-                _GridLength = -6;
-                _GridTempLength = -3;
-                length = -10;
+                tickLength = -6;
+                shortTickLength = -3;
+                labelOffset = -10;
                 sf.Alignment = StringAlignment.Near;
             }
                 while (true)
@@ -1596,11 +1592,11 @@ namespace CalneVia.Windows.Drawing
                     {
                         if (longTick)
                         {
-                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridLength, cy2);
+                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - tickLength, cy2);
                         }
                         else
                         {
-                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridTempLength, cy2);
+                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - shortTickLength, cy2);
                         }
                     }
                     else { break; }
@@ -1609,7 +1605,7 @@ namespace CalneVia.Windows.Drawing
                         using (Brush brush = new SolidBrush(this._AxisPen.Color))
                         {
                             string label = MyMath.Round45(value, this.YDecimalPalces);
-                            RectangleF rect = new RectangleF((float)(this._VisualOriginPoint.X - length), (float)(cy1 - 5), 55f, this._AxisFont.GetHeight());
+                            RectangleF rect = new RectangleF(this._VisualOriginPoint.X - labelOffset, cy1 - 5, 55f, this._AxisFont.GetHeight());
                             g.DrawString(label, this._AxisFont, brush, rect, sf);
                         }
                     }
@@ -1629,12 +1625,12 @@ namespace CalneVia.Windows.Drawing
                     if (longTick)
                     {
                         
-                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridLength, cy2);
+                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - tickLength, cy2);
                         
                     }
                     else
                     {
-                        g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridTempLength, cy2);
+                        g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - shortTickLength, cy2);
                     }
                 }
                 else { break; }
@@ -1643,7 +1639,7 @@ namespace CalneVia.Windows.Drawing
                     using (Brush brush = new SolidBrush(this._AxisPen.Color))
                     {
                         string label = MyMath.Round45(value, this.YDecimalPalces);
-                        RectangleF rect = new RectangleF((float)(this._VisualOriginPoint.X - length), (float)(cy1 - 5), 55f, this._AxisFont.GetHeight());
+                        RectangleF rect = new RectangleF(this._VisualOriginPoint.X - labelOffset, cy1 - 5, 55f, this._AxisFont.GetHeight());
                         g.DrawString(label, this._AxisFont, brush, rect, sf);
                     }
                 }
