@@ -223,9 +223,9 @@ namespace CalneVia.Windows.Drawing
 
             if (e.Button == MouseButtons.Left)
             {
-                int dX = _OnMouseDownPaletteOriginPoint.X + (e.X - _MouseMovePoint.X);
-                int dY = _OnMouseDownPaletteOriginPoint.Y + (e.Y - _MouseMovePoint.Y);
-                _Palette.OriginLocation = new Point(dX, dY);//移动绘图面板
+                int originX = _OnMouseDownPaletteOriginPoint.X + (e.X - _MouseMovePoint.X);
+                int originY = _OnMouseDownPaletteOriginPoint.Y + (e.Y - _MouseMovePoint.Y);
+                _Palette.OriginLocation = new Point(originX, originY);//移动绘图面板
 
                 #region  update mini-map's position
                 if (MapEnabled)
@@ -276,10 +276,10 @@ namespace CalneVia.Windows.Drawing
         }
         private void txtShortKeys_KeyDown(object sender, KeyEventArgs e)//键盘快捷键
         {
-            switch ((int)e.KeyCode)
+            switch (e.KeyCode)
             {
                 #region left
-                case 37:
+                case Keys.Left:
                     if (e.Shift)
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X - _Palette.GridCellWidth, _Palette.OriginLocation.Y);
@@ -300,7 +300,7 @@ namespace CalneVia.Windows.Drawing
                     break;
                 #endregion
                 #region up
-                case 38:
+                case Keys.Up:
                     if (e.Shift)
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X, _Palette.OriginLocation.Y - _Palette.GridCellHeight);
@@ -321,7 +321,7 @@ namespace CalneVia.Windows.Drawing
                     break;
                 #endregion
                 #region right
-                case 39:
+                case Keys.Right:
                     if (e.Shift)
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X + _Palette.GridCellWidth, _Palette.OriginLocation.Y);
@@ -342,7 +342,7 @@ namespace CalneVia.Windows.Drawing
                     break;
                 #endregion
                 #region down
-                case 40:
+                case Keys.Down:
                     if (e.Shift)
                     {
                         _Palette.OriginLocation = new Point(_Palette.OriginLocation.X, _Palette.OriginLocation.Y + _Palette.GridCellHeight);
@@ -363,81 +363,81 @@ namespace CalneVia.Windows.Drawing
                     break;
                 #endregion
                 #region space
-                case 32://space
+                case Keys.Space://space
                     chartShortButton_Click("reset");
                     break;
                 #endregion
                 #region F1:show/hide
-                case 112:
+                case Keys.F1:
                     chartShortButton_Click("switch");
                     break;
                 #endregion
                 #region F2:save chart
-                case 113://F2保存图表
+                case Keys.F2://F2保存图表
                     chartShortButton_Click("save");
                     break;
                 #endregion
                 #region F3 Import
-                case 114://import
+                case Keys.F3://import
                     chartShortButton_Click("import");
                     break;
                 #endregion
                 #region F4 window
-                case 115://window
+                case Keys.F4://window
                     chartShortButton_Click("window");
                     break;
                 #endregion
                 #region F5 Config
-                case 116:///F5配置项
+                case Keys.F5:///F5配置项
                     chartShortButton_Click("config");
                     break;
                 #endregion
                 #region +
-                case 187:// +
+                case Keys.Oemplus:// +
                     chartShortButton_Click("zoomin");
                     break;
                 #endregion
                 #region F6
-                case 117:
+                case Keys.F6:
                     break;
                 #endregion
                 #region -
-                case 189:
+                case Keys.OemMinus:
                     chartShortButton_Click("zoomout");
                     break;
                 #endregion
                 #region F9 fitALL
-                case 120://F9 
+                case Keys.F9://F9 
                     break;
                 #endregion
                 #region pgup
-                case 33:
+                case Keys.PageUp:
                     break;
                 #endregion
                 #region pgdown
-                case 34:
+                case Keys.PageDown:
                     break;
                 #endregion
                 #region end
 
-                case 35:
+                case Keys.End:
                     break;
                 #endregion
                 #region home
 
-                case 36:
+                case Keys.Home:
                     break;
                 #endregion
                 #region F7
-                case 118:
+                case Keys.F7:
                     break;
                 #endregion
                 #region F8
-                case 119:
+                case Keys.F8:
                     break;
                 #endregion
                 #region '<'
-                case 188:
+                case Keys.Oemcomma:
                     break;
                 #endregion
                 default:
@@ -464,11 +464,10 @@ namespace CalneVia.Windows.Drawing
         #region 上部工具条响应事件
         private void toolBtn_Ctrl_Click(object sender, EventArgs e)
         {
-            object sTag = (sender as ToolStripItem).Tag;
-            if (sTag != null)
+            object tag = (sender as ToolStripItem).Tag;
+            if (tag != null)
             {
-                string ssTag = sTag.ToString().Trim().ToLower();
-                chartShortButton_Click(ssTag);
+                chartShortButton_Click(tag.ToString().Trim().ToLower());
             }
 
         }
@@ -499,13 +498,13 @@ namespace CalneVia.Windows.Drawing
                     ofD.Filter = "Charting Data(*.Cht)|*.Cht";
                     if (ofD.ShowDialog() == DialogResult.OK)
                     {
-                        string filename11 = ofD.FileName;
+                        string filename = ofD.FileName;
                         if (this._LineCollection.Count > 0)
                         {
                             if (MessageBox.Show("导入新文件会替换掉绘图面板内已有的曲线,是否仍然继续？", "导入", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                                 return;
                         }
-                        if (!this.LoadChart(filename11))
+                        if (!this.LoadChart(filename))
                         {
                             MessageBox.Show("导入数据文件出错,非法的数据文件或数据被破坏！");
                         }
@@ -547,7 +546,7 @@ namespace CalneVia.Windows.Drawing
         private void SetMapPosition(int keyValue)
         {
             List<int> listKeyValue = new List<int>();
-            listKeyValue.AddRange(new int[] { 37, 38, 39, 40 });
+            listKeyValue.AddRange(new int[] { (int)Keys.Left, (int)Keys.Up, (int)Keys.Right, (int)Keys.Down });
             if (listKeyValue.Contains(keyValue))
             {
                 SetNormalState();
@@ -1060,10 +1059,10 @@ namespace CalneVia.Windows.Drawing
             if (saveFD.ShowDialog() == DialogResult.OK)
             {
                 string filename = saveFD.FileName;
-                string[] ss = filename.Split('.');
-                string tag = ss[ss.Length - 1];
-                tag = tag.ToLower();
-                if (tag == "cht")
+                string[] parts = filename.Split('.');
+                string extension = parts[parts.Length - 1];
+                extension = extension.ToLower();
+                if (extension == "cht")
                 {
                     if (!this.SaveChart(filename))
                     {
@@ -1073,19 +1072,17 @@ namespace CalneVia.Windows.Drawing
                 else
                 {
                     ImageFormat format = ImageFormat.Jpeg;
-                    Type tp = typeof(ImageFormat);
 
-                    PropertyInfo[] ps = tp.GetProperties();
-                    foreach (PropertyInfo prop in ps)
+                    foreach (PropertyInfo prop in typeof(ImageFormat).GetProperties())
                     {
-                        if (prop.Name.ToLower() == tag)
+                        if (prop.Name.ToLower() == extension)
                         {
                             format = (ImageFormat)prop.GetValue(null, null);
                             break;
                         }
                     }
-                    Bitmap m_FacBitmap = new Bitmap(this._Palette.Width, this._Palette.Height);
-                    Graphics g = Graphics.FromImage(m_FacBitmap);
+                    Bitmap bitmap = new Bitmap(this._Palette.Width, this._Palette.Height);
+                    Graphics g = Graphics.FromImage(bitmap);
 
                     #region 绘图优化
 
@@ -1094,19 +1091,19 @@ namespace CalneVia.Windows.Drawing
 
                     #endregion
 
-                    g.FillRectangle(Brushes.White, 0, 0, m_FacBitmap.Width, m_FacBitmap.Height);
+                    g.FillRectangle(Brushes.White, 0, 0, bitmap.Width, bitmap.Height);
                     this._Palette.Draw(g);
                     //绘制曲线
                     this._Palette.DrawLines(g, this._LineCollection);
                     try
                     {
-                        m_FacBitmap.Save(filename, format);
+                        bitmap.Save(filename, format);
                     }
                     catch
                     {
                         MessageBox.Show("保存图像文件出错！");
                     }
-                    m_FacBitmap.Dispose();
+                    bitmap.Dispose();
                     g.Dispose();
                     saveFD.Dispose();
                 }
@@ -1119,11 +1116,8 @@ namespace CalneVia.Windows.Drawing
         /// <returns></returns>
         public Bitmap SnapShot()
         {
-            ImageFormat format = ImageFormat.Jpeg;
-            Type tp = typeof(ImageFormat);
-            PropertyInfo[] ps = tp.GetProperties();
-            Bitmap m_FacBitmap = new Bitmap(this._Palette.Width, this._Palette.Height);
-            Graphics g = Graphics.FromImage(m_FacBitmap);
+            Bitmap bitmap = new Bitmap(this._Palette.Width, this._Palette.Height);
+            Graphics g = Graphics.FromImage(bitmap);
 
             #region 绘图优化
 
@@ -1132,12 +1126,12 @@ namespace CalneVia.Windows.Drawing
 
             #endregion
 
-            g.FillRectangle(Brushes.White, 0, 0, m_FacBitmap.Width, m_FacBitmap.Height);
+            g.FillRectangle(Brushes.White, 0, 0, bitmap.Width, bitmap.Height);
             this._Palette.Draw(g);
             //绘制曲线
             this._Palette.DrawLines(g, this._LineCollection);
             g.Dispose();
-            return m_FacBitmap;
+            return bitmap;
         }
 
         /// <summary>
@@ -1161,7 +1155,7 @@ namespace CalneVia.Windows.Drawing
             }
             if (_LineCollection.ContainsKey(linename) && _LineCollection[linename].GetType().Equals(typeof(Line)))
             {
-                Line line = (Line)_LineCollection[linename];
+                Line line = _LineCollection[linename];
                 KeepLineInWindow(line);
                 KeepLineInWindow(line);
             }
@@ -1267,9 +1261,9 @@ namespace CalneVia.Windows.Drawing
             linename = linename.Replace("[", "").Replace("]", "").Trim();
             _AutoTraceLineName = linename;
 
-            bool b = (sender as ToolStripMenuItem).Checked;
+            bool wasChecked = (sender as ToolStripMenuItem).Checked;
             ClearAllAutoTracingChecked();
-            (sender as ToolStripMenuItem).Checked = !b;
+            (sender as ToolStripMenuItem).Checked = !wasChecked;
             if ((sender as ToolStripMenuItem).Checked)
             {
                 _DrawingState = DrawingState.AutoTrace;

@@ -494,8 +494,8 @@ namespace CalneVia.Windows.Drawing
         internal List<PointF> IsInVisualWindow(PointF p1, PointF p2)
         {
             double k, b;
-            double temp;
-            List<PointF> tempp = new List<PointF>();
+            double crossing;
+            List<PointF> clipped = new List<PointF>();
              // k and b are computed before any test. When p1.Y equals p2.Y, k is zero and the
              // bottom and top tests below divide by it. That gives infinity or NaN, which fail
              // their range checks, so only the side edges can match.
@@ -504,56 +504,56 @@ namespace CalneVia.Windows.Drawing
 
             if (IsInVisualWindow(p1) && IsInVisualWindow(p2))
             {
-                tempp.Add(p1); tempp.Add(p2);
+                clipped.Add(p1); clipped.Add(p2);
             }
             // Only p2 is inside. p1 is replaced by the crossing and p2 is kept, so the pair still
             // runs from p1's side to p2.
             if (!IsInVisualWindow(p1) && IsInVisualWindow(p2))//p1越界
             {
-                temp = (MiniY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MiniY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
                     // A crossing must lie on the window edge (checked above) and also between p1
                     // and p2. Without this second check, a crossing on the line's extension beyond
                     // the segment would be taken.
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         && MiniY<=Math.Max(p1.Y,p2.Y)&&MiniY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(new PointF((float)temp, (float)MiniY)); tempp.Add(p2);
-                        return tempp;
+                        clipped.Add(new PointF((float)crossing, (float)MiniY)); clipped.Add(p2);
+                        return clipped;
                     }
                    
                 }
-                temp = k * MiniX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MiniX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MiniX>=Math.Min(p1.X,p2.X)&&MiniX<=Math.Max(p1.X,p2.X))
                     {
-                tempp.Add(new PointF((float)MiniX, (float)temp)); tempp.Add(p2);
-                        return tempp;
+                clipped.Add(new PointF((float)MiniX, (float)crossing)); clipped.Add(p2);
+                        return clipped;
                     }
                    
                 }
-                temp = (MaxiY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MaxiY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         &&MaxiY<=Math.Max(p1.Y,p2.Y)&&MaxiY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(new PointF((float)temp, (float)MaxiY)); tempp.Add(p2);
-                        return tempp;
+                        clipped.Add(new PointF((float)crossing, (float)MaxiY)); clipped.Add(p2);
+                        return clipped;
                     }
                     
                 }
-                temp = k * MaxiX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MaxiX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MaxiX>=Math.Min(p1.X,p2.X)&&MaxiX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(new PointF((float)MaxiX, (float)temp)); tempp.Add(p2);
-                        return tempp;
+                        clipped.Add(new PointF((float)MaxiX, (float)crossing)); clipped.Add(p2);
+                        return clipped;
                     }
                    
                 }
@@ -561,47 +561,47 @@ namespace CalneVia.Windows.Drawing
             // Only p1 is inside. p1 is kept and p2 is replaced by the crossing.
             if (IsInVisualWindow(p1) && !IsInVisualWindow(p2))//p2越界
             {
-                temp = (MiniY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MiniY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         && MiniY<=Math.Max(p1.Y,p2.Y)&&MiniY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(p1); tempp.Add(new PointF((float)temp, (float)MiniY));
-                        return tempp;
+                        clipped.Add(p1); clipped.Add(new PointF((float)crossing, (float)MiniY));
+                        return clipped;
                     }
                     
                 }
-                temp = k * MiniX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MiniX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MiniX>=Math.Min(p1.X,p2.X)&&MiniX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(p1); tempp.Add(new PointF((float)MiniX, (float)temp));
-                        return tempp;
+                        clipped.Add(p1); clipped.Add(new PointF((float)MiniX, (float)crossing));
+                        return clipped;
                     }
                    
                 }
-                temp = (MaxiY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MaxiY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         &&MaxiY<=Math.Max(p1.Y,p2.Y)&&MaxiY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(p1); tempp.Add(new PointF((float)temp, (float)MaxiY));
-                        return tempp;
+                        clipped.Add(p1); clipped.Add(new PointF((float)crossing, (float)MaxiY));
+                        return clipped;
                     }
                   
                 }
-                temp = k * MaxiX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MaxiX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MaxiX>=Math.Min(p1.X,p2.X)&&MaxiX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(p1); tempp.Add(new PointF((float)MaxiX, (float)temp));
-                        return tempp;
+                        clipped.Add(p1); clipped.Add(new PointF((float)MaxiX, (float)crossing));
+                        return clipped;
                     }
                    
                 }
@@ -612,47 +612,47 @@ namespace CalneVia.Windows.Drawing
             // matches two edges and adds that corner twice.
             if (!IsInVisualWindow(p1) && !IsInVisualWindow(p2))//全部越界
             {
-                temp = (MiniY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MiniY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         && MiniY<=Math.Max(p1.Y,p2.Y)&&MiniY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(new PointF((float)temp, (float)MiniY));
+                        clipped.Add(new PointF((float)crossing, (float)MiniY));
                     }
                 }
-                temp = k * MiniX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MiniX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MiniX>=Math.Min(p1.X,p2.X)&&MiniX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(new PointF((float)MiniX, (float)temp));
+                        clipped.Add(new PointF((float)MiniX, (float)crossing));
                     }
                    
                 }
-                temp = (MaxiY - b) / k;
-                if (temp >= MiniX && temp <= MaxiX)
+                crossing = (MaxiY - b) / k;
+                if (crossing >= MiniX && crossing <= MaxiX)
                 {
-                    if (temp<=Math.Max(p1.X,p2.X)&&temp>=Math.Min(p1.X,p2.X)
+                    if (crossing<=Math.Max(p1.X,p2.X)&&crossing>=Math.Min(p1.X,p2.X)
                         &&MaxiY<=Math.Max(p1.Y,p2.Y)&&MaxiY>=Math.Min(p1.Y,p2.Y))
                     {
-                        tempp.Add(new PointF((float)temp, (float)MaxiY));
+                        clipped.Add(new PointF((float)crossing, (float)MaxiY));
                     }
                 }
-                temp = k * MaxiX + b;
-                if (temp >= MiniY && temp <= MaxiY)
+                crossing = k * MaxiX + b;
+                if (crossing >= MiniY && crossing <= MaxiY)
                 {
-                    if(temp<=Math.Max(p1.Y,p2.Y)&&temp>=Math.Min(p1.Y,p2.Y)
+                    if(crossing<=Math.Max(p1.Y,p2.Y)&&crossing>=Math.Min(p1.Y,p2.Y)
                         &&MaxiX>=Math.Min(p1.X,p2.X)&&MaxiX<=Math.Max(p1.X,p2.X))
                     {
-                        tempp.Add(new PointF((float)MaxiX, (float)temp));
+                        clipped.Add(new PointF((float)MaxiX, (float)crossing));
                     }
                     
                 }
 
             }
-            return tempp;
+            return clipped;
         }
         /// <summary>
         /// Clips a polyline segment by segment and concatenates the pieces. A vertex shared by two
@@ -664,16 +664,16 @@ namespace CalneVia.Windows.Drawing
         {
             if (points.Length < 2)
                 return points;
-            List<PointF> p = new List<PointF>();
+            List<PointF> visiblePoints = new List<PointF>();
             for (int i = 0; i < points.Length - 1; i++)
             {
                 PointF pp1 = points[i];
                 PointF pp2 = points[i + 1];
 
                 List<PointF> result = this.IsInVisualWindow(pp1, pp2);
-                p.AddRange(result.ToArray());
+                visiblePoints.AddRange(result.ToArray());
             }
-            return p.ToArray();
+            return visiblePoints.ToArray();
         }
         /// <summary>
         /// Pulls pixel points lying more than Margin beyond the surface back to a fixed spot on
@@ -775,7 +775,7 @@ namespace CalneVia.Windows.Drawing
                 }
                 points.AddRange(line.Value.Points.ToArray());
             }
-            bool flag = false;
+            bool found = false;
             // The first point whose pixel position lies on the surface (edges included) is handed
             // to map. When none does, the key is handed over instead; the two-argument overload
             // passes -1.
@@ -783,10 +783,10 @@ namespace CalneVia.Windows.Drawing
             {
                 if (this.IsVisualPoint(this.UPoint2PPoint(p)))
                 {
-                    flag = true; viewpoint = p; break;
+                    found = true; viewpoint = p; break;
                 }
             }
-            if (flag)
+            if (found)
                 map.OnChartMouseDown_SetMapViewPosition(viewpoint);
             else
                 map.OnKeyDownOutViewArea_SetMapViewPosition(key);
@@ -804,7 +804,6 @@ namespace CalneVia.Windows.Drawing
             // (smaller X, larger Y); otherwise the rectangle has negative size and no point
             // qualifies.
             List<PointF> points = new List<PointF>();
-            PointF viewpoint = new PointF(0, 0);
             foreach (KeyValuePair<string, Line> line in lines)
             {
                 points.AddRange(line.Value.Points);
@@ -815,36 +814,36 @@ namespace CalneVia.Windows.Drawing
            
             RectangleF rect = new RectangleF(ltp.X, ltp.Y, rbp.X - ltp.X, rbp.Y - ltp.Y);
 
-            List<PointF> tempPoints = new List<PointF>();
+            List<PointF> pointsInRect = new List<PointF>();
             foreach (PointF p in points)
             {
                 if (IsInRectangle(this.UPoint2PPoint(p),rect))
                 {
-                    tempPoints.Add(p);
+                    pointsInRect.Add(p);
                 }
             }
             //根据x排序
-            tempPoints.Sort(new Comparison<PointF>((pp1,pp2)=>
+            pointsInRect.Sort(new Comparison<PointF>((pp1,pp2)=>
                 {
                     if (pp1.X > pp2.X) return 1;
                     else if (pp1.X < pp2.X) return -1;
                     else return 0;
                 }));
             // With no points in the rectangle, Count - 1 is -1 and the loop below does nothing.
-            if (tempPoints.Count == 1)
+            if (pointsInRect.Count == 1)
             {
-                if (!this.IsVisualPoint(this.UPoint2PPoint(tempPoints[0])))
+                if (!this.IsVisualPoint(this.UPoint2PPoint(pointsInRect[0])))
                 {
-                    XOriginValue = tempPoints[0].X;
-                    YOriginValue = tempPoints[0].Y;
+                    XOriginValue = pointsInRect[0].X;
+                    YOriginValue = pointsInRect[0].Y;
                 }
             }
             else
             {
-                for (int i = 0; i < tempPoints.Count - 1; i++)
+                for (int i = 0; i < pointsInRect.Count - 1; i++)
                 {
-                    PointF p= tempPoints[i];
-                    PointF pn = tempPoints[i + 1];
+                    PointF p= pointsInRect[i];
+                    PointF next = pointsInRect[i + 1];
 
                     // Walks the sorted points to the first pair straddling the current
                     // XOriginValue, or to the first point at or right of it. For a straddling
@@ -853,10 +852,10 @@ namespace CalneVia.Windows.Drawing
                     // that point is off the surface. The loop stops after the first such decision.
                     if (p.X < this.XOriginValue)
                     {
-                        if (pn.X < this.XOriginValue) continue;//两个阶段都是负的
+                        if (next.X < this.XOriginValue) continue;//两个阶段都是负的
                         else//本阶段负数，下阶段正数
                         {
-                            if (!this.IsVisualPoint(this.UPoint2PPoint(p)) && !this.IsVisualPoint(this.UPoint2PPoint(pn)))
+                            if (!this.IsVisualPoint(this.UPoint2PPoint(p)) && !this.IsVisualPoint(this.UPoint2PPoint(next)))
                             {
                                 XOriginValue = p.X;
                                 YOriginValue = p.Y;
@@ -975,11 +974,11 @@ namespace CalneVia.Windows.Drawing
             // decimal than the axis labels. It is placed 5 px right of and 20 px above the cursor.
             // The dashed lines span the whole surface through the cursor.
             PointF p = new PointF(x, y);
-            PointF up = this.PPoint2UPoint(p);
-            string s1 = MyMath.Round45(up.X, this.XDecimalPalces + 1);
-            string s2 = MyMath.Round45(up.Y, this.YDecimalPalces + 1);
-            using(Brush  b=new SolidBrush(this.MouseCoordiateColor))
- g.DrawString("(" + s1 + " , " + s2 + ")", this._AxisFont,b, x + 5, y - 20);
+            PointF logical = this.PPoint2UPoint(p);
+            string xText = MyMath.Round45(logical.X, this.XDecimalPalces + 1);
+            string yText = MyMath.Round45(logical.Y, this.YDecimalPalces + 1);
+            using(Brush  brush=new SolidBrush(this.MouseCoordiateColor))
+ g.DrawString("(" + xText + " , " + yText + ")", this._AxisFont,brush, x + 5, y - 20);
             if (this._ShowMouseCrossLine)
             {
                 g.DrawLine(this._MouseCrossLinePen, x, 0, x, this._Height);
@@ -1158,7 +1157,7 @@ namespace CalneVia.Windows.Drawing
                 double x0 = 0;
                 double y0 = 0;
                 int x1 = 0, y1 = 0, x2 = 0, y2 = 0;
-                bool temp = true;
+                bool longTick = true;
                 //x轴
                 //左
                 StringFormat drawFormat = new StringFormat();
@@ -1169,19 +1168,19 @@ namespace CalneVia.Windows.Drawing
                 y1 = 0;
                 y2 = _Height;
                 x0 = _XOriginValue;
-                // temp starts true and flips before each tick. So the first tick out from the
+                // longTick starts true and flips before each tick. So the first tick out from the
                 // origin is short (3 px), the second is long (6 px) and labelled, and so on. With
                 // origin value 0 and scale 1, labels fall at ±2, ±4 and so on.
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     x1 -= _GridCellWidth;
                     x2 -= _GridCellWidth;
                     // Each grid cell to the left lowers the label value by one scale step.
                     x0 -= this.XScaleValue;
                     if (x1 > 0)
                     {
-                        if (temp)
+                        if (longTick)
                         {
                             g.DrawLine(_AxisPen, x1, _OriginLocation.Y, x2, _OriginLocation.Y + 6);
                         }
@@ -1193,7 +1192,7 @@ namespace CalneVia.Windows.Drawing
                     else { break; }
                     // Labels are reached only for ticks inside the surface, because the break
                     // above comes first.
-                    if (temp)
+                    if (longTick)
                     {
                         string s;
                         using (Brush _Brush = new SolidBrush(this._AxisPen.Color))
@@ -1214,16 +1213,16 @@ namespace CalneVia.Windows.Drawing
                 //右
                 x1 = x2 = _OriginLocation.X;
                 x0 = _XOriginValue;
-                temp = true;
+                longTick = true;
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     x1 += _GridCellWidth;
                     x2 += _GridCellWidth;
                     x0 += XScaleValue;
                     if (x1 < _Width)
                     {
-                        if (temp)
+                        if (longTick)
                         {
                             g.DrawLine(_AxisPen, x1, _OriginLocation.Y, x2, _OriginLocation.Y + 6);
                         }
@@ -1233,7 +1232,7 @@ namespace CalneVia.Windows.Drawing
                         }
                     }
                     else { break; }
-                    if (temp)
+                    if (longTick)
                     {
                         string s;
                         using (Brush _Brush = new SolidBrush(this._AxisPen.Color))
@@ -1257,10 +1256,10 @@ namespace CalneVia.Windows.Drawing
                 x2 = _Width;
                 y2 = _OriginLocation.Y;
                 y0 = this._YOriginValue;
-                temp = true;
+                longTick = true;
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     y1 -= _GridCellHeight;
                     y2 -= _GridCellHeight;
                     // Moving up the screen raises the logical Y, so values increase here and
@@ -1270,7 +1269,7 @@ namespace CalneVia.Windows.Drawing
                     {
                         if (_CoordinateAxisVisible)
                         {
-                            if (temp)
+                            if (longTick)
                             {
                                 g.DrawLine(_AxisPen, _OriginLocation.X, y1, _OriginLocation.X - 6, y2);
                             }
@@ -1279,7 +1278,7 @@ namespace CalneVia.Windows.Drawing
                                 g.DrawLine(_AxisPen, _OriginLocation.X, y1, _OriginLocation.X - 3, y2);
                             }
                         }
-                        if (temp)
+                        if (longTick)
                         {
                             using (Brush _Brush = new SolidBrush(this._AxisPen.Color))
                             {
@@ -1297,10 +1296,10 @@ namespace CalneVia.Windows.Drawing
                 //下边
                 y1 = y2 = _OriginLocation.Y;
                 y0 = this._YOriginValue;
-                temp = true;
+                longTick = true;
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     y1 += _GridCellHeight;
                     y2 += _GridCellHeight;
                     y0 -= YScaleValue;
@@ -1308,7 +1307,7 @@ namespace CalneVia.Windows.Drawing
                     {
                         if (_CoordinateAxisVisible)
                         {
-                            if (temp)
+                            if (longTick)
                             {
                                 g.DrawLine(_AxisPen, _OriginLocation.X, y1, _OriginLocation.X - 6, y2);
                             }
@@ -1317,7 +1316,7 @@ namespace CalneVia.Windows.Drawing
                                 g.DrawLine(_AxisPen, _OriginLocation.X, y1, _OriginLocation.X - 3, y2);
                             }
                         }
-                        if (temp)
+                        if (longTick)
                         {
                             using (Brush _Brush = new SolidBrush(this._AxisPen.Color))
                             {
@@ -1445,103 +1444,101 @@ namespace CalneVia.Windows.Drawing
             // with the grid. With coordinatesDirection true (bottom edge), ticks rise 6 or 3 px
             // and labels sit 20 px above. With false (top edge), ticks hang down and labels sit 10
             // px below.
-            int _GridLength = 6;
-            int _GridTempLength = 3;
-            int length;
-            double nums = 0;
+            int tickLength = 6;
+            int shortTickLength = 3;
+            int labelOffset;
+            double value = 0;
             int cx1 = 0;
             int cx2 = 0;
-            int crange = 0;
             cx1 = cx2 = this._VisualOriginPoint.X;
-            crange = this.Height;
-            nums = _XOriginValue;
-            bool temp = true;
+            value = _XOriginValue;
+            bool longTick = true;
             if (coordinatesDirection)
             {
-                _GridLength = 6;
-                _GridTempLength = 3;
-                length = -20;
+                tickLength = 6;
+                shortTickLength = 3;
+                labelOffset = -20;
             }
             else
             {
-                _GridLength = -6;
-                _GridTempLength = -3;
-                length = 10;
+                tickLength = -6;
+                shortTickLength = -3;
+                labelOffset = 10;
             }
             //左
             while (true)
             {
-                temp = !temp;
+                longTick = !longTick;
                 cx1 -= _GridCellWidth;
                 cx2 -= _GridCellWidth;
-                nums -= this.XScaleValue;
+                value -= this.XScaleValue;
                 if (cx1 > 0)
                 {
-                    if (temp)
+                    if (longTick)
                     {
-                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridLength);
+                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - tickLength);
                     }
                     else
                     {
-                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridTempLength);
+                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - shortTickLength);
                     }
                 }
                 else { break; }
                  
-                if (temp)
+                if (longTick)
                 {
-                    using (Brush res = new SolidBrush(this._AxisPen.Color))
+                    using (Brush brush = new SolidBrush(this._AxisPen.Color))
                     {
-                        string xValue = MyMath.Round45(nums, this.XDecimalPalces);
+                        string label = MyMath.Round45(value, this.XDecimalPalces);
 
                         if (this._XCoordinateDirectionVertical)
                         {
                             this._StringFomratDirectionVertical.Alignment = (StringAlignment.Far);
-                            RectangleF rect = new RectangleF((float)(cx1 - 4), (float)(this._VisualOriginPoint.Y - _GridCellWidth * 2), 55f, 55f);
-                            g.DrawString(xValue, this._AxisFont, res, rect, this._StringFomratDirectionVertical);
+                            RectangleF rect = new RectangleF(cx1 - 4, this._VisualOriginPoint.Y - _GridCellWidth * 2, 55f, 55f);
+                            g.DrawString(label, this._AxisFont, brush, rect, this._StringFomratDirectionVertical);
                         }
                         else
-                            g.DrawString(xValue, this._AxisFont, res, cx1 - 4, this._VisualOriginPoint.Y + length);
+                            g.DrawString(label, this._AxisFont, brush, cx1 - 4, this._VisualOriginPoint.Y + labelOffset);
                     }
                 }
             }
             //右
             cx1 = cx2 = this._VisualOriginPoint.X;
-            nums = _XOriginValue;
-            temp = true;
+            value = _XOriginValue;
+            longTick = true;
             while (true)
             {
-                temp = !temp;
+                longTick = !longTick;
                 cx1 += _GridCellWidth;
                 cx2 += _GridCellWidth;
-                nums += XScaleValue;
+                value += XScaleValue;
                 if (cx1 < _Width)
                 {
-                    if (temp)
+                    if (longTick)
                     {
-                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridLength);
+                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - tickLength);
                     }
                     else
                     {
-                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - _GridTempLength);
+                        g.DrawLine(_AxisPen, cx1, this._VisualOriginPoint.Y, cx2, this._VisualOriginPoint.Y - shortTickLength);
                     }
                 }
                 else { break; }
 
-                if (temp)
+                if (longTick)
                 {
-                    using (Brush res = new SolidBrush(this._AxisPen.Color))
+                    using (Brush brush = new SolidBrush(this._AxisPen.Color))
                     {
-                        string xValue = MyMath.Round45(nums, this.XDecimalPalces);
+                        string label = MyMath.Round45(value, this.XDecimalPalces);
 
                         if (this._XCoordinateDirectionVertical)
                         {
                             this._StringFomratDirectionVertical.Alignment = (StringAlignment.Far);
-                            RectangleF rect = new RectangleF((float)(cx1 - 4), (float)(this._VisualOriginPoint.Y - _GridCellWidth * 2), 55f, 55f);
-                            g.DrawString(xValue, this._AxisFont, res, rect, this._StringFomratDirectionVertical);
+                            RectangleF rect = new RectangleF(cx1 - 4, this._VisualOriginPoint.Y - _GridCellWidth * 2, 55f, 55f);
+                            g.DrawString(label, this._AxisFont, brush, rect, this._StringFomratDirectionVertical);
                         }
                         else
-                            g.DrawString(xValue, this._AxisFont, res, cx1 - 4, this._VisualOriginPoint.Y + length);
+                            g.DrawString(label, this._AxisFont, brush, cx1 - 4, this._VisualOriginPoint.Y + labelOffset);
                     }
                 }
             }
@@ -1558,94 +1555,92 @@ namespace CalneVia.Windows.Drawing
             // With coordinatesDirection true (right edge), ticks extend left and labels go in a
             // right-aligned 55 px box starting 60 px left of the axis. With false (left edge),
             // ticks extend right and labels start 10 px right of the axis, left-aligned.
-            int _GridLength;
-            int _GridTempLength;
-            int length;
-            double nums = 0;
+            int tickLength;
+            int shortTickLength;
+            int labelOffset;
+            double value = 0;
             int cy1 = 0;
             int cy2 = 0;
-            int crange = 0;
             StringFormat sf = new StringFormat();
             cy1 = this._VisualOriginPoint.Y;
-            crange = this._Width;
             cy2 = this._VisualOriginPoint.Y;
-            nums = _YOriginValue;
-            bool temp = true;
+            value = _YOriginValue;
+            bool longTick = true;
 
             if (coordinatesDirection)
             {
-                _GridLength = 6;
-                _GridTempLength = 3;
-                length = 60;
+                tickLength = 6;
+                shortTickLength = 3;
+                labelOffset = 60;
                 sf.Alignment = StringAlignment.Far;
             }
             else
             {
-                _GridLength = -6;
-                _GridTempLength = -3;
-                length = -10;
+                tickLength = -6;
+                shortTickLength = -3;
+                labelOffset = -10;
                 sf.Alignment = StringAlignment.Near;
             }
                 while (true)
                 {
-                    temp = !temp;
+                    longTick = !longTick;
                     cy1 -= _GridCellHeight;
                     cy2 -= _GridCellHeight;
                     // Upward steps raise the value, matching DrawCoordinates.
-                    nums += YScaleValue;
+                    value += YScaleValue;
                     if (cy1 > 0)
                     {
-                        if (temp)
+                        if (longTick)
                         {
-                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridLength, cy2);
+                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - tickLength, cy2);
                         }
                         else
                         {
-                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridTempLength, cy2);
+                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - shortTickLength, cy2);
                         }
                     }
                     else { break; }
-                    if (temp)
+                    if (longTick)
                     {
-                        using (Brush res = new SolidBrush(this._AxisPen.Color))
+                        using (Brush brush = new SolidBrush(this._AxisPen.Color))
                         {
-                            string xValue = MyMath.Round45(nums, this.YDecimalPalces);
-                            RectangleF rect = new RectangleF((float)(this._VisualOriginPoint.X - length), (float)(cy1 - 5), 55f, this._AxisFont.GetHeight());
-                            g.DrawString(xValue, this._AxisFont, res, rect, sf);
+                            string label = MyMath.Round45(value, this.YDecimalPalces);
+                            RectangleF rect = new RectangleF(this._VisualOriginPoint.X - labelOffset, cy1 - 5, 55f, this._AxisFont.GetHeight());
+                            g.DrawString(label, this._AxisFont, brush, rect, sf);
                         }
                     }
                 }
                 //返回  
             cy1 =cy2 =this._VisualOriginPoint.Y;
-            nums = _YOriginValue;
-            temp = true;
+            value = _YOriginValue;
+            longTick = true;
             while (true)
             {
-                temp = !temp;
+                longTick = !longTick;
                 cy1 += _GridCellHeight;
                 cy2 += _GridCellHeight;
-                nums -= YScaleValue;
+                value -= YScaleValue;
                 if (cy1 < _Height)
                 {
-                    if (temp)
+                    if (longTick)
                     {
                         
-                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridLength, cy2);
+                            g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - tickLength, cy2);
                         
                     }
                     else
                     {
-                        g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - _GridTempLength, cy2);
+                        g.DrawLine(_AxisPen, this._VisualOriginPoint.X, cy1, this._VisualOriginPoint.X - shortTickLength, cy2);
                     }
                 }
                 else { break; }
-                if (temp)
+                if (longTick)
                 {
-                    using (Brush res = new SolidBrush(this._AxisPen.Color))
+                    using (Brush brush = new SolidBrush(this._AxisPen.Color))
                     {
-                        string xValue = MyMath.Round45(nums, this.YDecimalPalces);
-                        RectangleF rect = new RectangleF((float)(this._VisualOriginPoint.X - length), (float)(cy1 - 5), 55f, this._AxisFont.GetHeight());
-                        g.DrawString(xValue, this._AxisFont, res, rect, sf);
+                        string label = MyMath.Round45(value, this.YDecimalPalces);
+                        RectangleF rect = new RectangleF(this._VisualOriginPoint.X - labelOffset, cy1 - 5, 55f, this._AxisFont.GetHeight());
+                        g.DrawString(label, this._AxisFont, brush, rect, sf);
                     }
                 }
             }
