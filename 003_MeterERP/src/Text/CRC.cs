@@ -137,7 +137,7 @@ namespace MeterERP.Text
             // to match. 0 and 0xffffffff stay unchanged when reversed.
             if (refin != 0)
             {
-                regAddr = reflect(regAddr, (int)order);
+                regAddr = reflect(regAddr, order);
             }
 
             if (refin == 0)
@@ -146,7 +146,7 @@ namespace MeterERP.Text
                 {
                     // The ulong register keeps bits above order after each shift. The index reads
                     // only bits order-8 to order-1, and the final mask trims the rest.
-                    regAddr = (regAddr << 8) ^ (crctab[((regAddr >> ((int)order - 8)) & (0xff)) ^ data[i]]);
+                    regAddr = (regAddr << 8) ^ (crctab[((regAddr >> (order - 8)) & (0xff)) ^ data[i]]);
                 }
             }
             else
@@ -162,7 +162,7 @@ namespace MeterERP.Text
             // when refin and refout differ. All three codings set them equal.
             if ((refout ^ refin) != 0)
             {
-                regAddr = reflect(regAddr, (int)order);
+                regAddr = reflect(regAddr, order);
             }
             // XOR comes before the mask. For CRC32, XOR with 0xffffffff inverts all 32 bits.
             regAddr = regAddr ^ crcxor;
@@ -184,13 +184,13 @@ namespace MeterERP.Text
             ulong regAddr = crcinit_nondirect;
             if (refin != 0)
             {
-                regAddr = reflect(regAddr, (int)order);
+                regAddr = reflect(regAddr, order);
             }
             if (refin == 0)
             {
                 for (int i = 0; i < data.Length; i++)
                 {
-                    regAddr = (regAddr << 8 | data[i]) ^ (crctab[(regAddr >> ((int)order - 8)) & (0xff)]);
+                    regAddr = (regAddr << 8 | data[i]) ^ (crctab[(regAddr >> (order - 8)) & (0xff)]);
                 }
             }
             else
@@ -199,21 +199,21 @@ namespace MeterERP.Text
                 // order-8 upward.
                 for (int i = 0; i < data.Length; i++)
                 {
-                    regAddr = ((regAddr >> 8) | ((ulong)data[i] << ((int)order - 8))) ^ crctab[regAddr & 0xff];
+                    regAddr = ((regAddr >> 8) | ((ulong)data[i] << (order - 8))) ^ crctab[regAddr & 0xff];
                 }
             }
 
             if (refin == 0)
             {
                 // Order 16 takes two flushing rounds, and order 32 takes four.
-                for (int i = 0; i < ((int)order / 8); i++)
+                for (int i = 0; i < (order / 8); i++)
                 {
-                    regAddr = (regAddr << 8) ^ (crctab[((regAddr >> ((int)order - 8)) & (0xff))]);
+                    regAddr = (regAddr << 8) ^ (crctab[((regAddr >> (order - 8)) & (0xff))]);
                 }
             }
             else
             {
-                for (int i = 0; i < ((int)order / 8); i++)
+                for (int i = 0; i < (order / 8); i++)
                 {
                     regAddr = (regAddr >> 8) ^ (crctab[((regAddr) & (0xff))]);
                 }
@@ -221,7 +221,7 @@ namespace MeterERP.Text
 
             if ((refout ^ refin) != 0)
             {
-                regAddr = reflect(regAddr, (int)order);
+                regAddr = reflect(regAddr, order);
             }
             regAddr = regAddr ^ crcxor;
             regAddr = regAddr & crcmask;
@@ -242,11 +242,9 @@ namespace MeterERP.Text
             UInt32 wCRCin = 0xFFFF;
             UInt32 wCPoly = 0x1021;
             UInt32 wChar = 0;
-            int i = 0;
             for (int j = 0; j < data.Length; j++)
             {
-                i = j;
-                wChar = (UInt32)data[j];
+                wChar = data[j];
                 // Moves the byte into bits 8 to 15 so its top bit lines up with the 0x8000 test.
                 wChar <<= 8;
                 for (int n = 0; n < 8; n++)
@@ -300,16 +298,16 @@ namespace MeterERP.Text
 
                     /* do crc arithmetic */
                     if (temp_bit != 0)
-                        crc ^= (ulong)polynom;
+                        crc ^= polynom;
                 }
             }
             // Pushes order zero bits through the register to flush the augmented message.
-            for (j = 0; j < (int)order; j++)
+            for (j = 0; j < order; j++)
             {
                 ulong highBit = crc & crchighbit;
                 crc <<= 1;
                 if (highBit != 0x00)
-                    crc ^= (ulong)polynom;
+                    crc ^= polynom;
             }
 
             // This register is never held reflected, so only refout decides the reversal.
@@ -360,7 +358,7 @@ namespace MeterERP.Text
 
                     /* do crc arithmetic */
                     if (temp_bit != 0)
-                        crc ^= (ulong)polynom;
+                        crc ^= polynom;
                 }
 
             }
@@ -411,7 +409,7 @@ namespace MeterERP.Text
                 {
                     c = reflect(c, 8);
                 }
-                c <<= (int)(order - 8);
+                c <<= order - 8;
                 for (j = 0; j < 8; j++)
                 {
                     /* move the crc bits left in augend */
@@ -421,7 +419,7 @@ namespace MeterERP.Text
 
                     /* do crc arithmetic */
                     if (temp_bit != 0)
-                        c ^= (ulong)polynom;
+                        c ^= polynom;
                 }
 
                 // Reflected codings get a bit-reversed table to match the right-shifting loops.
