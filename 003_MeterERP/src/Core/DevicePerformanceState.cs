@@ -319,16 +319,16 @@ namespace MeterERP.Core
         {
             // This key names the cached table and is used for the update and release calls. The
             // select text itself is passed separately.
-            string queryString = "deleteFlag";
+            string tableKey = "deleteFlag";
 
             // A record that was never stored has nothing to delete, which counts as success.
             if (IsNew) return true;
 
-            string g = string.Format("SELECT * FROM MeterERP_DevicePerformanceState where StateID = {0}  ", StateID);
+            string queryString = string.Format("SELECT * FROM MeterERP_DevicePerformanceState where StateID = {0}  ", StateID);
 
             try
             {
-                using (DataTable dataTable = db.GetDataTable(g, queryString))
+                using (DataTable dataTable = db.GetDataTable(queryString, tableKey))
                 {
                     if (dataTable == null)
                         return false;
@@ -342,7 +342,7 @@ namespace MeterERP.Core
                     for (int i = 0; i < dataTable.Rows.Count; i++)
                         dataTable.Rows[i].Delete();
 
-                    if (db.UpdateDataTable(queryString))
+                    if (db.UpdateDataTable(tableKey))
                     {
                         // Back to the new state, so saving again re-inserts the record.
                         this.MakeNew();
@@ -353,7 +353,7 @@ namespace MeterERP.Core
             }
             finally
             {
-                db.DeleteDataTable(queryString);//删除数据表
+                db.DeleteDataTable(tableKey);//删除数据表
             }
         }
         #endregion 动作
