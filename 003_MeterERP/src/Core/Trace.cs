@@ -279,10 +279,10 @@ namespace MeterERP.Core
                     // from "no matches" (an empty array).
                     if (null == dt) return null;
 
-                    List<string> l = new List<string>();
-                    for (int i = 0; i < dt.Rows.Count; i++) l.Add(Convert.ToString(dt.Rows[i]["Code"]));
+                    List<string> codes = new List<string>();
+                    for (int i = 0; i < dt.Rows.Count; i++) codes.Add(Convert.ToString(dt.Rows[i]["Code"]));
 
-                    return l.ToArray();
+                    return codes.ToArray();
                 }
             }
         }
@@ -338,7 +338,7 @@ namespace MeterERP.Core
                     // Returns null when the read fails, and an empty array when no rows match.
                     if (null == dt) return null;
 
-                    List<Trace> l = new List<Trace>();
+                    List<Trace> traces = new List<Trace>();
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         Trace trace = new Trace();
@@ -354,10 +354,10 @@ namespace MeterERP.Core
                         // row counts as an existing, unchanged record.
                         trace.MakeOld();
                         trace.MakeClean();
-                        l.Add(trace);
+                        traces.Add(trace);
                     }
 
-                    return l.ToArray();
+                    return traces.ToArray();
                 }
             }
         }

@@ -92,7 +92,7 @@ namespace MeterERP.Machine
                 {
                     if (null == dt) return null;
 
-                    List<PRIRILIAMachineOnlineInfo> l = new List<PRIRILIAMachineOnlineInfo>();
+                    List<PRIRILIAMachineOnlineInfo> infos = new List<PRIRILIAMachineOnlineInfo>();
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         PRIRILIAMachineOnlineInfo onlineInfo = new PRIRILIAMachineOnlineInfo();
@@ -107,9 +107,9 @@ namespace MeterERP.Machine
                         onlineInfo.MakeClean();
                         onlineInfo.MakeOld();
 
-                        l.Add(onlineInfo);
+                        infos.Add(onlineInfo);
                     }
-                    return l.ToArray();
+                    return infos.ToArray();
                 }
             }
         }
