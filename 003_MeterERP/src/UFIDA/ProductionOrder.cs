@@ -105,7 +105,7 @@ namespace MeterERP.UFIDA
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     DataRow row = dt.Rows[i];
-                    ProductionOrder temp = new ProductionOrder() 
+                    ProductionOrder order = new ProductionOrder() 
                     {
                         Order = Convert.ToString(row["生产订单号"]),
                         Code = Convert.ToString(row["物料编码"]),
@@ -120,28 +120,28 @@ namespace MeterERP.UFIDA
 
                     // IndexOf uses Equals, so rows with the same order number and material code
                     // merge into one entry.
-                    int index = datas.IndexOf(temp);
+                    int index = datas.IndexOf(order);
                     if (index < 0)
                     {
-                        datas.Add(temp);
+                        datas.Add(order);
                     }
                     else
                     {
                         // Quantities of merged rows add up, e.g. two rows of 100 and 50 for the
                         // same order and material give one entry with Count 150.
-                        datas[index].Count += temp.Count;
+                        datas[index].Count += order.Count;
                     }
                 }
             }
 
             List<ProductionOrder> results = new List<ProductionOrder>();
-            foreach (var temp in datas)
+            foreach (var order in datas)
             {
                 // Orders with no creator module are dropped, so later code can call the creator of
                 // any returned order without a null check.
-                ModuleClass obj = MeterERP.Core.AssemblyEntryFactory.Instance.GetProductionOrderCreater(temp);
-                if(obj != null)
-                    results.Add(temp);
+                ModuleClass creator = MeterERP.Core.AssemblyEntryFactory.Instance.GetProductionOrderCreater(order);
+                if(creator != null)
+                    results.Add(order);
             }
 
             return results;
@@ -197,17 +197,17 @@ namespace MeterERP.UFIDA
             // Reads the shared builder, so it reflects the last SetSqlConnection call or the
             // cached name.
             string cacheDBName = SqlConnectionStringBuilder.InitialCatalog;
-            string[] temp = cacheDBName.Split('_');
+            string[] parts = cacheDBName.Split('_');
             // Only names of exactly three parts split on '_' are accepted; an account name that
             // itself holds '_' fails here. On false the outputs stay null and 0.
-            if (temp.Length != 3) return false;
+            if (parts.Length != 3) return false;
 
-            accountName = temp[1];
+            accountName = parts[1];
 
-            int temp2 = 0;
+            int parsedYear = 0;
             // For "UFDATA_001_2015" this gives account "001" and year 2015.
-            if (!int.TryParse(temp[2], out temp2)) return false;
-            year = temp2;
+            if (!int.TryParse(parts[2], out parsedYear)) return false;
+            year = parsedYear;
 
             return true;
         }
@@ -281,10 +281,10 @@ namespace MeterERP.UFIDA
         {
             if (obj is ProductionOrder)
             {
-                ProductionOrder temp = obj as ProductionOrder;
+                ProductionOrder other = obj as ProductionOrder;
                 // Identity is the pair of order number and material code, the same pair used as
                 // the key in UFIDA_ProductionOrder.
-                return Order == temp.Order && Code == temp.Code;
+                return Order == other.Order && Code == other.Code;
             }
             else
             {
@@ -329,9 +329,9 @@ namespace MeterERP.UFIDA
                     // Decides between insert and update for the (ProductionOrder, WLH) row; quotes
                     // are doubled by EscapeSql.
                     string sql = string.Format("select count(*) from UFIDA_ProductionOrder where ProductionOrder = '{0}' and WLH = '{1}' ", EscapeSql(Order), EscapeSql(Code));
-                    int dataExisted = Convert.ToInt32(db.ExecuteScalar(sql));
+                    int rowCount = Convert.ToInt32(db.ExecuteScalar(sql));
                     SqlConnection conn = (SqlConnection)db.Connection;
-                    if (dataExisted == 0)
+                    if (rowCount == 0)
                     {
                         sql = @"Insert into UFIDA_ProductionOrder(ProductionOrder, BatchName,WLH, IsCreate) 
                     values( @ProductionOrder, @BatchName,@WLH, @IsCreate)";
@@ -340,10 +340,10 @@ namespace MeterERP.UFIDA
                         cmd.Parameters.Add(new SqlParameter("@BatchName", System.Data.SqlDbType.VarChar, 50) { Value = batchName });
                         cmd.Parameters.Add(new SqlParameter("@WLH", System.Data.SqlDbType.VarChar, 50) { Value = Code });
                         cmd.Parameters.Add(new SqlParameter("@IsCreate", System.Data.SqlDbType.Bit) { Value = IsCreate });
-                        dataExisted = cmd.ExecuteNonQuery();
+                        rowCount = cmd.ExecuteNonQuery();
                         // Success removes the order from the retry list. Zero affected rows adds
                         // it, and SaveFailedProductionOrders retries it later.
-                        if (dataExisted > 0)
+                        if (rowCount > 0)
                         {
                             if (unCreateOrders.Contains(this))
                             {
@@ -371,8 +371,8 @@ namespace MeterERP.UFIDA
                         cmd.Parameters.Add(new SqlParameter("@ProductionOrder", System.Data.SqlDbType.VarChar, 50) { Value = Order });
                         cmd.Parameters.Add(new SqlParameter("@WLH", System.Data.SqlDbType.VarChar, 50) { Value = Code});
 
-                        dataExisted = cmd.ExecuteNonQuery();
-                        if (dataExisted > 0)
+                        rowCount = cmd.ExecuteNonQuery();
+                        if (rowCount > 0)
                         {
                             if (unCreateOrders.Contains(this))
                             {
@@ -580,14 +580,14 @@ namespace MeterERP.UFIDA
             #endregion
 
             Dictionary<ProductionOrder, Module[]> datas = new Dictionary<ProductionOrder, Module[]>();
-            List<string> codes = new List<string>();
+            List<string> conditions = new List<string>();
             for (int i = orders.Count - 1; i >= 0; i--)
             {
-                ProductionOrder temp = orders[i];
-                ModuleClass obj = MeterERP.Core.AssemblyEntryFactory.Instance.GetProductionOrderCreater(temp);
+                ProductionOrder order = orders[i];
+                ModuleClass creator = MeterERP.Core.AssemblyEntryFactory.Instance.GetProductionOrderCreater(order);
                 // A batch is only used when its BatchCode equals the batch name stored for this
                 // order; a missing batch or an empty module list skips the order.
-                Batch[] batches = obj.GetBatches();
+                Batch[] batches = creator.GetBatches();
                 if(batches == null)
                 {
                     continue;
@@ -595,7 +595,7 @@ namespace MeterERP.UFIDA
                 Batch batch = null;
                 foreach (var tempBatch in batches)
                 {
-                    if (tempBatch.BatchCode == temp._batchName)
+                    if (tempBatch.BatchCode == order._batchName)
                     {
                         batch = tempBatch;
                         break;
@@ -606,21 +606,21 @@ namespace MeterERP.UFIDA
                 {
                     continue;
                 }
-                Module[] modules = obj.GetModules(batch);
+                Module[] modules = creator.GetModules(batch);
                 if (modules == null || modules.Length == 0) 
                 {
                     continue;//已经生成工卡
                 }
                 // Keys compare on order number and material code, so each pair is transferred
                 // once.
-                if (datas.ContainsKey(temp))
+                if (datas.ContainsKey(order))
                 {
                     continue;
                 }
-                datas.Add(temp, modules);
-                // codes holds one order-and-material condition a pair; the delete below removes
-                // their earlier serial rows and leaves the order's other materials alone.
-                codes.Add(string.Format("(cmocode = '{0}' and cInvCode = '{1}')", EscapeSql(temp.Order), EscapeSql(temp.Code)));
+                datas.Add(order, modules);
+                // conditions holds one condition for each order-and-material pair; the delete below
+                // removes their earlier serial rows and leaves the order's other materials alone.
+                conditions.Add(string.Format("(cmocode = '{0}' and cInvCode = '{1}')", EscapeSql(order.Order), EscapeSql(order.Code)));
                
             }
 
@@ -638,7 +638,7 @@ namespace MeterERP.UFIDA
                     // 事物处理开始
 
                     #region 先删除原来的所有内容
-                    string sql = "delete  from InventoryForSN where " + string.Join(" or ", codes.ToArray());
+                    string sql = "delete  from InventoryForSN where " + string.Join(" or ", conditions.ToArray());
                     SqlCommand sqlcmd = new SqlCommand(sql, conn);
                     sqlcmd.Transaction = transaction;
                     sqlcmd.ExecuteNonQuery();
@@ -679,11 +679,11 @@ namespace MeterERP.UFIDA
 
                     // Update runs InsertCommand once per added row and returns the number of
                     // affected rows.
-                    int c = adapter.Update(dt);
+                    int insertedCount = adapter.Update(dt);
                     // Commits only when every module row was inserted. When the counts differ
                     // nothing is committed, and disposing the connection discards the open
                     // transaction.
-                    if (c == count)
+                    if (insertedCount == count)
                     {
                         // The serial rows are committed before any order is marked as written, so
                         // a failed commit leaves every order unmarked. An order whose save fails
