@@ -9,7 +9,7 @@ namespace PRIRILIA.Base
     /// </summary>
     public class Sleeper
     {
-        private DateTime _now;
+        private DateTime _start;
         private double _second;
 
 
@@ -20,7 +20,7 @@ namespace PRIRILIA.Base
         public Sleeper(double second)
         {
             _second = second;
-            _now = DateTime.Now;
+            _start = DateTime.Now;
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace PRIRILIA.Base
         {
             // The sleep counts as finished only once strictly more than the given seconds have
             // passed. It uses wall-clock time, so a change to the system clock shifts the result.
-            get { return (DateTime.Now - _now).TotalSeconds > _second; }
+            get { return (DateTime.Now - _start).TotalSeconds > _second; }
         }
 
         /// <summary>
@@ -41,11 +41,11 @@ namespace PRIRILIA.Base
             get 
             {
                 // Clamped so that an elapsed sleep reports 0 rather than a negative remainder.
-                double temp = _second - (DateTime.Now - _now).TotalSeconds;
-                if (temp < 0)
+                double remaining = _second - (DateTime.Now - _start).TotalSeconds;
+                if (remaining < 0)
                     return 0;
                 else
-                    return temp;
+                    return remaining;
             }
         }
 
@@ -66,7 +66,7 @@ namespace PRIRILIA.Base
             }
             else
             {
-                DateTime time = DateTime.Now;
+                DateTime start = DateTime.Now;
                 do
                 {
                     // Sleeps in 30 ms slices and pumps messages between them so the form stays
@@ -74,7 +74,7 @@ namespace PRIRILIA.Base
                     Thread.Sleep(0);
                     Thread.Sleep(30);
                     Application.DoEvents();
-                } while ((DateTime.Now - time).TotalSeconds < second);
+                } while ((DateTime.Now - start).TotalSeconds < second);
             }
 
         }

@@ -118,26 +118,26 @@ namespace PRIRILIA.Base.Machine
         {
             if (String.IsNullOrEmpty(strRange)) return Empty;
             // (－1000～1000)Pa
-            String sss = strRange.Replace(" ", String.Empty).Replace("(", "").Replace("~", "|").Replace("～", "|").Replace(")", "|");
+            String separated = strRange.Replace(" ", String.Empty).Replace("(", "").Replace("~", "|").Replace("～", "|").Replace(")", "|");
 
-            String[] sss2 = sss.Split('|');
+            String[] parts = separated.Split('|');
             
             // Anything other than exactly lower, upper and unit gives Empty, including input with
             // no unit after ")".
-            if (sss2.Length != 3)
+            if (parts.Length != 3)
             {
                 return Empty;
             }
-            Double v1 = 0, v2 = 0;
-            if (Double.TryParse(sss2[0], out v1) == false || Double.TryParse(sss2[1], out v2) == false)
+            Double down = 0, up = 0;
+            if (Double.TryParse(parts[0], out down) == false || Double.TryParse(parts[1], out up) == false)
             {
                 return Empty;
             }
-            PressureUnit unit = PressureUnit.Parse(sss2[2]);
+            PressureUnit unit = PressureUnit.Parse(parts[2]);
 
             // Goes through the clamping constructor, so reversed bounds in the text collapse to
             // one value.
-            return new PressureRange(v1, v2, unit);
+            return new PressureRange(down, up, unit);
         }
     }
 }

@@ -67,10 +67,10 @@ namespace PRIRILIA.Base.Machine
 
 		public static string[] GetUnitValues()
 		{
-			string[] re = new string[_units.Count];
+			string[] values = new string[_units.Count];
 			for (int i = 0; i < _units.Count; i++)
-				re[i] = _units[i].Value;
-			return re;
+				values[i] = _units[i].Value;
+			return values;
 		}
 
 		/// <summary>
