@@ -36,11 +36,11 @@ namespace MeterERP
         /// </summary>
         public virtual ModuleClass GetModuleClass(string moduleCode)
         {
-            ModuleMark markedModuleClass = null;
+            ModuleMark productMark = null;
             foreach (ModuleClass m_class in this.ProductModuleClass)
             {
-                markedModuleClass = m_class.ContainModuleMarkMark(moduleCode);
-                if (markedModuleClass != null)
+                productMark = m_class.ContainModuleMarkMark(moduleCode);
+                if (productMark != null)
                 {
                     break;
                 }
@@ -55,7 +55,7 @@ namespace MeterERP
                 ModuleMark mark = m_class.ContainModuleMarkMark(moduleCode);
                 if (mark != null) return mark.ModuleClass;
             }
-            return (markedModuleClass != null ? markedModuleClass.ModuleClass : null);
+            return (productMark != null ? productMark.ModuleClass : null);
         }
 
         public ModuleClass[] GetModuleClasses()

@@ -44,31 +44,31 @@ namespace MeterERP
 		{
 			foreach (MeterERP.Core.MeterComponent.MeterComponentBeAssemblyState.State item in this._beAssemblyItems)
 			{
-				bool nec = item.Necessary;
+				bool wasNecessary = item.Necessary;
 				// Necessary is cleared first. It is restored below only when a matching state
 				// carries the same value. An item with no match in states therefore ends up not
 				// necessary, and the batch is marked dirty if that changed it.
 				item.Necessary = false;
-				bool setit = false;
-				bool findit = false;
+				bool changed = false;
+				bool found = false;
 				foreach (MeterERP.Core.MeterComponent.MeterComponentBeAssemblyState.State state in states)
 				{
 					if (state.ElementName == item.ElementName)
 					{
-						findit = true;
+						found = true;
 						// A matching state that changes the flag marks the batch dirty.
-						if (state.Necessary != nec)
+						if (state.Necessary != wasNecessary)
 						{
 							item.Necessary = state.Necessary;
-							setit = true;
+							changed = true;
 							this.MakeDirty();
 						}
 						break;
 					}
 				}
-				if (findit && (!setit))
-					item.Necessary = nec;
-				else if (!findit && nec)
+				if (found && (!changed))
+					item.Necessary = wasNecessary;
+				else if (!found && wasNecessary)
 					this.MakeDirty();
 			}
 		}
@@ -128,10 +128,10 @@ namespace MeterERP
 					// Covers the years from 2008 through next year. In 2024 this gives 2024 − 2008
 					// + 2 = 18 entries, "08" to "25". The array is computed once, so it does not
 					// grow if the year changes while the program runs.
-					int year = DateTime.Now.Year - 2008 + 2;
-					if (year < 0)
-						year = 0;
-					_batchYears = new string[year];
+					int yearCount = DateTime.Now.Year - 2008 + 2;
+					if (yearCount < 0)
+						yearCount = 0;
+					_batchYears = new string[yearCount];
 					for (int i = 0; i < _batchYears.Length; i++)
 						_batchYears[i] = new DateTime(2008 + i, 1, 1).ToString("yy");
 				}

@@ -303,18 +303,18 @@ namespace MeterERP
 			}
 		}
 
-		private ProductionStage _moduleStatus;
+		private ProductionStage _productionStage;
 		/// <summary>
 		/// 得到当前模块的状态信息。
 		/// </summary>
 		public ProductionStage ProductionStage
 		{
-			get { return this._moduleStatus; }
+			get { return this._productionStage; }
 			set
 			{
-				if (this._moduleStatus == value)
+				if (this._productionStage == value)
 					return;
-				this._moduleStatus = value;
+				this._productionStage = value;
 				this.MakeDirty();
 			}
 		}
