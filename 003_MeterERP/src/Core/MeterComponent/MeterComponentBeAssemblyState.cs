@@ -256,19 +256,19 @@ namespace MeterERP.Core.MeterComponent
 
             using (var db = MeterERP.Core.DB.SQLDB.NewDB())
             {
-                using (DataTable rows = db.GetDataTable(queryString))
+                using (DataTable table = db.GetDataTable(queryString))
                 {
                     // Returns null rather than an empty array when there are no rows, so callers
                     // must check for null.
-                    if (rows == null || rows.Rows.Count == 0)
+                    if (table == null || table.Rows.Count == 0)
                         return null;
                     // Collects distinct meter types in order of first appearance, which follows
                     // OrderID, so the groups come out in a stable order.
                     List<string> meterTypes = new List<string>();
 
-                    for (int j = 0; j < rows.Rows.Count; j++)
+                    for (int j = 0; j < table.Rows.Count; j++)
                     {
-                        string meterType = Convert.ToString(rows.Rows[j]["MeterType"]);
+                        string meterType = Convert.ToString(table.Rows[j]["MeterType"]);
                         if (!meterTypes.Contains(meterType)) 
                             meterTypes.Add(meterType);
                     }
@@ -278,19 +278,19 @@ namespace MeterERP.Core.MeterComponent
                     {
                         // Select keeps the table order, so the parts within each meter type stay
                         // in OrderID order.
-                        DataRow[] drs = rows.Select(string.Format("MeterType = '{0}' ", EscapeSql(meterTypes[j])));
+                        DataRow[] typeRows = table.Select(string.Format("MeterType = '{0}' ", EscapeSql(meterTypes[j])));
 
 
                         MeterComponentBeAssemblyState result = new MeterComponentBeAssemblyState(meterTypes[j]);
 
-                        for (int i = 0; i < drs.Length; i++)
+                        for (int i = 0; i < typeRows.Length; i++)
                         {
                             State item = new State(
                                 result,
-                                Convert.ToString(drs[i]["ComponentType"]),
-                                Convert.ToString(drs[i]["ComponentByName"]),
-                                Convert.ToBoolean(drs[i]["Necessary"]));
-                            item.Shortened = Convert.ToString(drs[i]["PartMark"]);
+                                Convert.ToString(typeRows[i]["ComponentType"]),
+                                Convert.ToString(typeRows[i]["ComponentByName"]),
+                                Convert.ToBoolean(typeRows[i]["Necessary"]));
+                            item.Shortened = Convert.ToString(typeRows[i]["PartMark"]);
 
                             result._stateList.Add(item);
                         }
@@ -324,22 +324,22 @@ namespace MeterERP.Core.MeterComponent
 
             using (var db = MeterERP.Core.DB.SQLDB.NewDB())
             {
-                using (DataTable rows = db.GetDataTable(queryString))
+                using (DataTable table = db.GetDataTable(queryString))
                 {
                     // An unknown meter type gives null, not an empty record.
-                    if (rows == null || rows.Rows.Count == 0)
+                    if (table == null || table.Rows.Count == 0)
                         return null;
 
                     MeterComponentBeAssemblyState result = new MeterComponentBeAssemblyState(moduleType);
 
-                    for (int i = 0; i < rows.Rows.Count; i++)
+                    for (int i = 0; i < table.Rows.Count; i++)
                     {
                         State item = new State(
                             result,
-                            Convert.ToString(rows.Rows[i]["ComponentType"]),
-                            Convert.ToString(rows.Rows[i]["ComponentByName"]),
-                            Convert.ToBoolean(rows.Rows[i]["Necessary"]));
-                        item.Shortened = Convert.ToString(rows.Rows[i]["PartMark"]);
+                            Convert.ToString(table.Rows[i]["ComponentType"]),
+                            Convert.ToString(table.Rows[i]["ComponentByName"]),
+                            Convert.ToBoolean(table.Rows[i]["Necessary"]));
+                        item.Shortened = Convert.ToString(table.Rows[i]["PartMark"]);
 
                         result._stateList.Add(item);
                     }
