@@ -206,11 +206,11 @@ namespace MeterERP.Core
             {
                 object[] customAttributeInstances = property.GetCustomAttributes(typeof(SaveAttribute), true);
                 if (customAttributeInstances == null || customAttributeInstances.Length == 0) continue;
-                foreach (object tmp in customAttributeInstances)
+                foreach (object attribute in customAttributeInstances)
                 {
-                    if (tmp is SaveAttribute)
+                    if (attribute is SaveAttribute)
                     {
-                        XmlElement element = xmlDoc.CreateElement(((SaveAttribute)tmp).Name);
+                        XmlElement element = xmlDoc.CreateElement(((SaveAttribute)attribute).Name);
                         propertyValue = property.GetValue(sender, null);
                         // A null value is written as "0", so it restores as the text "0".
                         element.InnerText = propertyValue == null ? "0" : propertyValue.ToString();
@@ -249,14 +249,13 @@ namespace MeterERP.Core
         {
             if (xmlDoc == null) return;
             
-            XmlDocument doc = xmlDoc;
             // Expects the document root to be StateDetailInfo with one child per saved property,
             // e.g. <StateDetailInfo><Step>3</Step></StateDetailInfo>.
-            XmlNode rootNode = doc.SelectSingleNode("StateDetailInfo");
+            XmlNode rootNode = xmlDoc.SelectSingleNode("StateDetailInfo");
             if (rootNode == null || !rootNode.HasChildNodes) return;
             // Child order does not matter. Each child is matched only by its element name.
-            for (int rowIndex = 0; rowIndex < rootNode.ChildNodes.Count; rowIndex++)
-                this.SetValue(rootNode.ChildNodes[rowIndex].Name, rootNode.ChildNodes[rowIndex].InnerText, sender);
+            for (int childIndex = 0; childIndex < rootNode.ChildNodes.Count; childIndex++)
+                this.SetValue(rootNode.ChildNodes[childIndex].Name, rootNode.ChildNodes[childIndex].InnerText, sender);
         }
 
         /// <summary>
@@ -270,9 +269,9 @@ namespace MeterERP.Core
             {
                 object[] customAttributeInstances = property.GetCustomAttributes(typeof(SaveAttribute), true);
                 if (customAttributeInstances == null || customAttributeInstances.Length == 0) continue;
-                foreach (object tmp in customAttributeInstances)
+                foreach (object attribute in customAttributeInstances)
                 {
-                    if (tmp is SaveAttribute && ((SaveAttribute)tmp).Name == attributeName)
+                    if (attribute is SaveAttribute && ((SaveAttribute)attribute).Name == attributeName)
                     {
                         property.SetValue(sender, value, null);
                     }
