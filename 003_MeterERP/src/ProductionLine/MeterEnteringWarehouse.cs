@@ -35,7 +35,6 @@ namespace MeterERP.ProductionLine
             task.XMLAttToState(node);
             task.XMLAttToWorkStation(node);
             task.XMLAttToXmlDocText(node);
-            task.XMLAttToXmlDocText(node);
             task.MakeClean();
             task.MakeOld();
             return task;

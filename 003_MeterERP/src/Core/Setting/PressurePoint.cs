@@ -171,7 +171,6 @@ namespace MeterERP.Core.Setting
                     if (dt == null || dt.Rows.Count == 0) return null;
                     PressurePoint pressurePoint = new PressurePoint();
                     pressurePoint._guid = Convert.ToString(dt.Rows[0]["PointGuid"]);
-                    pressurePoint._guid = Convert.ToString(dt.Rows[0]["PointGuid"]);
                     pressurePoint._lrv = Convert.ToDouble(dt.Rows[0]["LRV"]);
                     pressurePoint._urv = Convert.ToDouble(dt.Rows[0]["URV"]);
                     // PointType is stored as the enum name, and Enum.Parse throws on a name it
