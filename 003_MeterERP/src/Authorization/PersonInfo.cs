@@ -184,8 +184,7 @@ namespace MeterERP.Authorization
         /// <returns></returns>
         public static PersonInfo NewPersonInfo()
         {
-            PersonInfo p_Info = new PersonInfo();
-            return p_Info;
+            return new PersonInfo();
         }
 
         /// <summary>

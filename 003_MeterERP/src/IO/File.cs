@@ -29,12 +29,10 @@ namespace MeterERP.IO
         /// <returns></returns>
         public static string ToValidFileName(string fileName)
         {
-            string name = fileName;
-
             char[] invalidChars = Path.GetInvalidFileNameChars();
 
             //这里面有非法字符
-            char[] chars = name.ToCharArray();
+            char[] chars = fileName.ToCharArray();
             for (int i = 0; i < chars.Length; i++)
             {
                 // Each invalid character becomes '-', so the length stays the same. For example,
@@ -42,8 +40,7 @@ namespace MeterERP.IO
                 if (Array.IndexOf(invalidChars, chars[i]) >= 0) chars[i] = '-';
             }
 
-            name = new string(chars);
-            return name;
+            return new string(chars);
         }
 
         /// <summary>

@@ -26,9 +26,7 @@ namespace MeterERP.Machine
 
         public static OvenMachineOnlineInfo New()
         {
-            OvenMachineOnlineInfo info = new OvenMachineOnlineInfo();
-
-            return info;
+            return new OvenMachineOnlineInfo();
         }
 
         public static OvenMachineOnlineInfo Get(string machineCode)

@@ -17,8 +17,7 @@ namespace MeterERP.ProductionLine
                 XmlDeclaration decl = xmlDoc.CreateXmlDeclaration( "1.0", "gb2312", "yes" );
                 xmlDoc.InsertBefore( decl, xmlDoc.DocumentElement );
 
-                XmlNode root = null;
-                root = xmlDoc.AppendChild( xmlDoc.CreateElement( "Tasks" ) );
+                XmlNode root = xmlDoc.AppendChild( xmlDoc.CreateElement( "Tasks" ) );
 
                 // A null element in tasks throws here and is caught below, so the whole result
                 // becomes null.

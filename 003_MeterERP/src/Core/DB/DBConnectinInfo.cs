@@ -80,9 +80,7 @@ namespace MeterERP.Core.DB
         {
             // Builds the connection string from trimmed fields, e.g. a Server of " host " gives
             // "server=host;...". A null property makes Trim throw, so all four must stay non-null.
-            string result = "server={0};database={1};user={2};password={3}";
-            result = string.Format(result, Server.Trim(), Database.Trim(), User.Trim(), Password.Trim());
-            return result;
+            return string.Format("server={0};database={1};user={2};password={3}", Server.Trim(), Database.Trim(), User.Trim(), Password.Trim());
         }
         #endregion
 
