@@ -197,16 +197,15 @@ namespace MeterERP.Core.Drawing
                 }
                 // PathPoints returns an array, so shifting it leaves the source path alone until
                 // it is disposed below.
-                PointF[] path = gPath.PathPoints;
-                for (int i = 0; i < path.Length; i++)
+                PointF[] points = gPath.PathPoints;
+                for (int i = 0; i < points.Length; i++)
                 {
-                    path[i].X += gX;
-                    path[i].Y += gY;
+                    points[i].X += gX;
+                    points[i].Y += gY;
                 }
                 // Keeps the original point types so arcs and lines stay the same kind after the
                 // shift.
-                GraphicsPath newPath = new GraphicsPath(path, gPath.PathTypes);
-                return newPath;
+                return new GraphicsPath(points, gPath.PathTypes);
             }
             catch
             {
