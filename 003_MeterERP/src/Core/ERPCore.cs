@@ -190,8 +190,8 @@ namespace MeterERP.Core
             for (int i = 0; i < names.Length; i++)
             {
                 // The name comes from Enum.GetNames, so this parse cannot fail.
-                ProductionLineType line = (ProductionLineType)Enum.Parse(typeof(ProductionLineType), names[i], true);
-                if (TaskTypeDescription.GetText(line) == txt) return line;
+                ProductionLineType type = (ProductionLineType)Enum.Parse(typeof(ProductionLineType), names[i], true);
+                if (TaskTypeDescription.GetText(type) == txt) return type;
             }
             return ProductionLineType.EnteringWarehouse;
         }
