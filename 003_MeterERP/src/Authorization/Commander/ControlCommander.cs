@@ -46,7 +46,7 @@ namespace MeterERP.Authorization.Commander
             if (item == null || cmd == null) return false;
             // Held only by the event subscriptions. Connecting the same pair twice doubles the
             // handlers.
-            ControlCommander connector = new ControlCommander(item, cmd);
+            new ControlCommander(item, cmd);
             return true;
         }
     }

@@ -51,7 +51,7 @@ namespace MeterERP.Authorization.Commander
             // No reference is kept here; the instance lives through its event subscriptions.
             // Connecting the same pair twice subscribes twice, so one click activates the command
             // twice.
-            ToolStripItemCommander connector = new ToolStripItemCommander(item, cmd);
+            new ToolStripItemCommander(item, cmd);
             return true;
         }
     }
