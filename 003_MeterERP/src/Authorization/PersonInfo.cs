@@ -102,9 +102,9 @@ namespace MeterERP.Authorization
         {
             // 同名人员中取密码相符的第一个：以保存的盐散列输入的密码后比较
             string sql = "SELECT ID,PersonGuid,PersonName,Password,Sex,PostDescription FROM MeterERP_PersonInfo where PersonName = @personName ";
-            using (SqlClient d = SQLDB.NewDB())
+            using (SqlClient db = SQLDB.NewDB())
             {
-                SqlCommand cmd = new SqlCommand(sql, d.Connection);
+                SqlCommand cmd = new SqlCommand(sql, db.Connection);
                 cmd.Parameters.Add(new SqlParameter("@personName", SqlDbType.NVarChar,10) { Value = personName });
                 SqlDataReader reader = cmd.ExecuteReader();
                 PersonInfo p = null;
@@ -128,9 +128,9 @@ namespace MeterERP.Authorization
         public static PersonInfo GetPersonInfo(string personGuid)
         {
             string sql = string.Format("SELECT * FROM MeterERP_PersonInfo where PersonGuid = '{0}'  ", (personGuid ?? string.Empty).Replace("'", "''"));
-            using (SqlClient d = SQLDB.NewDB())
+            using (SqlClient db = SQLDB.NewDB())
             {
-                using (DataTable dt = d.GetDataTable(sql))
+                using (DataTable dt = db.GetDataTable(sql))
                 {
                     if (dt == null) return null;
                     if (dt.Rows.Count == 0)
@@ -154,9 +154,9 @@ namespace MeterERP.Authorization
         public static PersonInfo[] GetPersonInfo()
         {
             string sql = "SELECT * FROM MeterERP_PersonInfo where 1 = 1 ";
-            using (SqlClient d = SQLDB.NewDB())
+            using (SqlClient db = SQLDB.NewDB())
             {
-                using (DataTable dt = d.GetDataTable(sql))
+                using (DataTable dt = db.GetDataTable(sql))
                 {
                     if (dt == null || dt.Rows.Count == 0) return null;
                     List<PersonInfo> plist = new List<PersonInfo>();

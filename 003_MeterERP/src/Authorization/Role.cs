@@ -225,9 +225,9 @@ namespace MeterERP.Authorization
                     using (DataTable dt = db.GetDataTable(sql, sql))
                     {
                         if (dt == null) return false;
-                        for (int i2 = 0; i2 < dt.Rows.Count; i2++)
+                        for (int rowIndex = 0; rowIndex < dt.Rows.Count; rowIndex++)
                         {
-                            dt.Rows[i2].Delete();
+                            dt.Rows[rowIndex].Delete();
                         }
                         for (int i = 0; i < _moduleList.Count; i++)
                         {
