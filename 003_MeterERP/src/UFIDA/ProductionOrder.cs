@@ -664,16 +664,16 @@ namespace MeterERP.UFIDA
                     adapter.Fill(dt);
 
                     int count = 0;
-                    foreach (var tempData in datas)
+                    foreach (var orderModules in datas)
                     {
-                        foreach (var tModule in tempData.Value)
+                        foreach (var module in orderModules.Value)
                         {
                             count++;
                             DataRow dr = dt.NewRow();
                             dt.Rows.Add(dr);
-                            dr["cInvCode"] = tempData.Key.Code;
-                            dr["cmocode"] = tempData.Key.Order;
-                            dr["XLH"] = tModule.Code;
+                            dr["cInvCode"] = orderModules.Key.Code;
+                            dr["cmocode"] = orderModules.Key.Order;
+                            dr["XLH"] = module.Code;
                         }
                     }
 
@@ -690,12 +690,12 @@ namespace MeterERP.UFIDA
                         // stays in the retry list (SaveFailedProductionOrders), and until then the
                         // next run replaces its rows again.
                         transaction.Commit();
-                        foreach (var tempData in datas)
+                        foreach (var orderModules in datas)
                         {
                             // Set before Save so the stored row marks the order as written, which
                             // keeps it out of the next run.
-                            tempData.Key.IsCreate = true;
-                            tempData.Key.Save(tempData.Key._batchName);
+                            orderModules.Key.IsCreate = true;
+                            orderModules.Key.Save(orderModules.Key._batchName);
                         }
                     }
                     #endregion
